@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no settings or behaviour.
+/// </summary>
+public class MetroSettings : MonoBehaviour {
+
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Wraps an int in a class so every holder of the reference shares one value.
+/// </summary>
+public class RefInt {
+
+	public int i;
+
+	public RefInt(int value){
+		i = value;
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only a serialized flag.
+/// </summary>
+public class StoreItemDataLoadedListener : MonoBehaviour {
+	public bool removeMe = true;
+}
