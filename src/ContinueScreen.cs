@@ -1,5 +1,4 @@
 using UnityEngine;
-using P31;
 
 /// <summary>
 /// Heartbeat countdown shown when the player dies; it ends in a bought continue, a free revive from

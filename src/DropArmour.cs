@@ -8,7 +8,7 @@ public class DropArmour : DropItem
 {
 	PlayerArmourController	armourController;
 
-	public DropPowerUp		powerupDrop;
+	public DropItem		powerupDrop;
 
 	public override void Awake ()
 	{

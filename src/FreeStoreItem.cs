@@ -50,7 +50,7 @@ public class FreeStoreItem : PromotionReward
 		}
 		
 		// A permanent item the player already owns cannot be offered again.
-		if (freeItem.purchaseType == StoreItem.PurchaseType.Permenant && freeItem.GetOwned())
+		if (freeItem.purchaseType == StoreItem.PurchaseType.OnceOff && freeItem.GetOwned())
 		{
 			return false;
 		}

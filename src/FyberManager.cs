@@ -379,7 +379,7 @@ public class FyberManager : MonoBehaviour
         ShowRewardedVideoAd(currentPlacement, rewardCallback, cancelledCallback, errorCallback);
     }
 
-    public static void ShowRewardedVideoAd(string placement, System.Action reward, System.Action cancelled, System.Action error)
+    public static void ShowRewardedVideoAd(string placement, System.Action reward, System.Action cancelled, System.Action error = null)
     {
         // Offline, only the error callback can run, through the popup's OK button; the stored
         // callbacks stay as they were.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using P31;
 
 /// <summary>
 /// One entry per game mode, edited in the inspector and indexed by the mode's enum value in

@@ -23,7 +23,7 @@ public class ImpactSound : MonoBehaviour
 		}
 	}
 
-	private void OnTiggerEnter(Collider otherCollider)
+	private void OnTriggerEnter(Collider otherCollider)
 	{
 		PlaySound(1);
 	}

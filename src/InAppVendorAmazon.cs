@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Upsight;
-using UnityEngine.Cloud;
 
 #if UNITY_ANDROID
 public class InAppVendorAmazon : InAppVendor

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Upsight;
 using UnityEngine.Cloud.Analytics;
 
 #if UNITY_ANDROID
@@ -230,7 +229,7 @@ public class InAppVendorGooglePlay : InAppVendor
 			
 			if(purchase.purchaseState == Prime31.GooglePurchase.GooglePurchaseState.Purchased)
 			{
-				if(item.purchaseType == StoreItem.PurchaseType.Consumable || (item.purchaseType == StoreItem.PurchaseType.NonConsumable && !item.GetOwned()))
+				if(item.purchaseType == StoreItem.PurchaseType.Consumable || (item.purchaseType == StoreItem.PurchaseType.OnceOff && !item.GetOwned()))
 				{
 					item.Gift();	
 				}

@@ -280,8 +280,8 @@ public class LeaderboardManager : MonoBehaviour
 	{
 		if (LeaderboardsAvailable())
 		{
-			// Local level sets use the chapter board, others the mode board.
-			if (GameModeManager.GetLevelsType() == GameLevelsType.Local)
+			// Standard level sets use the chapter board, others the mode board.
+			if (GameModeManager.GetLevelsType() == GameModeSettings.LevelsType.Standard)
 				leaderboards.RetrieveOnlineScores(levelData.GetChapterScoreLeaderboardID(levelIndex, gameMode));
 			else
 				leaderboards.RetrieveOnlineScores(GameModeManager.GetModeLeaderboardID(gameMode));

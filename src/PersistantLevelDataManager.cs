@@ -622,7 +622,7 @@ public class PersistantLevelDataManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Gets the aggregate score for the given gameMode. If levelType == Levels then the return is GetChapterScoreForLevel( levelIndex, gameMode) 
+	/// Gets the aggregate score for the given gameMode. If levelType == Standard then the return is GetChapterScoreForLevel( levelIndex, gameMode) 
 	/// otherwise it returns GetModeScore( gamemode ).
 	/// </summary>
 
@@ -631,7 +631,7 @@ public class PersistantLevelDataManager : MonoBehaviour
 	{
 		int score = 0;
 		
-		if( GameModeManager.GetLevelsType() == LevelsType.Levels )
+		if( GameModeManager.GetLevelsType() == GameModeSettings.LevelsType.Standard )
 			score = GetChapterScoreForLevel( levelIndex, gameMode );
 		else
 			score = GetModeScore( gameMode );
@@ -641,16 +641,16 @@ public class PersistantLevelDataManager : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Gets the aggregate rank for the given game mode. If levels type == Levels then it returns the results of GetChapterRankForLevel( levelIndex, gameMode, .. )
+	/// Gets the aggregate rank for the given game mode. If levels type == Standard then it returns the results of GetChapterRankForLevel( levelIndex, gameMode, .. )
 	/// otherwise it returns the results of GetModeRank( gameMode, ... ). This will be int.MaxValue if no leaderboard info grabbed and/or no rank found on the board. 
 	/// </summary>
 	
-	/// <param name="levelIndex">The current level index. However if levelsType == Modes then you can provide any level index and it will be ignored.</param>
+	/// <param name="levelIndex">The current level index. However if levelsType != Standard then you can provide any level index and it will be ignored.</param>
 	public int GetAggregateRank( int levelIndex, GameModes gameMode, out string rankingText )
 	{
 		int rank = 0;
 		
-		if( GameModeManager.GetLevelsType() == LevelsType.Levels )
+		if( GameModeManager.GetLevelsType() == GameModeSettings.LevelsType.Standard )
 			rank = LeaderboardManager.GetChapterRankForLevel( levelIndex, gameMode, out rankingText );
 		else
 			rank = LeaderboardManager.GetModeRank( gameMode, out rankingText );
@@ -1185,13 +1185,13 @@ public class PersistantLevelDataManager : MonoBehaviour
 	
 	public string GetChapterNameByLevelIndex(int levelIndex)
 	{
-		if (GameModeManager.GetLevelsType() == LevelsType.Levels)
+		if (GameModeManager.GetLevelsType() == GameModeSettings.LevelsType.Standard)
 			return GetChapterName(GetChapterIndex(levelIndex));
 		return GameModeManager.GetModeName();
 	}
 
 	/// <summary>
-	/// If LevelsType is Levels then it returns GetChapterNameByLevelIndex( levelIndex ) otherwise it returns GameModesManager.GetModeName();
+	/// If LevelsType is Standard then it returns GetChapterNameByLevelIndex( levelIndex ) otherwise it returns GameModesManager.GetModeName();
 	/// </summary>
 	public string GetAggregateName( int levelIndex )
 	{

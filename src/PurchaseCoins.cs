@@ -73,7 +73,7 @@ public class PurchaseCoins : MonoBehaviour
 				CoinsToGetAllWeapons += storeItems[i].GetCost();
 			}
 			
-			if (storeItems[i].purchaseType == StoreItem.PurchaseType.Permenant)
+			if (storeItems[i].purchaseType == StoreItem.PurchaseType.OnceOff)
 			{
 				CoinsToGetAllItems += storeItems[i].GetCost();
 			}

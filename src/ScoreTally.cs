@@ -149,7 +149,7 @@ public class ScoreTally : MonoBehaviour {
 			levelData.SetHighscore(Application.loadedLevel, totalScore, gameMode);
 		}
 		
-		if (GameModeManager.GetLevelsType() == GameModeSettings.LevelsType.Story) {
+		if (GameModeManager.GetLevelsType() == GameModeSettings.LevelsType.Standard) {
 			levelData.UnlockLevel(Application.loadedLevel);
 
 			Dictionary<string, object> eventData = new Dictionary<string, object>();

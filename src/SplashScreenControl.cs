@@ -86,8 +86,8 @@ public class SplashScreenControl : MonoBehaviour
 		
 		//tell unity to not yield control back to us, always load the level whenever it has a chance
 		Application.backgroundLoadingPriority = ThreadPriority.High;
-		float volume = MMAudioVolumeControl.GetInstance().GetVolume();
-		MMAudioVolumeControl.GetInstance().SetVolume( 0, false );
+		float volume = AudioVolumeControl.GetInstance().GetVolume();
+		AudioVolumeControl.GetInstance().SetVolume( 0, false );
 		// Mute if either preference is stored as 1. Missing keys count as unmuted. This only ever
 		// sets mute, never clears it.
 		bool mute = false;
@@ -109,7 +109,7 @@ public class SplashScreenControl : MonoBehaviour
 		yield return async;
 		
 		//set the volume back to what it was after BE has loaded. This will start the muisc playing properly and solve a fade down issue from display butler
-		MMAudioVolumeControl.GetInstance().SetVolume( volume, false );
+		AudioVolumeControl.GetInstance().SetVolume( volume, false );
 		// The volume was zeroed for the whole load and is restored before the menus are touched.
 		yield return null;
 		

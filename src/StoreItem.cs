@@ -278,7 +278,7 @@ public class StoreItem : MonoBehaviour
 	{
 		// Editor, debug and test builds skip the real store and treat real-money purchases as
 		// succeeding at once.
-		testOffline = testOffline || Application.isEditor ||  Debug.isDebugBuild || BuildParameters.debugConfig == DebugConfig.Test;
+		testOffline = testOffline || Application.isEditor ||  Debug.isDebugBuild || DebugConfigs.debugConfig == DebugConfig.Test;
 	
 		if(equipment == null)
 		{

@@ -125,7 +125,7 @@ public class StoreMenuItem : MonoBehaviour
         confirmationText.gameObject.SetActive(true);
 
 		// check if we own this item or not
-		if(storeItem.purchaseType == StoreItem.PurchaseType.NonConsumable || storeItem.purchaseType == StoreItem.PurchaseType.Owned)
+		if(storeItem.purchaseType == StoreItem.PurchaseType.OnceOff || storeItem.purchaseType == StoreItem.PurchaseType.Owned)
 		{
 			// we own this item?
 			if(quantity > 0)
@@ -157,7 +157,7 @@ public class StoreMenuItem : MonoBehaviour
 		}
 		
 		// hide the quantity display?
-		if(storeItem.purchaseType == StoreItem.PurchaseType.NonConsumable || storeItem.showConsumableQuantity == false)
+		if(storeItem.purchaseType == StoreItem.PurchaseType.OnceOff || storeItem.showConsumableQuantity == false)
 		{
 			quantityDisplay.GetComponent<Renderer>().enabled = false;
 		}

@@ -299,7 +299,7 @@ public class StoreNotificationManager : MonoBehaviour
 					continue;
 				}
 				
-				if(items[i].currencyType == StoreItem.CurrencyType.Coins || items[i].AlternateCoinPurchaseAvailable())
+				if(items[i].currencyType == StoreItem.CurrencyType.InGame || items[i].AlternateCoinPurchaseAvailable())
 				{	
 					if( items[i].GetCost() < coins 
 						&& items[i].GetCost() >= minCoins &&

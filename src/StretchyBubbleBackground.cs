@@ -13,7 +13,7 @@ public class StretchyBubbleBackground : MonoBehaviour {
 	
 	public Transform content			= null;
 	public bool clampPadding			= false;
-	public AnchorType anchorType		= AnchorType.AnchorNone;
+	public AnchorType anchorType		= AnchorType.AnchorToContent;
 	public bool includeContentPivotX	= false;
     public bool includeContentPivotY	= false;
 
@@ -292,9 +292,9 @@ public class StretchyBubbleBackground : MonoBehaviour {
 		tagPosition.y			+= offset.y;
 		tagPosition.z			= zPosition;
 		
-		// AnchorNone moves the bubble onto the content. AnchorOnBackground instead moves the
+		// AnchorToContent moves the bubble onto the content. AnchorOnBackground instead moves the
 		// content so the bubble stays where it is. Any other value moves neither.
-		if( anchorType == AnchorType.AnchorNone )
+		if( anchorType == AnchorType.AnchorToContent )
 		{
 			transform.position = tagPosition;
 		}

@@ -152,7 +152,7 @@ public class TimebombTimer : MonoBehaviour
 			}
 		}
 		
-		if(uiElement.State == UIElement.UIState.DISABLED){
+		if(uiElement.State == UIElement.UIElementState.Disabled){
 			return;
 		}
 

@@ -19,11 +19,11 @@ public class UnlockLevel : MonoBehaviour
 	
 	public void UnlockLevelByIndex(int levelIndex)
 	{
-		// Unlocking happens only in the SLIDLESHOW levels type. Saving happens in every mode.
-		if(GameModeManager.GetLevelsType() == GameMode.Levels.SLIDLESHOW)
+		// Unlocking happens only in the Standard levels type. Saving happens in every mode.
+		if(GameModeManager.GetLevelsType() == GameModeSettings.LevelsType.Standard)
 		{
 			levelData.UnlockLevel (levelIndex);
 		}
-		levelData.SendMessage("SaveLevelData");
+		levelData.SendMessage("SaveUnlocked");
 	}
 }

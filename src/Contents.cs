@@ -1,0 +1,7 @@
+/// <summary>
+/// The content set this build ships with.
+/// </summary>
+public static class Contents
+{
+	public static Content content = Content.Freemium;
+}

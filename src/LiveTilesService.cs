@@ -1,0 +1,7 @@
+/// <summary>
+/// The platform's live tile service.
+/// </summary>
+public interface LiveTilesService
+{
+	void UpdateLiveTiles();
+}

@@ -1,0 +1,46 @@
+// Stand-in for the Unity engine: Physics, ray queries against the scene's colliders (no simulation).
+using UnityStandIn;
+
+namespace UnityEngine
+{
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0.0f, -9.81f, 0.0f);
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
+		{
+			RaycastHit hit;
+			return Cast(new Ray(origin, direction), 0.0f, out hit, distance, layerMask);
+		}
+
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			return Cast(ray, radius, out hitInfo, distance, layerMask);
+		}
+
+		// The nearest collider in the mask's layers whose bounds, grown by the radius, the ray meets within the distance.
+		private static bool Cast(Ray ray, float radius, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			bool found = false;
+			foreach (GameObject go in Engine.SceneObjects())
+			{
+				foreach (Collider collider in go.GetComponents<Collider>())
+				{
+					Bounds bounds = collider.bounds;
+					bounds.Expand(radius * 2.0f);
+					float hitDistance;
+					if (collider.enabled && go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0 && bounds.IntersectRay(ray, out hitDistance)
+						&& hitDistance <= distance && (!found || hitDistance < hitInfo.distance))
+					{
+						found = true;
+						hitInfo.distance = Mathf.Max(hitDistance, 0.0f);
+						hitInfo.point = ray.GetPoint(hitInfo.distance);
+						hitInfo.collider = collider;
+					}
+				}
+			}
+			return found;
+		}
+	}
+}
