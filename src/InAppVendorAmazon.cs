@@ -122,6 +122,8 @@ public class InAppVendorAmazon : InAppVendor
 			store.VendorPurchaseComplete(RemoveAmazonPrefix(syncedReceipts[i].sku), 1);
 		}
 		
+		store.VendorTransactionsRestored();
+		
 		if(debug) Debug.Log("InAppVendorAmazon PurchaseUpdatesRequestSuccessfulEvent");
 	}
 	

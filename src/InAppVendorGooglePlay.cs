@@ -242,6 +242,7 @@ public class InAppVendorGooglePlay : InAppVendor
 		}
  
 		store.VendorStoreItemDataReceived();
+		store.VendorTransactionsRestored();
 	}
 	
 	private void QueryInventoryFailedEvent(string error)

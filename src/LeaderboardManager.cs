@@ -130,11 +130,31 @@ public class LeaderboardManager : MonoBehaviour
 
 	void OnDestroy()
 	{
+		GameService.authenticationChangedEvent -= OnAuthenticationChanged;
 	}
 
 	public void Initialise()
 	{
 		DontDestroyOnLoad(gameObject);
+
+		leaderboards = new LeaderboardsGameService(this, PlatformIDMap(gameCenterLeaderboardIDs, gameCircleLeaderboardIDs, steamLeaderboardIDs));
+		achievements = new AchievementsGameService(PlatformIDMap(gameCenterAchievementIDs, gameCircleAchievementIDs, steamAchievementIDs));
+		GameService.authenticationChangedEvent += OnAuthenticationChanged;
+		Authenticate();
+	}
+
+	/// <summary>
+	/// The id map of the platform built for; the others keep the game's ids.
+	/// </summary>
+	IDMapStringString PlatformIDMap(IDMapStringString gameCenterIDs, IDMapStringString gameCircleIDs, IDMapStringString steamIDs)
+	{
+		if (Platforms.platform == Platform.iOS)
+			return gameCenterIDs;
+		if (Platforms.platform == Platform.Amazon)
+			return gameCircleIDs;
+		if (Platforms.platform == Platform.Steam)
+			return steamIDs;
+		return null;
 	}
 
 	/// <summary>
@@ -169,11 +189,12 @@ public class LeaderboardManager : MonoBehaviour
 
 	public void Authenticate()
     {
+		GameService.authenticate();
     }
 
 	public bool Authenticated()
 	{
-		return false;
+		return GameService.isAuthenticated();
 	}
 
     public void ViewLeaderboards()
@@ -233,7 +254,7 @@ public class LeaderboardManager : MonoBehaviour
 
 	string GetCurrentPlayerID()
 	{
-		string currentPlayerIdentifier = string.Empty;
+		string currentPlayerIdentifier = GameService.playerIdentifier();
 		return currentPlayerIdentifier;
 	}
 

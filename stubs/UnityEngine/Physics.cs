@@ -18,6 +18,25 @@ namespace UnityEngine
 			return Cast(ray, radius, out hitInfo, distance, layerMask);
 		}
 
+		// The colliders in the mask's layers whose bounds come within the radius of the position.
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			System.Collections.Generic.List<Collider> found = new System.Collections.Generic.List<Collider>();
+			foreach (GameObject go in Engine.SceneObjects())
+			{
+				foreach (Collider collider in go.GetComponents<Collider>())
+				{
+					Bounds bounds = collider.bounds;
+					Vector3 closest = Vector3.Max(bounds.min, Vector3.Min(bounds.max, position));
+					if (collider.enabled && go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0 && (closest - position).sqrMagnitude <= radius * radius)
+					{
+						found.Add(collider);
+					}
+				}
+			}
+			return found.ToArray();
+		}
+
 		// The nearest collider in the mask's layers whose bounds, grown by the radius, the ray meets within the distance.
 		private static bool Cast(Ray ray, float radius, out RaycastHit hitInfo, float distance, int layerMask)
 		{

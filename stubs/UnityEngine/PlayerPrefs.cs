@@ -61,6 +61,12 @@ namespace UnityEngine
 			return Values.ContainsKey(key) ? Values[key] : string.Empty;
 		}
 
+		public static void SetString(string key, string value)
+		{
+			Values[key] = value;
+			Save();
+		}
+
 		public static void Save()
 		{
 			List<string> lines = new List<string>();

@@ -10,18 +10,27 @@ using Object = UnityEngine.Object;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-// A fresh game process for each test: the game's and the stand-ins' statics start over, saves go to
-// a new folder (or the one given, to play a later run of the same device), and scene 0 is what build makes.
+// A fresh game process for each test: the game's and the stand-ins' statics start over, the saves are
+// wiped (or kept when the last run's folder is given, to play a later run on the same device), and
+// scene 0 is what build makes.
 public static class World
 {
+	// One save folder for the test process: the game reads its path once, as a device's never changes.
+	private static readonly string saves = Path.Combine(Path.GetTempPath(), "game-tests", Environment.ProcessId.ToString());
+
 	public static string Start(Action build, string dataPath = null)
 	{
+		if (dataPath == null && Directory.Exists(saves))
+		{
+			Directory.Delete(saves, true);
+		}
+		Directory.CreateDirectory(saves);
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saves);
+		EndProcess();
 		ResetStatics();
-		dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		Engine.AddScene(0, "Boot", build);
 		Engine.Run(1, Frame);
-		return dataPath;
+		return saves;
 	}
 
 	public const float Frame = 1.0f / 30.0f;
@@ -39,6 +48,25 @@ public static class World
 	public static bool ErrorLogged()
 	{
 		return Engine.Log.Exists(line => line.StartsWith("Error"));
+	}
+
+	// The last test's scene objects go with its process: they count as destroyed, with no script called.
+	private static void EndProcess()
+	{
+		FieldInfo destroyed = typeof(Object).GetField("destroyed", BindingFlags.Instance | BindingFlags.NonPublic);
+		FieldInfo asset = typeof(GameObject).GetField("asset", BindingFlags.Instance | BindingFlags.NonPublic);
+		foreach (GameObject go in (List<GameObject>)typeof(Engine).GetField("objects", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+		{
+			if ((bool)asset.GetValue(go.transform.root.gameObject))
+			{
+				continue;
+			}
+			foreach (Component component in go.GetComponents<Component>())
+			{
+				destroyed.SetValue(component, true);
+			}
+			destroyed.SetValue(go, true);
+		}
 	}
 
 	// The statics as the process began, taken before the first test runs; .NET cannot run a type's initializer twice.

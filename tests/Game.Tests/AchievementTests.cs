@@ -1,0 +1,180 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+public class AchievementTests
+{
+	static InGameAchievement community;
+	static InGameAchievement share;
+	static InGameAchievementNotificationUI achievementPopup;
+
+	// The achievements of the boot scene, with the notification pop-ups that show them: "community" adds up
+	// every report, "share" keeps the highest one reported.
+	static void AchievementScene()
+	{
+		World.Add<InitialisationController>("Init").initialisationOrder = new InitialisationParameters[0];
+		Transform achievements = World.Add<InGameAchievementManager>("Achievements").transform;
+		community = Achievement(achievements, "community", true);
+		share = Achievement(achievements, "share", false);
+
+		NotificationManager notifications = World.Add<NotificationManager>("Notifications");
+		notifications.noNitificationMenus = new UIMenu[0];
+		achievementPopup = notifications.achievementNotification = World.Add<InGameAchievementNotificationUI>("Achievement Popup");
+		achievementPopup.animationNode = Clip(achievementPopup);
+		achievementPopup.uiTitle = World.Add<TextMesh>("Title");
+		achievementPopup.description = World.Add<TextMesh>("Description");
+		achievementPopup.description.font = new Font();
+		achievementPopup.uiIcon = World.Add<MeshRenderer>("Medal");
+		notifications.miniGoalNotification = World.Add<InGameMiniGoalNotificationUI>("Mini Goal Popup");
+		notifications.miniGoalNotification.animationNode = Clip(notifications.miniGoalNotification);
+		notifications.storeItemNotification = World.Add<StoreItemNotificationUI>("Store Popup");
+		notifications.storeItemNotification.animationNode = Clip(notifications.storeItemNotification);
+		notifications.storeItemNotification.menuMapDef = new StoreItemNotificationUI.CategoryMenuMap[0];
+		notifications.storeItemAdWatchNotification = World.Add<StoreItemAdWatchNotificationUI>("Ad Popup");
+		notifications.storeItemAdWatchNotification.animationNode = Clip(notifications.storeItemAdWatchNotification);
+		UIMenuManager popups = World.Add<UIMenuManager>("Popups");
+		popups.mainUIMenuManager = false;
+		popups.menus = new UIMenu[0];
+		popups.menusPrefabs = new GameObject[0];
+		popups.gameObject.AddComponent<UIPopupMananger>();
+		World.Add<LeaderboardManager>("Leaderboards");
+	}
+
+	static InGameAchievement Achievement(Transform manager, string id, bool addReports)
+	{
+		InGameAchievement achievement = World.Add<InGameAchievement>(id);
+		achievement.transform.parent = manager;
+		achievement.achievementID = id;
+		achievement.displayTitle = id.ToUpper();
+		achievement.target = 2;
+		achievement.addReports = addReports;
+		return achievement;
+	}
+
+	static Animation Clip(Component popup)
+	{
+		Animation animation = popup.gameObject.AddComponent<Animation>();
+		animation.clip = new AnimationClip { name = popup.name, length = 2 };
+		return animation;
+	}
+
+	// Each web page reports to both achievements: the second report completes the counter that adds, shows its
+	// pop-up and reports it to the platform's achievements, while the one that keeps the highest report stays at 1.
+	// A reset starts only an unfinished one again.
+	[Fact]
+	public void CounterReachingTargetCompletesAndShowsNotification()
+	{
+		World.Start(AchievementScene);
+		LeaderboardManager.GetInstance().Initialise();
+
+		LaunchWebPages.LaunchFacebookPageStatic();
+		World.Run(0.1f);
+		Assert.False(community.IsComplete());
+		Assert.False(achievementPopup.gameObject.activeSelf);
+
+		LaunchWebPages.LaunchTwitterFeedStatic();
+		World.Run(0.1f);
+		Assert.True(community.IsComplete());
+		Assert.True(achievementPopup.gameObject.activeSelf);
+		Assert.True(achievementPopup.animationNode.isPlaying);
+		Assert.Equal("COMMUNITY", achievementPopup.uiTitle.text);
+		Assert.Equal(50.0f, share.GetCompletionPercentage());
+		Assert.Equal(1, InGameAchievementManager.GetInstance().GetAchievementCompletedCount(InGameAchievement.AchievementCategory.All, InGameAchievement.AchievementType.All));
+		Dictionary<string, float> platform = null;
+		GameService.loadAchievements(loaded => platform = loaded);
+		World.Run(0.1f);
+		Assert.Equal(new[] { "community" }, platform.Keys);
+
+		InGameAchievementManager.ResetAchievement("community");
+		InGameAchievementManager.ResetAchievement("share");
+		Assert.True(community.IsComplete());
+		Assert.Equal(0.0f, share.GetCompletionPercentage());
+		Assert.False(World.ErrorLogged());
+	}
+
+	// Progress saved at a level's end is loaded by the next run, so one more report completes the achievement there.
+	[Fact]
+	public void ProgressSavedAtLevelEndCarriesToNextRun()
+	{
+		string dataPath = World.Start(AchievementScene);
+		InGameAchievementManager.ReportAchievement("community", 1);
+		SaveGameManager.Trigger(SaveGameManager.onLevelEndedEvent, true);
+
+		World.Start(AchievementScene, dataPath);
+		World.Run(0.1f);
+		Assert.Equal(50.0f, community.GetCompletionPercentage());
+		InGameAchievementManager.ReportAchievement("community", 1);
+		World.Run(0.1f);
+		Assert.True(achievementPopup.gameObject.activeSelf);
+		Assert.False(World.ErrorLogged());
+	}
+
+	static PersistantLevelDataManager levels;
+
+	// A story chapter of a briefing and one level (scene 1), whose board is "chapter_000", and the leaderboard
+	// manager over it, built for Amazon: its id map names that board "amzn.chapter.1" on the service.
+	static void LeaderboardScene()
+	{
+		Platforms.platform = Platform.Amazon;
+		levels = World.Add<PersistantLevelDataManager>("Levels");
+		levels.firstLevelSceneIndex = 1;
+		GameModeManager modes = levels.gameObject.AddComponent<GameModeManager>();
+		modes.gameMode = GameModes.Story;
+		modes.modeSettings = new[] { new GameModeSettings(), new GameModeSettings { mode = GameModes.Story } };
+		foreach (string level in new[] { "Level0", "Level1" })
+		{
+			LevelData data = World.Add<LevelData>(level);
+			data.levelID = level;
+			data.transform.parent = levels.transform;
+		}
+		LeaderboardManager leaderboards = World.Add<LeaderboardManager>("Leaderboards");
+		leaderboards.levelData = levels;
+		leaderboards.gameCircleLeaderboardIDs = leaderboards.gameObject.AddComponent<IDMapStringString>();
+		leaderboards.gameCircleLeaderboardIDs.achievementIDMap = new[] { new IDMapStringString.IDMapEntry { gameId = "chapter_000", mappedId = "amzn.chapter.1" } };
+	}
+
+	// Once the player is signed in, a chapter score submitted as the tally does comes back as the player's rank
+	// among the others on that chapter's board.
+	[Fact]
+	public void SubmittedScoreComesBackAsPlayersRank()
+	{
+		World.Start(LeaderboardScene);
+		LeaderboardManager.GetInstance().Initialise();
+		World.Run(0.1f);
+		GameService.AddScoreForTest("amzn.chapter.1", "rival", 9000);
+		GameService.AddScoreForTest("amzn.chapter.1", "novice", 100);
+		string rankText;
+		Assert.Equal(-1, levels.GetAggregateRank(1, GameModes.Story, out rankText));
+		Assert.Equal("NOT RANKED", rankText);
+
+		levels.SetHighscore(1, 5000, GameModes.Story);
+		LeaderboardManager.SubmitOnlineScore(1, GameModes.Story);
+		LeaderboardManager.GetInstance().RetrieveOnlineScoresForPlayer(1, GameModes.Story);
+		World.Run(0.1f);
+
+		Assert.Equal(2, levels.GetAggregateRank(1, GameModes.Story, out rankText));
+		Assert.Equal("2", rankText);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A score submitted before the sign-in answers waits; saved when the game goes to the background, it is sent
+	// by the next run once the player signs in there, and the rank comes back.
+	[Fact]
+	public void ScoreSubmittedBeforeSignInIsSentOnceSignedIn()
+	{
+		string dataPath = World.Start(LeaderboardScene);
+		LeaderboardManager.GetInstance().Initialise();
+		levels.SetHighscore(1, 5000, GameModes.Story);
+		LeaderboardManager.SubmitOnlineScore(1, GameModes.Story);
+		Engine.SetPaused(true);
+
+		World.Start(LeaderboardScene, dataPath);
+		GameService.AddScoreForTest("amzn.chapter.1", "rival", 9000);
+		LeaderboardManager.GetInstance().Initialise();
+		World.Run(0.1f);
+
+		string rankText;
+		Assert.Equal(2, levels.GetAggregateRank(1, GameModes.Story, out rankText));
+	}
+}

@@ -1,0 +1,202 @@
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+public class GameplayTests
+{
+	// A grenade readied by the grenade button, aimed by a touch and thrown as the touch ends lands on
+	// the touched point at the end of its flight and explodes when its fuse burns down.
+	[Fact]
+	public void ThrownGrenadeFollowsTheArcAndExplodesAfterItsFuse()
+	{
+		GameObject explosion = Engine.Prefab("Explosion");
+		GameObject shellPrefab = Engine.Prefab("Grenade");
+		shellPrefab.AddComponent<Rigidbody>();
+		Grenade fuse = shellPrefab.AddComponent<Grenade>();
+		fuse.fuseTime = 1.0f;
+		fuse.explosionEffect = explosion;
+		GameObject line = Engine.Prefab("Trajectory");
+		line.AddComponent<LineRenderer>();
+		line.AddComponent<TrajectoryLine>();
+		PlayersGrenade thrower = null;
+		GameObject gun = null;
+		World.Start(() =>
+		{
+			World.Add<InputManager>("Input").inputType = InputManager.InputType.TouchInput;
+			World.Add<DynamicBin>("Bin");
+			Camera cam = World.Add<Camera>("Camera");
+			GameObject player = new GameObject("Player");
+			new GameObject("Wrist_Left").transform.parent = player.transform;
+			player.transform.position = new Vector3(0.0f, 1.0f, 0.0f);
+			player.AddComponent<Animation>();
+			PlayerAnimation animation = player.AddComponent<PlayerAnimation>();
+			animation.animations = new PlayerAnimationSet();
+			animation.animations.clips = new[] { new AnimationClip { name = "Throw", length = 0.8f } };
+			gun = new GameObject("Gun");
+			gun.transform.parent = player.transform;
+			gun.SetActive(false);
+			player.AddComponent<PlayerShooting>().currentGun = gun.AddComponent<PlayerGun>();
+			thrower = player.AddComponent<PlayersGrenade>();
+			thrower.cam = cam;
+			thrower.maxDistance = 10;
+			thrower.grenade = new BallisticShellParameters();
+			thrower.grenade.shellPrefab = shellPrefab;
+			thrower.grenade.trajectoryLinePrefab = line;
+			thrower.grenade.flightTime = 1.0f;
+		});
+		thrower.SpawnGrenade();
+		World.Run(0.3f);
+		GameObject shell = thrower.grenade.ShellInstance;
+		Touch touch = new Touch { position = new Vector2(Screen.width / 2, Screen.height / 2), phase = TouchPhase.Began };
+		Input.touches = new[] { touch };
+		World.Run(0.4f);
+		// The line drawn while aiming ends on the aimed point: with nothing hit, maxDistance along the
+		// touch's ray from the camera's near plane.
+		Vector3 target = new Vector3(0.0f, 0.0f, 10.3f);
+		LineRenderer drawn = GameObject.Find("Trajectory(Clone)").GetComponent<LineRenderer>();
+		Assert.True((drawn.GetPosition(drawn.positionCount - 1) - target).magnitude < 0.01f);
+		touch.phase = TouchPhase.Ended;
+		Input.touches = new[] { touch };
+		World.Run(World.Frame);
+		Input.touches = new Touch[0];
+
+		Assert.Null(thrower.grenade.ShellInstance);
+		World.Run(0.9f);
+		Assert.True(shell.activeSelf);
+		Assert.Null(GameObject.Find("Explosion(Clone)"));
+		World.Run(0.15f);
+		Assert.False(shell.activeSelf);
+		// Within the distance the grenade flies in a frame, as the fuse is checked once a frame.
+		Assert.True((GameObject.Find("Explosion(Clone)").transform.position - target).magnitude < 0.75f);
+		// The throw is over: the gun is back and the grenade control off.
+		Assert.True(gun.activeSelf);
+		Assert.False(thrower.enabled);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// The hit that kills an enemy drops its item and tells the hostage zone, which frees the way on;
+	// later hits on the body drop and tell nothing more.
+	[Fact]
+	public void KilledEnemyDropsItsItemAndTellsItsHostageZone()
+	{
+		GameObject coin = Engine.Prefab("Coin");
+		coin.tag = "Coin";
+		Health charlie = null;
+		HostageZone zone = null;
+		GameObject trigger = null;
+		PlayerMovement hero = null;
+		World.Start(() =>
+		{
+			GameObject player = new GameObject("Player");
+			player.tag = "Player";
+			hero = player.AddComponent<PlayerMovement>();
+			hero.enabled = false;
+			trigger = new GameObject("Trigger");
+			zone = World.Add<HostageZone>("Zone");
+			zone.relatedTriggersToDisable = new[] { trigger };
+			charlie = World.Add<Health>("Charlie");
+			charlie.tag = "Charlie";
+			charlie.transform.parent = zone.transform;
+			charlie.transform.position = new Vector3(3.0f, 0.0f, 5.0f);
+			DropItem drop = charlie.gameObject.AddComponent<DropItem>();
+			drop.dropOnDeath = true;
+			drop.dropObjects = new[] { coin };
+			drop.dropOffset = Vector3.up;
+		});
+		PlayerMovement.MovementState? heroState = null;
+		hero.stateChanged += state => heroState = state;
+
+		charlie.TakeDamage(60.0f, false);
+		World.Run(World.Frame);
+		Assert.True(charlie.Alive());
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Coin"));
+		Assert.True(trigger.activeSelf);
+
+		charlie.TakeDamage(60.0f, false);
+		charlie.TakeDamage(60.0f, false);
+		World.Run(World.Frame);
+		Assert.False(charlie.Alive());
+		Assert.Equal(new Vector3(3.0f, 1.0f, 5.0f), Assert.Single(GameObject.FindGameObjectsWithTag("Coin")).transform.position);
+		Assert.False(trigger.activeSelf);
+		Assert.False(zone.enabled);
+		Assert.Equal(PlayerMovement.MovementState.Running, heroState);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A dramatic moment slows time down, and the game comes back to normal speed after it.
+	[Fact]
+	public void DramaticSlowTimeSlowsTimeAndReturnsToNormal()
+	{
+		DramaticSlowTime dramatic = null;
+		World.Start(() =>
+		{
+			World.Add<InitialisationController>("Init").initialisationOrder = new InitialisationParameters[0];
+			World.Add<SlowTimeController>("Slow Time");
+			World.Add<Animation>("Camera Movement").tag = "CameraMovement";
+			GameObject focus = new GameObject("Temp Focus");
+			focus.tag = "TempFocus";
+			focus.AddComponent<FollowXYZs>();
+			focus.AddComponent<TempFocus>();
+			dramatic = World.Add<DramaticSlowTime>("Dramatic");
+			dramatic.focusObjects = new[] { new GameObject("Boss") };
+			dramatic.delay = 0.5f;
+		});
+		World.Run(0.4f);
+		Assert.Equal(1.0f, Time.timeScale);
+		World.Run(0.5f);
+		Assert.Equal(dramatic.timeScaleTarget, Time.timeScale, 4);
+		World.Run(2.5f);
+		Assert.Equal(1.0f, Time.timeScale);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A trail that has faded out goes back to the pool and is the one the next trail reuses; one still
+	// fading is not.
+	[Fact]
+	public void RecycledTrailsAreReused()
+	{
+		GameObject trail = Engine.Prefab("Trail");
+		trail.AddComponent<TrailRenderer>().time = 1.0f;
+		trail.AddComponent<RecycleObject>().delay = 0.5f;
+		TrailManager trails = null;
+		World.Start(() =>
+		{
+			World.Add<DynamicBin>("Bin");
+			trails = World.Add<TrailManager>("Bullet");
+			trails.trailPrefab = trail;
+		});
+		GameObject first = trails.StartNewTrail();
+		GameObject second = trails.StartNewTrail();
+		Assert.NotSame(first, second);
+		World.Run(1.1f);
+		Assert.False(first.activeSelf);
+		Assert.True(second.activeSelf);
+
+		Assert.Same(first, trails.StartNewTrail());
+		Assert.True(first.activeSelf);
+		Assert.Equal(trails.transform, first.transform.parent);
+		trails.KillTrail();
+		World.Run(World.Frame);
+		Assert.False(first.activeSelf);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A level's medals: each threshold beaten earns one, progress runs from the last medal's threshold
+	// to the next, and arcade has none.
+	[Fact]
+	public void LevelMedalsFollowTheThresholds()
+	{
+		LevelData level = null;
+		World.Start(() => level = World.Add<LevelData>("Level"));
+		level.Initialise();
+
+		Assert.Equal(0, level.GetMedalEarnedCount(0, GameModes.Story));
+		Assert.Equal(2, level.GetMedalEarnedCount(500, GameModes.Story));
+		Assert.Equal(3, level.GetMedalEarnedCount(1000, GameModes.Story));
+		Assert.Equal(0, level.GetMedalEarnedCount(1000, GameModes.Arcade));
+		Assert.True(level.GetMedalIndexEarned(500, GameModes.Story, 1));
+		Assert.False(level.GetMedalIndexEarned(500, GameModes.Story, 2));
+		Assert.Equal(0.5f, level.GetCurrentMedalPercentage(749, 2, GameModes.Story));
+		Assert.Equal(3, level.GetMaxMedals(GameModes.Story));
+	}
+}

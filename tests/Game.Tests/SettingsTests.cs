@@ -1,0 +1,99 @@
+using System.IO;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+public class SettingsTests
+{
+	// Every mode's highscore written into a save reads back by the mode's name; a merge keeps the higher score.
+	[Fact]
+	public void LevelSaveDataKeepsEachModesHighscore()
+	{
+		LevelSaveData saved = new LevelSaveData();
+		saved.Initialise(3, "level3", true);
+		GameModes[] modes = { GameModes.Story, GameModes.Arcade, GameModes.Survival, GameModes.Timebomb, GameModes.Precision };
+		for (int i = 0; i < modes.Length; i++)
+		{
+			saved.SetHighscore(100 * (i + 1), modes[i]);
+		}
+		MemoryStream stream = new MemoryStream();
+		BinaryWriter writer = new BinaryWriter(stream);
+		saved.WriteScores(ref writer);
+
+		LevelSaveData loaded = new LevelSaveData();
+		loaded.Initialise(3, "level3", false);
+		loaded.SetHighscore(1000, GameModes.Story);
+		BinaryReader reader = new BinaryReader(new MemoryStream(stream.ToArray()));
+		LevelSaveData.Read(loaded, ref reader, true);
+
+		Assert.Equal(1000, loaded.GetHighscore(GameModes.Story));
+		for (int i = 1; i < modes.Length; i++)
+		{
+			Assert.Equal(100 * (i + 1), loaded.GetHighscore(modes[i]));
+			Assert.True(loaded.GetHighscoreSet(modes[i]));
+		}
+	}
+
+	// The mode settings are indexed by mode: names, levels type and leaderboard come from the current mode's
+	// entry; difficulty rises per level, drops to nothing on a continue and comes back a fifth per level.
+	[Fact]
+	public void GameModeManagerReadsTheSettingsOfEachMode()
+	{
+		World.Start(() =>
+		{
+			GameModeManager manager = World.Add<GameModeManager>("Modes");
+			manager.modeSettings = new GameModeSettings[GameModeManager.GameModesCount - 1];
+			for (int i = 0; i < manager.modeSettings.Length; i++)
+			{
+				GameModes mode = (GameModes)i;
+				manager.modeSettings[i] = new GameModeSettings { mode = mode, displayName = mode.ToString(), modeLeaderboardID = "board_" + i, increaseDifficulty = true };
+			}
+			manager.modeSettings[(int)GameModes.Survival].levels = GameModeSettings.LevelsType.Arena;
+		});
+
+		GameModeManager.SetGameMode(GameModes.Survival);
+		Assert.Equal("Survival", GameModeManager.GetModeName());
+		Assert.Equal("Timebomb", GameModeManager.GetModeName(GameModes.Timebomb));
+		Assert.Equal("UNDEFINED2", GameModeManager.GetModeName(GameModes.Precision));
+		Assert.Equal("board_3", GameModeManager.GetModeLeaderboardID());
+		Assert.Equal(GameModeSettings.LevelsType.Arena, GameModeManager.GetLevelsType());
+		Assert.Equal(GameModeSettings.LevelsType.Standard, GameModeManager.GetLevelsType(GameModes.Story));
+
+		for (int i = 0; i < 6; i++)
+		{
+			GameModeManager.LevelAccomplished();
+		}
+		Assert.Equal(6, GameModeManager.GetDifficultyCount());
+		GameModeManager.ContinueUsed();
+		Assert.Equal(0, GameModeManager.GetDifficultyCount());
+		GameModeManager.LevelAccomplished();
+		Assert.Equal(1, GameModeManager.GetDifficultyCount());
+	}
+
+	// A rewarded video shown through FyberManager waits for an ad behind the loading popup, plays it, and on a
+	// finished ad runs the reward callback, not the cancel one.
+	[Fact]
+	public void RewardedVideoRunsTheRewardCallback()
+	{
+		World.Start(() =>
+		{
+			World.Add<DeltaRealtime>("Realtime");
+			UIMenu loading = World.Add<UIMenu>("LoadingPopup");
+			loading.transitions = new UIMenu.UIMenuTransition[0];
+			loading.gameObject.AddComponent<GenericPopup>();
+			UIMenuManager popups = World.Add<UIMenuManager>("Popups");
+			popups.mainUIMenuManager = false;
+			popups.menus = new[] { loading };
+			popups.menusPrefabs = new GameObject[0];
+			popups.gameObject.AddComponent<UIPopupMananger>();
+			World.Add<FyberManager>("Fyber");
+		});
+		bool rewarded = false, cancelled = false;
+		FyberManager.ShowRewardedVideoAd("continue", () => rewarded = true, () => cancelled = true);
+		World.Run(1.0f);
+
+		Assert.True(rewarded);
+		Assert.False(cancelled);
+		Assert.False(World.ErrorLogged());
+	}
+}

@@ -1,0 +1,220 @@
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+public class UITests
+{
+	// The UI camera looks at the origin from z = -10 and shows 10 units over the 720-pixel screen height.
+	private static Vector2 At(float x, float y)
+	{
+		return new Vector2(Screen.width * 0.5f + 72.0f * x, Screen.height * 0.5f + 72.0f * y);
+	}
+
+	private static void UI()
+	{
+		World.Add<InputManager>("Input").inputType = InputManager.InputType.TouchInput;
+		World.Add<DeltaRealtime>("Realtime");
+		Camera uiCamera = World.Add<Camera>("UI Camera");
+		uiCamera.tag = Constants.Tags.UICamera;
+		uiCamera.orthographic = true;
+		uiCamera.transform.position = new Vector3(0, 0, -10);
+	}
+
+	private static T Element<T>(string name) where T : Component
+	{
+		GameObject element = World.Add<UIElement>(name).gameObject;
+		element.AddComponent<BoxCollider>();
+		return element.AddComponent<T>();
+	}
+
+	private static UIButton Button(Transform parent, GameObject target, string method)
+	{
+		UIButton button = Element<UIButton>("Button");
+		button.transform.parent = parent;
+		button.onTappedEvent.calls = new[] { new Invoker.Call { target = target, methodName = method } };
+		return button;
+	}
+
+	// An InvokerComponent on a counter that counts its own firings.
+	private static InvokerComponent Counted(StatCounter counter)
+	{
+		InvokerComponent invoker = counter.gameObject.AddComponent<InvokerComponent>();
+		invoker.invoker.calls = new[] { new Invoker.Call { target = counter.gameObject, methodName = "Increment" } };
+		return invoker;
+	}
+
+	private static void Touch(Vector2 position, TouchPhase phase)
+	{
+		Input.touches = new[] { new Touch { fingerId = 1, position = position, phase = phase, tapCount = 1, deltaTime = World.Frame } };
+		Engine.Run(1, World.Frame);
+	}
+
+	private static void Tap(Vector2 position)
+	{
+		Touch(position, TouchPhase.Began);
+		Touch(position, TouchPhase.Ended);
+		Input.touches = new Touch[0];
+		Engine.Run(1, World.Frame);
+	}
+
+	// A tap on a menu's button reaches the menu manager through the button's invoker: the next menu is pushed
+	// with its transition, firing its activate and transition-on invokers; its back button takes no input until
+	// the transition is over, then pops back to the first menu.
+	[Fact]
+	public void TappedButtonPushesMenuAndPopReturns()
+	{
+		UIMenuManager manager = null;
+		UIMenu main = null, next = null;
+		StatCounter activated = null, transitioned = null;
+		World.Start(() =>
+		{
+			UI();
+			activated = World.Add<StatCounter>("Activated");
+			transitioned = World.Add<StatCounter>("Transitioned");
+			main = World.Add<UIMenu>("Main");
+			main.transitions = new UIMenu.UIMenuTransition[0];
+			next = World.Add<UIMenu>("Next");
+			AnimationClip slideOn = new AnimationClip { name = "SlideOn", length = 0.5f };
+			next.gameObject.AddComponent<Animation>().AddClip(slideOn, slideOn.name);
+			next.transitions = new[] { new UIMenu.UIMenuTransition(UIMenuManager.TransitionType.Forward, new[] { slideOn }, new AnimationClip[0]) };
+			next.transitions[0].OnTransitionOn = Counted(transitioned);
+			next.OnActivate = Counted(activated);
+			manager = World.Add<UIMenuManager>("Menus");
+			manager.menus = new[] { main, next };
+			manager.menusPrefabs = new GameObject[0];
+			manager.defaultMenu = main;
+			manager.hideAllOnStart = true;
+			manager.gameObject.AddComponent<ShowMenu>().options = new TransitionToMenuParameters("Next",
+				UIMenuManager.TransitionType.Forward, UIMenuManager.StackOptions.Push, UIMenuManager.TransitionOptions.TransitionBoth);
+			Button(main.transform, manager.gameObject, "Show");
+			Button(next.transform, manager.gameObject, "PopTransitionMenu");
+		});
+
+		Tap(At(0, 0));
+		Assert.Same(next, manager.GetCurrentMenu());
+		Assert.True(manager.Transitioning);
+		Assert.Equal(1, activated.Count);
+		Assert.Equal(1, transitioned.Count);
+		Tap(At(0, 0));
+		Assert.Same(next, manager.GetCurrentMenu());
+		World.Run(0.5f);
+		Assert.False(main.gameObject.activeSelf);
+
+		Tap(At(0, 0));
+		Assert.Same(main, manager.GetCurrentMenu());
+		Assert.True(main.gameObject.activeSelf);
+		Assert.False(next.gameObject.activeSelf);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// Only a tap fires a button: not while it is disabled, not when held too long, not when dragged off with
+	// ignoreInputOnMove set, and not when an element in front blocks the input.
+	[Fact]
+	public void ButtonFiresOnlyOnAnOpenTap()
+	{
+		StatCounter taps = null;
+		UIButton button = null;
+		GameObject cover = null;
+		World.Start(() =>
+		{
+			UI();
+			taps = World.Add<StatCounter>("Taps");
+			button = Button(null, taps.gameObject, "Increment");
+			button.ignoreInputOnMove = true;
+			cover = Element<UIBlockInput>("Cover").gameObject;
+			cover.transform.position = new Vector3(0, 0, -1);
+			cover.SetActive(false);
+		});
+
+		button.GetComponent<UIElement>().Disable(true);
+		Tap(At(0, 0));
+		Assert.Equal(0, taps.Count);
+		button.GetComponent<UIElement>().Enable();
+		Tap(At(0, 0));
+		Assert.Equal(1, taps.Count);
+
+		Touch(At(0, 0), TouchPhase.Began);
+		for (int i = 0; i < 15; i++)
+		{
+			Touch(At(0, 0), TouchPhase.Stationary);
+		}
+		Touch(At(0, 0), TouchPhase.Ended);
+		Touch(At(0, 0), TouchPhase.Began);
+		Touch(At(0.3f, 0), TouchPhase.Moved);
+		Touch(At(0.3f, 0), TouchPhase.Ended);
+		cover.SetActive(true);
+		Tap(At(0, 0));
+		Assert.Equal(1, taps.Count);
+	}
+
+	// Releasing a touch on a toggle moves it to its next state: the old state's object goes to the Disabled layer.
+	[Fact]
+	public void TappedToggleMovesToItsNextState()
+	{
+		UIToggle toggle = null;
+		World.Start(() =>
+		{
+			Engine.Layers[8] = "Disabled";
+			UI();
+			toggle = Element<UIToggle>("Sound");
+			toggle.toggleStates = new UIToggle.ToggleState[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject look = new GameObject("Look " + i);
+				look.transform.parent = toggle.transform;
+				toggle.toggleStates[i] = new UIToggle.ToggleState { toggleStateObject = look };
+			}
+		});
+
+		Tap(At(0, 0));
+		Assert.Equal(1, toggle.CurrentToggleStateIndex);
+		Assert.Equal(8, toggle.toggleStates[0].toggleStateObject.layer);
+		Assert.Equal(0, toggle.toggleStates[1].toggleStateObject.layer);
+	}
+
+	// A drag on a scroll panel moves the panel with the finger along its scroll axis.
+	[Fact]
+	public void DragScrollFollowsTheFinger()
+	{
+		UIDragScroll scroll = null;
+		World.Start(() =>
+		{
+			UI();
+			scroll = Element<UIDragScroll>("List");
+			scroll.dynamicExtents = false;
+			scroll.GetComponent<BoxCollider>().size = new Vector3(4, 4, 0.1f);
+			scroll.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		});
+
+		Touch(At(0, 0), TouchPhase.Began);
+		for (int i = 1; i <= 4; i++)
+		{
+			Touch(At(0.5f, 0.5f * i), TouchPhase.Moved);
+		}
+		Touch(At(0.5f, 2.0f), TouchPhase.Stationary);
+		Assert.Equal(2.0f, scroll.transform.position.y, 3);
+		Assert.Equal(0.0f, scroll.transform.position.x, 3);
+	}
+
+	// The wallet display's digits show the balance after coins are added and after some are spent.
+	[Fact]
+	public void WalletDisplayShowsTheBalance()
+	{
+		TextMesh digits = null;
+		World.Start(() =>
+		{
+			World.Add<Wallet>("Wallet");
+			WalletDisplay display = World.Add<WalletDisplay>("Wallet Display");
+			display.fastDigits = display.gameObject.AddComponent<FastDigits>();
+			digits = new GameObject("Digits").AddComponent<TextMesh>();
+			digits.transform.parent = display.transform;
+		});
+
+		Wallet.AddCoins(25, false);
+		World.Run(0.1f);
+		Assert.Equal("25", digits.text);
+		Wallet.SpendCoins(10);
+		World.Run(0.1f);
+		Assert.Equal("15", digits.text);
+	}
+}
