@@ -29,6 +29,14 @@ public class PlayerMovement : MonoBehaviour
 		SetState(MovementState.Running);
 	}
 	
+	/// <summary>
+	/// Once the player has respawned after a continue, the hero runs on.
+	/// </summary>
+	void OnRespawnLate(bool respawn)
+	{
+		Run();
+	}
+	
 	private void SetState(MovementState newState)
 	{
 		if (state != newState)
