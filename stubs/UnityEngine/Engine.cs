@@ -111,9 +111,10 @@ namespace UnityStandIn
 		{
 			Time.Advance(frameSeconds);
 			AwakePending();
-			foreach (Action action in posted.ToArray())
+			Action[] due = posted.ToArray();
+			posted.Clear();
+			foreach (Action action in due)
 			{
-				posted.Remove(action);
 				action();
 			}
 			RunStarts();
@@ -167,9 +168,10 @@ namespace UnityStandIn
 			}
 		}
 
+		// Refresh keeps onEnableCalled true exactly while the part is awake, enabled and active in the hierarchy.
 		private static bool IsRunning(Component c)
 		{
-			return !c.destroyed && c.onEnableCalled && c.owner.activeInHierarchy;
+			return !c.destroyed && c.onEnableCalled;
 		}
 
 		private static void RunStarts()
@@ -286,7 +288,7 @@ namespace UnityStandIn
 					live.Add(c);
 					Call(c, "Awake");
 				}
-				bool shouldEnable = c.awoken && !c.destroyed && c.IsEnabled && go.activeInHierarchy;
+				bool shouldEnable = c.awoken && c.IsEnabled && go.activeInHierarchy;
 				if (shouldEnable && !c.onEnableCalled)
 				{
 					c.onEnableCalled = true;

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: Physics, ray queries against the scene's colliders (no simulation).
+using System.Collections.Generic;
 using UnityStandIn;
 
 namespace UnityEngine
@@ -21,20 +22,35 @@ namespace UnityEngine
 		// The colliders in the mask's layers whose bounds come within the radius of the position.
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
-			System.Collections.Generic.List<Collider> found = new System.Collections.Generic.List<Collider>();
-			foreach (GameObject go in Engine.SceneObjects())
+			List<Collider> found = new List<Collider>();
+			foreach (Collider collider in Colliders(layerMask))
 			{
-				foreach (Collider collider in go.GetComponents<Collider>())
+				Bounds bounds = collider.bounds;
+				Vector3 closest = Vector3.Max(bounds.min, Vector3.Min(bounds.max, position));
+				if ((closest - position).sqrMagnitude <= radius * radius)
 				{
-					Bounds bounds = collider.bounds;
-					Vector3 closest = Vector3.Max(bounds.min, Vector3.Min(bounds.max, position));
-					if (collider.enabled && go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0 && (closest - position).sqrMagnitude <= radius * radius)
-					{
-						found.Add(collider);
-					}
+					found.Add(collider);
 				}
 			}
 			return found.ToArray();
+		}
+
+		// The enabled colliders on active scene objects in the mask's layers.
+		private static IEnumerable<Collider> Colliders(int layerMask)
+		{
+			foreach (GameObject go in Engine.SceneObjects())
+			{
+				if (go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
+				{
+					foreach (Collider collider in go.GetComponents<Collider>())
+					{
+						if (collider.enabled)
+						{
+							yield return collider;
+						}
+					}
+				}
+			}
 		}
 
 		// The nearest collider in the mask's layers whose bounds, grown by the radius, the ray meets within the distance.
@@ -42,21 +58,17 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
-			foreach (GameObject go in Engine.SceneObjects())
+			foreach (Collider collider in Colliders(layerMask))
 			{
-				foreach (Collider collider in go.GetComponents<Collider>())
+				Bounds bounds = collider.bounds;
+				bounds.Expand(radius * 2.0f);
+				float hitDistance;
+				if (bounds.IntersectRay(ray, out hitDistance) && hitDistance <= distance && (!found || hitDistance < hitInfo.distance))
 				{
-					Bounds bounds = collider.bounds;
-					bounds.Expand(radius * 2.0f);
-					float hitDistance;
-					if (collider.enabled && go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0 && bounds.IntersectRay(ray, out hitDistance)
-						&& hitDistance <= distance && (!found || hitDistance < hitInfo.distance))
-					{
-						found = true;
-						hitInfo.distance = Mathf.Max(hitDistance, 0.0f);
-						hitInfo.point = ray.GetPoint(hitInfo.distance);
-						hitInfo.collider = collider;
-					}
+					found = true;
+					hitInfo.distance = Mathf.Max(hitDistance, 0.0f);
+					hitInfo.point = ray.GetPoint(hitInfo.distance);
+					hitInfo.collider = collider;
 				}
 			}
 			return found;
