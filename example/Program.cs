@@ -15,6 +15,13 @@ public static class Program
 		Engine.Layers[8] = Constants.Layers.Disabled;
 		Engine.Layers[9] = Constants.Layers.CharlieTrigger;
 		Engine.Layers[10] = Constants.Layers.Popups;
+		// The project's Script Execution Order: the input first, then what marks it processed while the game is
+		// paused or an ad shows, then the UI, then the other scripts.
+		Engine.ExecutionOrder[typeof(InputManager)] = -300;
+		Engine.ExecutionOrder[typeof(PauseGameControl)] = -200;
+		Engine.ExecutionOrder[typeof(FyberInputBlocker)] = -200;
+		Engine.ExecutionOrder[typeof(UpsightInputBlocker)] = -200;
+		Engine.ExecutionOrder[typeof(UIElement)] = -100;
 
 		Engine.AddScene(0, "Initialisation", BootScene);
 		Engine.AddScene(1, "MainMenu", MenuScene);
@@ -67,6 +74,7 @@ public static class Program
 			Spawn(initialisation.transform, WalletPrefab()),
 			Spawn(initialisation.transform, LevelDataPrefab()),
 			Spawn(initialisation.transform, FyberPrefab()),
+			Spawn(initialisation.transform, UpsightPrefab()),
 		};
 
 		SplashScreenControl splash = Add<SplashScreenControl>("Splash", null);
@@ -202,7 +210,17 @@ public static class Program
 		GameObject fyber = Engine.Prefab("Fyber");
 		fyber.tag = "Fyber";
 		fyber.AddComponent<FyberManager>();
+		fyber.AddComponent<FyberInputBlocker>();
 		return fyber;
+	}
+
+	private static GameObject UpsightPrefab()
+	{
+		GameObject upsight = Engine.Prefab("Upsight");
+		upsight.tag = "Upsight";
+		upsight.AddComponent<UpsightHelper>();
+		upsight.AddComponent<UpsightInputBlocker>();
+		return upsight;
 	}
 
 	// Scene 1, loaded additively by the splash: the menu scene's "Start" object with its audio listener.

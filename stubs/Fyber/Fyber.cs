@@ -1,4 +1,5 @@
-// Stand-in for the Fyber ads SDK (FyberPlugin): starts, fills every ad request, and plays each ad to the end; answers arrive on later frames.
+// Stand-in for the Fyber ads SDK (FyberPlugin): starts, fills every ad request (or none, under its NoFill setting),
+// and plays each ad to the end; answers arrive on later frames.
 using System;
 
 namespace FyberPlugin
@@ -12,6 +13,9 @@ namespace FyberPlugin
 	// Builder returned by Fyber.With; Start hands back the settings it was started with.
 	public class Fyber
 	{
+		// Stand-in setting: a network with nothing to show, under which every request answers that no ad is available.
+		public static bool NoFill;
+
 		private readonly string appId;
 		private string securityToken;
 		private bool manualPrecaching;
@@ -68,10 +72,21 @@ namespace FyberPlugin
 		public static event Action<Ad> AdStarted;
 		public static event Action<AdResult> AdFinished;
 
-		internal static void RaiseAdAvailable(Ad ad)
+		// The answer to a request, on the next frame: a fresh ad of the format, or none under NoFill.
+		internal static void Answer(AdFormat format)
 		{
-			Action<Ad> handler = AdAvailable;
-			if (handler != null) handler(ad);
+			Ad ad = new Ad(format);
+			UnityStandIn.Engine.Post(() =>
+			{
+				if (Fyber.NoFill)
+				{
+					if (AdNotAvailable != null) AdNotAvailable(format);
+				}
+				else if (AdAvailable != null)
+				{
+					AdAvailable(ad);
+				}
+			});
 		}
 
 		internal static void RaiseAdStarted(Ad ad)
@@ -98,7 +113,10 @@ namespace FyberPlugin
 			AdFormat = adFormat;
 		}
 
-		// Shows the ad: AdStarted arrives on the next frame, AdFinished (watched to the end) on the frame after.
+		// Seconds of real time that an ad plays.
+		private const float PlaySeconds = 1.0f;
+
+		// Shows the ad: AdStarted arrives on the next frame, AdFinished (watched to the end) once it has played.
 		// An ad plays once; starting it again does nothing.
 		public void Start()
 		{
@@ -107,7 +125,14 @@ namespace FyberPlugin
 			UnityStandIn.Engine.Post(() =>
 			{
 				FyberCallback.RaiseAdStarted(this);
-				UnityStandIn.Engine.Post(() => FyberCallback.RaiseAdFinished(new AdResult(AdFormat, "CLOSE_FINISHED")));
+				float end = UnityEngine.Time.realtimeSinceStartup + PlaySeconds;
+				Action play = null;
+				play = () =>
+				{
+					if (UnityEngine.Time.realtimeSinceStartup < end) UnityStandIn.Engine.Post(play);
+					else FyberCallback.RaiseAdFinished(new AdResult(AdFormat, "CLOSE_FINISHED"));
+				};
+				UnityStandIn.Engine.Post(play);
 			});
 		}
 	}
@@ -134,7 +159,6 @@ namespace FyberPlugin
 		}
 	}
 
-	// Every request is filled: AdAvailable with a fresh ad of the format arrives on the next frame.
 	public class RewardedVideoRequester
 	{
 		public bool NotifiesUserOnCompletion { get; private set; }
@@ -154,8 +178,7 @@ namespace FyberPlugin
 
 		public void Request()
 		{
-			Ad ad = new Ad(AdFormat.VIDEO);
-			UnityStandIn.Engine.Post(() => FyberCallback.RaiseAdAvailable(ad));
+			FyberCallback.Answer(AdFormat.VIDEO);
 		}
 	}
 
@@ -170,8 +193,7 @@ namespace FyberPlugin
 
 		public void Request()
 		{
-			Ad ad = new Ad(AdFormat.INTERSTITIAL);
-			UnityStandIn.Engine.Post(() => FyberCallback.RaiseAdAvailable(ad));
+			FyberCallback.Answer(AdFormat.INTERSTITIAL);
 		}
 	}
 

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: AnimationState, the play head of one clip in an Animation.
+using System;
 namespace UnityEngine
 {
 	public class AnimationState : TrackedReference
@@ -10,11 +11,13 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1.0f;
 		public int layer;
+		public WrapMode wrapMode;
 
 		internal AnimationState(AnimationClip clip, string name)
 		{
 			stateClip = clip;
 			stateName = name;
+			wrapMode = clip != null ? clip.wrapMode : WrapMode.Once;
 		}
 
 		public string name
@@ -54,7 +57,8 @@ namespace UnityEngine
 			set { speed = value * length; }
 		}
 
-		// One frame of the default Once wrap mode: the state stops at either end of the clip, and its time stays there.
+		// One frame of the state's wrap mode: at either end of the clip, Once stops the state with its time there,
+		// Loop starts it over, and ClampForever keeps it enabled at the end.
 		internal void Advance(float deltaTime)
 		{
 			if (!enabled || speed == 0.0f)
@@ -63,15 +67,14 @@ namespace UnityEngine
 			}
 			time += deltaTime * speed;
 			float l = length;
-			if (speed > 0.0f && time >= l)
+			if (wrapMode == WrapMode.Loop && l > 0.0f)
 			{
-				time = l;
-				enabled = false;
+				time -= l * (float)Math.Floor(time / l);
 			}
-			else if (speed < 0.0f && time <= 0.0f)
+			else if ((speed > 0.0f && time >= l) || (speed < 0.0f && time <= 0.0f))
 			{
-				time = 0.0f;
-				enabled = false;
+				time = speed > 0.0f ? l : 0.0f;
+				enabled = wrapMode == WrapMode.ClampForever;
 			}
 		}
 	}

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -55,6 +56,9 @@ namespace UnityStandIn
 			null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
 		// When set, each log line is also written to the console as it comes.
 		public static bool EchoLog;
+		// The project's Script Execution Order: a script type's place (default 0) in Awake to Start, Update,
+		// LateUpdate and FixedUpdate; the lower goes first, and ties keep the order the parts came in.
+		public static Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
 		// Registers a scene under its build index and name; build creates its objects and sets their fields as the inspector would.
 		public static void AddScene(int buildIndex, string name, Action build)
@@ -94,11 +98,21 @@ namespace UnityStandIn
 			}
 		}
 
-		// Sends OnApplicationPause to every script, as a device does when the game goes to the background and back.
+		// Sends OnApplicationFocus and OnApplicationPause to every script, as a device does when the game goes to
+		// the background (focus lost, then paused) and back (resumed, then focused).
 		public static void SetPaused(bool paused)
 		{
 			running++;
-			SendToAll("OnApplicationPause", paused);
+			if (paused)
+			{
+				SendToAll("OnApplicationFocus", false);
+				SendToAll("OnApplicationPause", true);
+			}
+			else
+			{
+				SendToAll("OnApplicationPause", false);
+				SendToAll("OnApplicationFocus", true);
+			}
 			running--;
 		}
 
@@ -121,7 +135,7 @@ namespace UnityStandIn
 			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
 				Time.StepFixed();
-				foreach (Component c in live.ToArray())
+				foreach (Component c in Ordered())
 				{
 					if (IsRunning(c))
 					{
@@ -174,9 +188,22 @@ namespace UnityStandIn
 			return !c.destroyed && c.onEnableCalled;
 		}
 
+		// The live parts in the project's execution order.
+		private static Component[] Ordered()
+		{
+			return live.OrderBy(Order).ToArray();
+		}
+
+		private static int Order(Component c)
+		{
+			int order;
+			ExecutionOrder.TryGetValue(c.GetType(), out order);
+			return order;
+		}
+
 		private static void RunStarts()
 		{
-			foreach (Component c in live.ToArray())
+			foreach (Component c in Ordered())
 			{
 				if (c is MonoBehaviour && !c.started && IsRunning(c))
 				{
@@ -188,7 +215,7 @@ namespace UnityStandIn
 
 		private static void SendToStarted(string methodName)
 		{
-			foreach (Component c in live.ToArray())
+			foreach (Component c in Ordered())
 			{
 				if (c is MonoBehaviour && c.started && IsRunning(c))
 				{
@@ -245,15 +272,23 @@ namespace UnityStandIn
 			return null;
 		}
 
+		// The parts of the objects that wait, with their children's, wake in the project's execution order.
 		private static void AwakePending()
 		{
 			while (unawoken.Count > 0)
 			{
-				GameObject[] pending = unawoken.ToArray();
-				unawoken.Clear();
-				foreach (GameObject go in pending)
+				List<GameObject> pending = new List<GameObject>();
+				foreach (GameObject go in unawoken.ToArray())
 				{
-					Refresh(go);
+					if (!go.destroyed && !IsAsset(go) && !pending.Contains(go))
+					{
+						Collect(go, pending);
+					}
+				}
+				unawoken.Clear();
+				foreach (Component c in pending.SelectMany(go => go.components.ToArray()).Distinct().OrderBy(Order).ToArray())
+				{
+					RefreshPart(c);
 				}
 			}
 		}
@@ -267,46 +302,51 @@ namespace UnityStandIn
 			{
 				return;
 			}
-			bool mayAwake = running > 0 && building == 0;
 			foreach (Component c in go.components.ToArray())
 			{
-				if (c.destroyed)
-				{
-					continue;
-				}
-				if (!c.awoken && go.activeInHierarchy)
-				{
-					if (!mayAwake)
-					{
-						if (!unawoken.Contains(go))
-						{
-							unawoken.Add(go);
-						}
-						continue;
-					}
-					c.awoken = true;
-					live.Add(c);
-					Call(c, "Awake");
-				}
-				bool shouldEnable = c.awoken && c.IsEnabled && go.activeInHierarchy;
-				if (shouldEnable && !c.onEnableCalled)
-				{
-					c.onEnableCalled = true;
-					Call(c, "OnEnable");
-				}
-				else if (!shouldEnable && c.onEnableCalled)
-				{
-					c.onEnableCalled = false;
-					Call(c, "OnDisable");
-					if (!go.activeInHierarchy)
-					{
-						StopCoroutines(c as MonoBehaviour);
-					}
-				}
+				RefreshPart(c);
 			}
 			foreach (Transform child in go.transform.children.ToArray())
 			{
 				Refresh(child.gameObject);
+			}
+		}
+
+		private static void RefreshPart(Component c)
+		{
+			GameObject go = c.owner;
+			if (c.destroyed)
+			{
+				return;
+			}
+			if (!c.awoken && go.activeInHierarchy)
+			{
+				if (running == 0 || building > 0)
+				{
+					if (!unawoken.Contains(go))
+					{
+						unawoken.Add(go);
+					}
+					return;
+				}
+				c.awoken = true;
+				live.Add(c);
+				Call(c, "Awake");
+			}
+			bool shouldEnable = c.awoken && c.IsEnabled && go.activeInHierarchy;
+			if (shouldEnable && !c.onEnableCalled)
+			{
+				c.onEnableCalled = true;
+				Call(c, "OnEnable");
+			}
+			else if (!shouldEnable && c.onEnableCalled)
+			{
+				c.onEnableCalled = false;
+				Call(c, "OnDisable");
+				if (!go.activeInHierarchy)
+				{
+					StopCoroutines(c as MonoBehaviour);
+				}
 			}
 		}
 
@@ -429,7 +469,9 @@ namespace UnityStandIn
 			foreach (MethodInfo m in Methods(c.GetType(), methodName))
 			{
 				ParameterInfo[] parameters = m.GetParameters();
-				bool fits = parameters.Length == 0 || (value == null ? !parameters[0].ParameterType.IsValueType || parameters[0].HasDefaultValue : parameters[0].ParameterType.IsInstanceOfType(value));
+				Type type = parameters.Length == 1 ? parameters[0].ParameterType : null;
+				// As the engine's reflection call, an integer goes to an enum of its underlying type.
+				bool fits = type == null || (value == null ? !type.IsValueType || parameters[0].HasDefaultValue : type.IsInstanceOfType(value) || (type.IsEnum && Enum.GetUnderlyingType(type) == value.GetType()));
 				if (fits && (chosen == null || (parameters.Length == 1) == (value != null)))
 				{
 					chosen = m;
@@ -443,7 +485,7 @@ namespace UnityStandIn
 			if (chosen.GetParameters().Length == 1)
 			{
 				ParameterInfo p = chosen.GetParameters()[0];
-				args = new object[] { value ?? (p.HasDefaultValue ? p.DefaultValue : null) };
+				args = new object[] { value == null ? (p.HasDefaultValue ? p.DefaultValue : null) : p.ParameterType.IsEnum ? Enum.ToObject(p.ParameterType, value) : value };
 			}
 			try
 			{

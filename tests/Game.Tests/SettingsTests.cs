@@ -70,30 +70,57 @@ public class SettingsTests
 		Assert.Equal(1, GameModeManager.GetDifficultyCount());
 	}
 
+	// FyberManager and the popups it shows its waits and answers on.
+	internal static UIMenuManager Ads()
+	{
+		World.Add<DeltaRealtime>("Realtime");
+		UIMenuManager popups = World.Add<UIMenuManager>("Popups");
+		popups.mainUIMenuManager = false;
+		popups.menus = new[] { World.Add<UIMenu>("LoadingPopup"), World.Add<UIMenu>("GenericPopup") };
+		foreach (UIMenu popup in popups.menus)
+		{
+			popup.transitions = new UIMenu.UIMenuTransition[0];
+			popup.gameObject.AddComponent<GenericPopup>();
+		}
+		popups.menusPrefabs = new GameObject[0];
+		popups.gameObject.AddComponent<UIPopupMananger>();
+		World.Add<FyberManager>("Fyber");
+		return popups;
+	}
+
 	// A rewarded video shown through FyberManager waits for an ad behind the loading popup, plays it, and on a
 	// finished ad runs the reward callback, not the cancel one.
 	[Fact]
 	public void RewardedVideoRunsTheRewardCallback()
 	{
-		World.Start(() =>
-		{
-			World.Add<DeltaRealtime>("Realtime");
-			UIMenu loading = World.Add<UIMenu>("LoadingPopup");
-			loading.transitions = new UIMenu.UIMenuTransition[0];
-			loading.gameObject.AddComponent<GenericPopup>();
-			UIMenuManager popups = World.Add<UIMenuManager>("Popups");
-			popups.mainUIMenuManager = false;
-			popups.menus = new[] { loading };
-			popups.menusPrefabs = new GameObject[0];
-			popups.gameObject.AddComponent<UIPopupMananger>();
-			World.Add<FyberManager>("Fyber");
-		});
+		World.Start(() => Ads());
 		bool rewarded = false, cancelled = false;
 		FyberManager.ShowRewardedVideoAd("continue", () => rewarded = true, () => cancelled = true);
-		World.Run(1.0f);
+		World.Run(1.5f);
 
 		Assert.True(rewarded);
 		Assert.False(cancelled);
 		Assert.False(World.ErrorLogged());
+	}
+
+	// With no ad to fill the request, the wait ends in the "no videos" popup; its YES tries again, and with
+	// an ad there the retry runs the reward callback.
+	[Fact]
+	public void RewardedVideoWithNoFillOffersARetry()
+	{
+		UIMenuManager popups = null;
+		World.Start(() => popups = Ads());
+		FyberPlugin.Fyber.NoFill = true;
+		bool rewarded = false, cancelled = false;
+		FyberManager.ShowRewardedVideoAd("continue", () => rewarded = true, () => cancelled = true);
+		World.Run(0.5f);
+		Assert.Equal("GenericPopup", popups.GetCurrentMenu().name);
+		Assert.False(rewarded || cancelled);
+
+		FyberPlugin.Fyber.NoFill = false;
+		popups.GetCurrentMenu().GetComponent<GenericPopup>().RightPressed();
+		World.Run(1.5f);
+		Assert.True(rewarded);
+		Assert.False(cancelled);
 	}
 }

@@ -10,8 +10,14 @@ public class UITests
 		return new Vector2(Screen.width * 0.5f + 72.0f * x, Screen.height * 0.5f + 72.0f * y);
 	}
 
+	// The project's Script Execution Order, as the example sets it, and the input and UI camera the UI rests on.
 	private static void UI()
 	{
+		Engine.ExecutionOrder[typeof(InputManager)] = -300;
+		Engine.ExecutionOrder[typeof(PauseGameControl)] = -200;
+		Engine.ExecutionOrder[typeof(FyberInputBlocker)] = -200;
+		Engine.ExecutionOrder[typeof(UpsightInputBlocker)] = -200;
+		Engine.ExecutionOrder[typeof(UIElement)] = -100;
 		World.Add<InputManager>("Input").inputType = InputManager.InputType.TouchInput;
 		World.Add<DeltaRealtime>("Realtime");
 		Camera uiCamera = World.Add<Camera>("UI Camera");
@@ -104,6 +110,45 @@ public class UITests
 		Assert.Same(main, manager.GetCurrentMenu());
 		Assert.True(main.gameObject.activeSelf);
 		Assert.False(next.gameObject.activeSelf);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// While a rewarded video plays, its input blocker, made after the UI, takes the frame's input before the
+	// button sees it: a tap does nothing. Once the video is over, the same tap works.
+	[Fact]
+	public void TapDuringRewardedVideoDoesNothing()
+	{
+		StatCounter taps = null;
+		World.Start(() =>
+		{
+			UI();
+			taps = World.Add<StatCounter>("Taps");
+			Button(null, taps.gameObject, "Increment");
+			SettingsTests.Ads().gameObject.AddComponent<FyberInputBlocker>();
+		});
+		FyberManager.ShowRewardedVideoAd("continue", null, null);
+		World.Run(0.2f);
+		Tap(At(0, 0));
+		Assert.Equal(0, taps.Count);
+		World.Run(1.0f);
+		Tap(At(0, 0));
+		Assert.Equal(1, taps.Count);
+	}
+
+	// A mode button's invoker passes its mode as an Int to GameModeSelector.SetMode, which selects that mode.
+	[Fact]
+	public void ModeButtonSelectsItsMode()
+	{
+		World.Start(() =>
+		{
+			UI();
+			World.Add<GameModeManager>("Modes").modeSettings = new GameModeSettings[0];
+			Invoker.Call call = Button(null, World.Add<GameModeSelector>("Selector").gameObject, "SetMode").onTappedEvent.calls[0];
+			call.argumentType = Invoker.ArgumentType.Int;
+			call.intArgument = (int)GameModes.Survival;
+		});
+		Tap(At(0, 0));
+		Assert.Equal(GameModes.Survival, GameModeManager.GetGameMode());
 		Assert.False(World.ErrorLogged());
 	}
 
