@@ -48,4 +48,12 @@ public class Equipment : MonoBehaviour
 			SendMessage("OnDequip", SendMessageOptions.DontRequireReceiver);
 		}
 	}
+	
+	/// <summary>
+	/// The owned item's store row was tapped.
+	/// </summary>
+	void OnStoreItemSelected(StoreItem storeItem)
+	{
+		Equip(true);
+	}
 }

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Hit points of the player, an enemy or a hostage. Each hit sends OnDamaged to this object; the hit
 /// that empties it also sends OnKill (gameOver when this is the player) to this object and to its kill
-/// listeners. It is full again when spawned from the pool or when the player respawns.
+/// listeners, and an enemy's adds one to the scene's body count. It is full again when spawned from
+/// the pool or when the player respawns.
 /// </summary>
 public class Health : MonoBehaviour
 {
@@ -66,6 +67,12 @@ public class Health : MonoBehaviour
 			for (int i = 0; i < killListeners.Count; i++)
 			{
 				killListeners[i].SendMessage("OnKill", gameOver, SendMessageOptions.DontRequireReceiver);
+			}
+			
+			GameObject bodyCounter = CachedUniqueTagObjectMap.GetObject("BodyCounter");
+			if (gameObject.tag == "Charlie" && bodyCounter != null)
+			{
+				bodyCounter.GetComponent<StatCounter>().Increment();
 			}
 		}
 	}

@@ -16,4 +16,18 @@ public class PlayerShooting : MonoBehaviour
 	{
 		currentGun.gameObject.SetActive(true);
 	}
+	
+	/// <summary>
+	/// Called by the HUD's grenade button: puts the gun away and hands control to PlayersGrenade,
+	/// which hands it back with SwapBackToGun after the throw.
+	/// </summary>
+	public void SwapToGrenade()
+	{
+		enabled = false;
+		currentGun.gameObject.SetActive(false);
+		
+		PlayersGrenade grenade = GetComponent<PlayersGrenade>();
+		grenade.enabled = true;
+		grenade.SpawnGrenade();
+	}
 }

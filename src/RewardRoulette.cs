@@ -277,7 +277,7 @@ public class RewardRoulette : MonoBehaviour
 	public void SpinAgainPressed()
 	{
 		// When coins are short and none are held, a coin pack purchase is offered instead.
-		// SpinAgainPurchased is then expected to restart the spin.
+		// Once the coins are there, the next press restarts the spin through SpinAgainPurchased.
 		if (spinAgain.GetCost() > Wallet.GetCoins() && spinAgain.GetQuantity() <= 0)
 		{
 			if (coinsStoreItem.SaleItemValid)
@@ -287,7 +287,7 @@ public class RewardRoulette : MonoBehaviour
 		}
 		else
 		{
-			spinAgain.UseItem();
+			SpinAgainPurchased(spinAgain);
 		}
 	}
 	

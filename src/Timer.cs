@@ -195,7 +195,7 @@ public class Timer : MonoBehaviour
 					--runningRepeatCount;
 					elapseTime += timeLimit;
 				}
-				else if(repeatCount == 0)
+				else if(runningRepeatCount == 0)
 				{
 					StopTimer();		
 				}

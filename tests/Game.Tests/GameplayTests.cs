@@ -5,7 +5,8 @@ using Xunit;
 public class GameplayTests
 {
 	// A grenade readied by the grenade button, aimed by a touch and thrown as the touch ends lands on
-	// the touched point at the end of its flight and explodes when its fuse burns down.
+	// the touched point at the end of its flight and explodes when its fuse burns down; the button then
+	// readies another, which explodes too.
 	[Fact]
 	public void ThrownGrenadeFollowsTheArcAndExplodesAfterItsFuse()
 	{
@@ -15,11 +16,13 @@ public class GameplayTests
 		Grenade fuse = shellPrefab.AddComponent<Grenade>();
 		fuse.fuseTime = 1.0f;
 		fuse.explosionEffect = explosion;
+		explosion.tag = "Explosion";
 		GameObject line = Engine.Prefab("Trajectory");
 		line.AddComponent<LineRenderer>();
 		line.AddComponent<TrajectoryLine>();
 		PlayersGrenade thrower = null;
 		GameObject gun = null;
+		InvokerComponent button = null;
 		World.Start(() =>
 		{
 			World.Add<InputManager>("Input").inputType = InputManager.InputType.TouchInput;
@@ -34,17 +37,20 @@ public class GameplayTests
 			animation.animations.clips = new[] { new AnimationClip { name = "Throw", length = 0.8f } };
 			gun = new GameObject("Gun");
 			gun.transform.parent = player.transform;
-			gun.SetActive(false);
 			player.AddComponent<PlayerShooting>().currentGun = gun.AddComponent<PlayerGun>();
 			thrower = player.AddComponent<PlayersGrenade>();
+			thrower.enabled = false;
 			thrower.cam = cam;
 			thrower.maxDistance = 10;
 			thrower.grenade = new BallisticShellParameters();
 			thrower.grenade.shellPrefab = shellPrefab;
 			thrower.grenade.trajectoryLinePrefab = line;
 			thrower.grenade.flightTime = 1.0f;
+			button = World.Add<InvokerComponent>("Grenade Button");
+			button.invoker.calls = new[] { new Invoker.Call { target = player, methodName = "SwapToGrenade" } };
 		});
-		thrower.SpawnGrenade();
+		button.Fire();
+		Assert.False(gun.activeSelf);
 		World.Run(0.3f);
 		GameObject shell = thrower.grenade.ShellInstance;
 		Touch touch = new Touch { position = new Vector2(Screen.width / 2, Screen.height / 2), phase = TouchPhase.Began };
@@ -71,6 +77,20 @@ public class GameplayTests
 		// The throw is over: the gun is back and the grenade control off.
 		Assert.True(gun.activeSelf);
 		Assert.False(thrower.enabled);
+
+		// The button readies a second grenade, thrown the same way.
+		button.Fire();
+		World.Run(0.3f);
+		touch.phase = TouchPhase.Began;
+		Input.touches = new[] { touch };
+		World.Run(0.4f);
+		touch.phase = TouchPhase.Ended;
+		Input.touches = new[] { touch };
+		World.Run(World.Frame);
+		Input.touches = new Touch[0];
+		World.Run(1.05f);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Explosion").Length);
+		Assert.True(gun.activeSelf);
 		Assert.False(World.ErrorLogged());
 	}
 
@@ -120,6 +140,67 @@ public class GameplayTests
 		Assert.False(trigger.activeSelf);
 		Assert.False(zone.enabled);
 		Assert.Equal(PlayerMovement.MovementState.Running, heroState);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// Each enemy killed counts on the body counter, and the kill that reaches a mode's threshold unlocks
+	// its button on the mode select menu.
+	[Fact]
+	public void EnemyKillsUnlockAMode()
+	{
+		GameObject charlie = Engine.Prefab("Charlie");
+		charlie.tag = "Charlie";
+		charlie.AddComponent<Health>();
+		ModeSelectUnlockItem timebomb = null;
+		World.Start(() =>
+		{
+			StoreItem unlock = World.Add<StoreItem>("Unlock Modes");
+			unlock.storeItemID = "unlock_modes";
+			unlock.transform.parent = World.Add<Store>("Store").transform;
+			StatCounter bodies = World.Add<StatCounter>("Body Counter");
+			bodies.tag = "BodyCounter";
+			bodies.statID = StatisticsManager.StatID.BodyCount;
+			timebomb = World.Add<ModeSelectUnlockItem>("Timebomb");
+			timebomb.unlockText = World.Add<MeshRenderer>("Kills To Unlock").gameObject.AddComponent<TextMesh>();
+			timebomb.scoreText = World.Add<MeshRenderer>("Score");
+			timebomb.uiElement = World.Add<UIElement>("Button");
+			timebomb.lockedUIIElement = World.Add<UIElement>("Locked Button");
+		});
+		Assert.Equal("250 kills to unlock", timebomb.unlockText.text);
+		Assert.Equal(UIElement.UIElementState.Disabled, timebomb.uiElement.State);
+		for (int kills = 0; kills < 250; kills++)
+		{
+			GameObject enemy = ObjectPoolManager.InstantiatePooled(charlie, Vector3.zero, Quaternion.identity);
+			enemy.GetComponent<Health>().TakeDamage(100.0f, false);
+			ObjectPoolManager.DestroyPooled(enemy);
+		}
+		// The mode select menu shown again.
+		timebomb.gameObject.SetActive(false);
+		timebomb.gameObject.SetActive(true);
+		World.Run(World.Frame);
+		Assert.Equal(string.Empty, timebomb.unlockText.text);
+		Assert.Equal(UIElement.UIElementState.Normal, timebomb.uiElement.State);
+		Assert.Equal(UIElement.UIElementState.Disabled, timebomb.lockedUIIElement.State);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A timer set to repeat twice fires when its time is up and on each of its two repeats, then stops.
+	[Fact]
+	public void TimerWithTwoRepeatsFiresThreeTimes()
+	{
+		StatCounter fired = null;
+		World.Start(() =>
+		{
+			Timer timer = World.Add<Timer>("Timer");
+			timer.useTimeLimit = true;
+			timer.timeLimit = 0.5f;
+			timer.repeatCount = 2;
+			fired = timer.gameObject.AddComponent<StatCounter>();
+			timer.onElapesed = timer.gameObject.AddComponent<InvokerComponent>();
+			timer.onElapesed.invoker.calls = new[] { new Invoker.Call { target = timer.gameObject, methodName = "Increment" } };
+		});
+		World.Run(11.0f);
+		Assert.Equal(3, fired.Count);
 		Assert.False(World.ErrorLogged());
 	}
 
