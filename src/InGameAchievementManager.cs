@@ -90,6 +90,10 @@ public class InGameAchievementManager : MonoBehaviour
 			if (onAchievementCompleted != null)
 				onAchievementCompleted();
 
+			// A completed mini goal raises the rank; the last one open also shows that all are complete.
+			if (achievement.achievementType == InGameAchievement.AchievementType.MiniGoal)
+				RankManager.IncreaseRank(!System.Array.Exists(instance.achievements, other => other.achievementType == InGameAchievement.AchievementType.MiniGoal && !other.IsComplete()));
+
 			SaveGameManager.Trigger(SaveGameManager.onAchievementCompletedEvent);
 		}
 	}

@@ -110,6 +110,71 @@ public class AchievementTests
 		Assert.False(World.ErrorLogged());
 	}
 
+	static StatCounter rankXP;
+	static PromotionPopup promotion;
+	static MiniGoalsComplete allComplete;
+
+	// The boot scene with "community" and "share" as its two mini goals, the statistics holding the player's rank
+	// (RankXP, kept across levels), the promotion pop-up and the screen for all mini goals complete.
+	static void RankScene()
+	{
+		AchievementScene();
+		community.achievementType = share.achievementType = InGameAchievement.AchievementType.MiniGoal;
+		World.Add<InputManager>("Input");
+		World.Add<DeltaRealtime>("Realtime");
+		rankXP = World.Add<StatCounter>("Rank");
+		rankXP.statID = StatisticsManager.StatID.RankXP;
+		rankXP.resetOnLevelLoad = false;
+		World.Add<StatisticsManager>("Statistics").stats = new[] { rankXP };
+		promotion = World.Add<PromotionPopup>("Promotion");
+		promotion.slideOnOff = Slide(promotion, out promotion.rankTitleText, out promotion.medalRenderer);
+		promotion.rankUpAnimation = promotion.animation.clip;
+		promotion.gameObject.AddComponent<AudioSource>();
+		promotion.emitOnce = promotion.gameObject.AddComponent<SharedParticleEmitter>();
+		promotion.emitOnce.particleEffect = Engine.Prefab("Sparks");
+		allComplete = World.Add<MiniGoalsComplete>("Mini Goals Complete");
+		allComplete.slideOnOff = Slide(allComplete, out allComplete.rankTitleText, out allComplete.medalRenderer);
+	}
+
+	static SlideOnOff Slide(Component screen, out TextMesh title, out Renderer medal)
+	{
+		Animation animation = Clip(screen);
+		SlideOnOff slide = screen.gameObject.AddComponent<SlideOnOff>();
+		animation.AddClip(slide.slideOn = new AnimationClip { name = "On", length = 0.5f }, "On");
+		animation.AddClip(slide.slideOff = new AnimationClip { name = "Off", length = 0.5f }, "Off");
+		title = World.Add<TextMesh>("Title");
+		medal = World.Add<MeshRenderer>("Medal");
+		medal.sharedMaterial = new Material();
+		return slide;
+	}
+
+	// Each mini goal completed raises the rank by one and promotes the player from the old rank's name and medal to
+	// the new one's; the last one also shows that all the mini goals are complete, at the new rank. The rank is
+	// saved with the statistics, so the next run starts there.
+	[Fact]
+	public void CompletedMiniGoalsRaiseRankAndShowPromotion()
+	{
+		string dataPath = World.Start(RankScene);
+		World.Run(0.1f);
+		foreach (InGameAchievement miniGoal in new[] { community, share })
+		{
+			InGameAchievementManager.ReportAchievement(miniGoal.achievementID, 2);
+			World.Run(0.1f);
+			Assert.Equal(RankManager.GetRankName(rankXP.Count - 1), promotion.rankTitleText.text);
+			Assert.Equal(miniGoal == share, allComplete.rankTitleText.text == "RANK 3");
+			World.Run(5.0f);
+			Assert.Equal(RankManager.GetRankName(rankXP.Count), promotion.rankTitleText.text);
+			Assert.Equal("RankMedals/" + rankXP.Count, promotion.medalRenderer.material.GetTexture("_MainTex").name);
+		}
+		Assert.Equal(2, rankXP.Count);
+		Assert.Equal("RankMedals/2", allComplete.medalRenderer.material.GetTexture("_MainTex").name);
+
+		World.Start(RankScene, dataPath);
+		World.Run(0.1f);
+		Assert.Equal(2, rankXP.Count);
+		Assert.False(World.ErrorLogged());
+	}
+
 	static PersistantLevelDataManager levels;
 
 	// A story chapter of a briefing and one level (scene 1), whose board is "chapter_000", and the leaderboard
