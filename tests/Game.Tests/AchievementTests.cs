@@ -140,7 +140,7 @@ public class AchievementTests
 	{
 		Animation animation = Clip(screen);
 		SlideOnOff slide = screen.gameObject.AddComponent<SlideOnOff>();
-		animation.AddClip(slide.slideOn = new AnimationClip { name = "On", length = 0.5f }, "On");
+		animation.AddClip(slide.slideOn = new AnimationClip { name = "On", length = 0.5f, wrapMode = WrapMode.ClampForever }, "On");
 		animation.AddClip(slide.slideOff = new AnimationClip { name = "Off", length = 0.5f }, "Off");
 		title = World.Add<TextMesh>("Title");
 		medal = World.Add<MeshRenderer>("Medal");

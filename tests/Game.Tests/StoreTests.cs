@@ -166,7 +166,7 @@ public class StoreTests
 			animation.AddClip(roulette.spinAnimation, "Spin");
 			animation.AddClip(roulette.rewardAnimation, "Reward");
 			roulette.slideOnOff = animation.gameObject.AddComponent<SlideOnOff>();
-			roulette.slideOnOff.slideOn = new AnimationClip { name = "SlideOn", length = 0.5f };
+			roulette.slideOnOff.slideOn = new AnimationClip { name = "SlideOn", length = 0.5f, wrapMode = WrapMode.ClampForever };
 			roulette.slideOnOff.automaticSlideOff = false;
 			animation.AddClip(roulette.slideOnOff.slideOn, "SlideOn");
 			roulette.emitOnce = World.Add<SharedParticleEmitter>("Sparks");
