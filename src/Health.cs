@@ -69,8 +69,8 @@ public class Health : MonoBehaviour
 				killListeners[i].SendMessage("OnKill", gameOver, SendMessageOptions.DontRequireReceiver);
 			}
 			
-			GameObject bodyCounter = CachedUniqueTagObjectMap.GetObject("BodyCounter");
-			if (gameObject.tag == "Charlie" && bodyCounter != null)
+			GameObject bodyCounter = gameObject.tag == "Charlie" ? CachedUniqueTagObjectMap.GetObject("BodyCounter") : null;
+			if (bodyCounter != null)
 			{
 				bodyCounter.GetComponent<StatCounter>().Increment();
 			}

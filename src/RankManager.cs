@@ -24,8 +24,8 @@ public static class RankManager
 		if (promotionPopup != null)
 			promotionPopup.StartCoroutine(promotionPopup.RankUp(rankXP.Count - 1, rankXP.Count));
 
-		MiniGoalsComplete miniGoalsCompleteScreen = Object.FindObjectOfType(typeof(MiniGoalsComplete)) as MiniGoalsComplete;
-		if (miniGoalsComplete && miniGoalsCompleteScreen != null)
+		MiniGoalsComplete miniGoalsCompleteScreen = miniGoalsComplete ? Object.FindObjectOfType(typeof(MiniGoalsComplete)) as MiniGoalsComplete : null;
+		if (miniGoalsCompleteScreen != null)
 			miniGoalsCompleteScreen.StartCoroutine(miniGoalsCompleteScreen.Show(rankXP.Count));
 	}
 
