@@ -123,4 +123,30 @@ public class SettingsTests
 		Assert.True(rewarded);
 		Assert.False(cancelled);
 	}
+
+	// The more-games button's call on the Upsight object puts the Moregames content up, and its game pauser
+	// pauses the game (time and sound) while it shows; dismissing the content resumes the game.
+	[Fact]
+	public void MoreGamesContentPausesTheGameUntilDismissed()
+	{
+		UpsightHelper upsight = null;
+		World.Start(() =>
+		{
+			upsight = World.Add<UpsightHelper>("Upsight");
+			upsight.tag = "Upsight";
+			upsight.gameObject.AddComponent<UpsightGamePauser>();
+		});
+		upsight.MoreGamesEntered();
+		World.Run(0.1f);
+		Assert.Equal(new[] { "Moregames" }, UpsightManager.DisplayedBillboards);
+		Assert.True(PauseGameControl.Paused);
+		Assert.Equal(0.0f, Time.timeScale);
+		Assert.True(AudioListener.pause);
+
+		UpsightManager.DismissBillboard();
+		World.Run(0.1f);
+		Assert.False(PauseGameControl.Paused);
+		Assert.Equal(1.0f, Time.timeScale);
+		Assert.False(AudioListener.pause);
+	}
 }
