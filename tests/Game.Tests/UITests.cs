@@ -262,4 +262,112 @@ public class UITests
 		World.Run(0.1f);
 		Assert.Equal("15", digits.text);
 	}
+
+	// The default language's plural picks the form by count, and several values fill the [INSERT] tags in turn.
+	[Fact]
+	public void PluralAndInsertStringsAreFilled()
+	{
+		World.Start(() => { });
+		Assert.Equal("0 missions", LocalisationManager.GetPluralString(0, "PLURAL_MISSION"));
+		Assert.Equal("1 mission", LocalisationManager.GetPluralString(1, "PLURAL_MISSION"));
+		Assert.Equal("3 missions", LocalisationManager.GetPluralString(3, "PLURAL_MISSION"));
+		Assert.Equal("Mission 2 of 5", LocalisationManager.InsertValueString("Mission [INSERT] of [INSERT]", "2", "5"));
+	}
+
+	// A popup fits its long sentence into 2.6 units: it breaks the text at spaces so that no line is wider.
+	// Each glyph of the font is 10 wide, so at character size 0.1 it takes 0.1 units.
+	[Fact]
+	public void PopupWrapsItsTextToItsWidth()
+	{
+		TextMesh info = null;
+		World.Start(() =>
+		{
+			UIMenu menu = World.Add<UIMenu>("GenericPopup");
+			menu.transitions = new UIMenu.UIMenuTransition[0];
+			info = World.Add<TextMesh>("Info");
+			info.transform.parent = menu.transform;
+			info.font = new Font();
+			info.characterSize = 0.1f;
+			menu.gameObject.AddComponent<GenericPopup>().info = info;
+			UIMenuManager popups = World.Add<UIMenuManager>("Popups");
+			popups.mainUIMenuManager = false;
+			popups.menus = new[] { menu };
+			popups.menusPrefabs = new GameObject[0];
+			popups.gameObject.AddComponent<UIPopupMananger>();
+		});
+		string sentence = "Finish a sponsored video to claim your free spin and another one tomorrow.";
+		GenericPopup.GetInstance().ShowPopupAndTranslate(sentence);
+
+		string[] lines = info.text.Split('\n');
+		Assert.True(lines.Length > 2);
+		foreach (string line in lines)
+		{
+			Assert.True(line.Length * 0.1f <= 2.6f + 0.001f, line);
+		}
+		Assert.Equal(sentence, info.text.Replace("\n", ""));
+	}
+
+	// The cameras' fitting curves give the main camera's field of view and the UI camera's size for the
+	// screen's aspect: the 16:9 values at 1280x720, the 4:3 values once the screen is 1024x768.
+	[Fact]
+	public void CamerasFitTheScreenAspect()
+	{
+		Camera main = null, ui = null;
+		World.Start(() =>
+		{
+			main = World.Add<Camera>("Main Camera");
+			main.tag = "MainCamera";
+			main.gameObject.AddComponent<AspectToFOV>().aspectToFOV = new AnimationCurve(new Keyframe(4.0f / 3.0f, 62.0f), new Keyframe(16.0f / 9.0f, 50.0f));
+			ui = World.Add<Camera>("UI Camera");
+			ui.tag = Constants.Tags.UICamera;
+			ui.orthographic = true;
+			ui.gameObject.AddComponent<AspectToFOV>().aspectToSize = new AnimationCurve(new Keyframe(4.0f / 3.0f, 5.5f), new Keyframe(16.0f / 9.0f, 4.0f));
+		});
+		World.Run(0.1f);
+		Assert.Equal(50.0f, main.fieldOfView, 3);
+		Assert.Equal(4.0f, ui.orthographicSize, 3);
+
+		Screen.width = 1024;
+		Screen.height = 768;
+		World.Run(0.1f);
+		Assert.Equal(62.0f, main.fieldOfView, 3);
+		Assert.Equal(5.5f, ui.orthographicSize, 3);
+	}
+
+	// The custom pointer follows the touch to a second place on the UI camera and hides the system cursor;
+	// turning it off shows the system cursor and hides the pointer, and the saved choice keeps it off in the
+	// next run.
+	[Fact]
+	public void CustomCursorFollowsTheInputUntilTurnedOff()
+	{
+		PCCustomCursor cursor = null;
+		Renderer pointer = null;
+		System.Action build = () =>
+		{
+			UI();
+			cursor = World.Add<PCCustomCursor>("Cursor");
+			cursor.uiCamera = GameObject.Find("UI Camera").camera;
+			cursor.shootAnimation = new AnimationClip { name = "Shoot" };
+			pointer = World.Add<MeshRenderer>("Pointer");
+			pointer.transform.parent = cursor.transform;
+			cursor.pointer = pointer.transform;
+		};
+		string saves = World.Start(build);
+
+		Touch(At(1, 2), TouchPhase.Began);
+		Assert.Equal(1.0f, cursor.transform.position.x, 3);
+		Assert.Equal(2.0f, cursor.transform.position.y, 3);
+		Touch(At(-3, 1), TouchPhase.Moved);
+		Assert.Equal(-3.0f, cursor.transform.position.x, 3);
+		Assert.Equal(1.0f, cursor.transform.position.y, 3);
+		Assert.True(pointer.enabled);
+		Assert.False(Screen.showCursor);
+
+		cursor.TurnOffCursor(true);
+		Assert.True(Screen.showCursor);
+		Assert.False(pointer.enabled);
+		World.Start(build, saves);
+		Assert.True(Screen.showCursor);
+		Assert.False(pointer.enabled);
+	}
 }
