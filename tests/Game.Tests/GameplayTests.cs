@@ -280,4 +280,165 @@ public class GameplayTests
 		Assert.Equal(0.5f, level.GetCurrentMedalPercentage(749, 2, GameModes.Story));
 		Assert.Equal(3, level.GetMaxMedals(GameModes.Story));
 	}
+
+	// A player stepping into a cover point is told so and is held in cover. The cover point stays in use
+	// while one of its trigger zones is open; once the last closes, it moves to the Disabled layer after
+	// its delay, not before, and tells the player.
+	[Fact]
+	public void CoverIsDisabledAfterItsLastZoneCloses()
+	{
+		Cover cover = null;
+		CoverUser player = null;
+		World.Start(() =>
+		{
+			Engine.Layers[8] = Constants.Layers.Disabled;
+			cover = World.Add<Cover>("Cover Point");
+			cover.gameObject.AddComponent<BoxCollider>();
+			cover.coverDisabledDelay = 1.0f;
+			player = World.Add<CoverUser>("Player");
+			player.gameObject.AddComponent<BoxCollider>();
+		});
+		// Two zones open, and the physics engine reports the player inside the cover point's trigger.
+		cover.AddZone();
+		cover.AddZone();
+		cover.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+		Assert.True(cover.HasObjectInCover());
+		Assert.Same(cover, player.entered);
+
+		cover.RemoveZone();
+		World.Run(1.5f);
+		Assert.Equal(0, cover.gameObject.layer);
+		cover.RemoveZone();
+		World.Run(0.9f);
+		Assert.Equal(0, cover.gameObject.layer);
+		World.Run(0.2f);
+		Assert.Equal(8, cover.gameObject.layer);
+		Assert.Same(cover, player.disabled);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// The player's side of a cover point: the messages it sends to its occupant.
+	public class CoverUser : MonoBehaviour
+	{
+		public Cover entered;
+		public Cover disabled;
+
+		void OnCoverEnter(Cover cover)
+		{
+			entered = cover;
+		}
+
+		void OnCoverDisabled(Cover cover)
+		{
+			disabled = cover;
+		}
+	}
+
+	// A boss's main animation stops at each phase its clip reaches until every target of that phase is
+	// killed, then runs on to the next phase; after the last it ends in its looping clip.
+	[Fact]
+	public void BossAnimationWaitsForEachPhasesTargets()
+	{
+		MultiPhaseBossController boss = null;
+		Health[] targets = new Health[3];
+		World.Start(() =>
+		{
+			boss = World.Add<Animation>("Boss").gameObject.AddComponent<MultiPhaseBossController>();
+			for (int i = 0; i < targets.Length; i++)
+			{
+				targets[i] = World.Add<Health>("Weak Point " + i);
+				targets[i].transform.parent = boss.transform;
+			}
+			boss.mainAnimation = new AnimationClip { name = "BossFight", length = 4.0f };
+			boss.endLoopingAnimation = new AnimationClip { name = "BossDefeated", length = 1.0f, wrapMode = WrapMode.Loop };
+			boss.phases = new[] { new BossPhase { targets = new[] { targets[0], targets[1] } }, new BossPhase { targets = new[] { targets[2] } } };
+		});
+		boss.StartSpawn();
+		World.Run(1.0f);
+		AnimationState fight = boss.animationNode["BossFight"];
+		// The clip's events start the phases: the first at 1 s.
+		boss.StartPhase(0);
+		float held = fight.time;
+		targets[0].TakeDamage(100.0f, false);
+		World.Run(1.0f);
+		Assert.Equal(held, fight.time);
+
+		targets[1].TakeDamage(100.0f, false);
+		World.Run(1.0f);
+		Assert.True(fight.time > held + 0.9f);
+		boss.StartPhase(1);
+		held = fight.time;
+		World.Run(1.0f);
+		Assert.Equal(held, fight.time);
+		Assert.False(boss.animationNode.IsPlaying("BossDefeated"));
+
+		targets[2].TakeDamage(100.0f, false);
+		World.Run(4.0f - held);
+		Assert.True(boss.animationNode.IsPlaying("BossDefeated"));
+		Assert.False(World.ErrorLogged());
+	}
+
+	// Hits on an enemy's body after the kill count from the next frame on, and the award for the hit
+	// count spawns once, above the body, when that count is reached.
+	[Fact]
+	public void MultiHitCalloutAwardsOnceAtItsHitCount()
+	{
+		GameObject award = Engine.Prefab("Triple Hit");
+		award.tag = "Award";
+		Health charlie = null;
+		World.Start(() =>
+		{
+			charlie = World.Add<Health>("Charlie");
+			charlie.transform.position = new Vector3(1.0f, 0.0f, 4.0f);
+			MultiHitCallout callout = charlie.gameObject.AddComponent<MultiHitCallout>();
+			callout.awardMessages = new[] { new MultiHitCallout.MultiHitAwardMessage { awardMessage = award, hitThreshold = 3 } };
+		});
+		charlie.TakeDamage(100.0f, false);
+		charlie.TakeDamage(10.0f, false);
+		World.Run(World.Frame);
+		charlie.TakeDamage(10.0f, false);
+		charlie.TakeDamage(10.0f, false);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Award"));
+
+		charlie.TakeDamage(10.0f, false);
+		Assert.Equal(new Vector3(1.0f, 2.0f, 4.0f), Assert.Single(GameObject.FindGameObjectsWithTag("Award")).transform.position);
+		charlie.TakeDamage(10.0f, false);
+		charlie.TakeDamage(10.0f, false);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Award"));
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A camera rig following the player keeps its offset as the player moves; a follower with a clamp
+	// follows only as far as its limit.
+	[Fact]
+	public void FollowersKeepTheirOffsetAndStopAtTheirClamp()
+	{
+		GameObject player = null;
+		FollowXYZ rig = null;
+		FollowXYZs clamped = null;
+		World.Start(() =>
+		{
+			World.Add<InitialisationController>("Initialisation").initialisationOrder = new InitialisationParameters[0];
+			player = new GameObject("Player");
+			player.tag = "Player";
+			rig = World.Add<FollowXYZ>("Camera Rig");
+			rig.followObjectTag = "Player";
+			rig.transform.position = new Vector3(-1.0f, 2.0f, -5.0f);
+			clamped = World.Add<FollowXYZs>("Marker");
+			clamped.followObjectTag = "Player";
+			clamped.useMinMax = true;
+			clamped.minVector = new Vector3(-10.0f, -10.0f, -10.0f);
+			clamped.maxVector = new Vector3(2.0f, 10.0f, 10.0f);
+		});
+		player.transform.position = new Vector3(1.0f, 0.0f, 3.0f);
+		World.Run(0.1f);
+		Assert.Equal(new Vector3(0.0f, 2.0f, -2.0f), rig.transform.position);
+		Assert.Equal(new Vector3(1.0f, 0.0f, 3.0f), clamped.transform.position);
+
+		player.transform.position = new Vector3(4.0f, 1.0f, 6.0f);
+		World.Run(0.1f);
+		Assert.Equal(new Vector3(3.0f, 3.0f, 1.0f), rig.transform.position);
+		Assert.Equal(new Vector3(2.0f, 1.0f, 6.0f), clamped.transform.position);
+		Assert.False(World.ErrorLogged());
+	}
 }
