@@ -5,7 +5,7 @@ using Xunit;
 public class UITests
 {
 	// The UI camera looks at the origin from z = -10 and shows 10 units over the 720-pixel screen height.
-	private static Vector2 At(float x, float y)
+	internal static Vector2 At(float x, float y)
 	{
 		return new Vector2(Screen.width * 0.5f + 72.0f * x, Screen.height * 0.5f + 72.0f * y);
 	}
@@ -33,7 +33,7 @@ public class UITests
 		return element.AddComponent<T>();
 	}
 
-	private static UIButton Button(Transform parent, GameObject target, string method)
+	internal static UIButton Button(Transform parent, GameObject target, string method)
 	{
 		UIButton button = Element<UIButton>("Button");
 		button.transform.parent = parent;
@@ -55,7 +55,7 @@ public class UITests
 		Engine.Run(1, World.Frame);
 	}
 
-	private static void Tap(Vector2 position)
+	internal static void Tap(Vector2 position)
 	{
 		Touch(position, TouchPhase.Began);
 		Touch(position, TouchPhase.Ended);
