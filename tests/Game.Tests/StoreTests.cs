@@ -199,4 +199,141 @@ public class StoreTests
 		Assert.Equal(1400, Wallet.GetCoins());
 		Assert.False(World.ErrorLogged());
 	}
+
+	// A real-money coin pack completed by Google Play billing adds its coins; a coin pickup then pays its
+	// value, and twice its value once the coin mint has been bought.
+	[Fact]
+	public void PurchasedCoinPackAddsItsCoinsAndTheCoinMintDoublesPickups()
+	{
+		World.Start(() =>
+		{
+			store = null;
+			Platforms.platform = Platform.GooglePlay;
+			World.Add<Wallet>("Wallet").audioSource = World.Add<AudioSource>("Coin Sound");
+			StoreItem pack = Item("coins_1000", StoreItem.CurrencyType.RealWorld, StoreItem.PurchaseType.Consumable, StoreItem.Category.Coins);
+			pack.gameObject.AddComponent<PurchaseCoins>().coinNumber = 1000;
+			Item("coin_mint", StoreItem.CurrencyType.RealWorld, StoreItem.PurchaseType.OnceOff, StoreItem.Category.Supplies).gameObject.AddComponent<PurchaseCoinMint>();
+		});
+		World.Run(0.5f);
+		GoogleIAB.CompletePurchaseForTest("mmcoins_1000");
+		World.Run(0.5f);
+		Assert.Equal(1000, Wallet.GetCoins());
+		Wallet.AddCoinWithMint(10);
+		Assert.Equal(1010, Wallet.GetCoins());
+
+		GoogleIAB.CompletePurchaseForTest("mmcoin_mint");
+		World.Run(0.5f);
+		Wallet.AddCoinWithMint(10);
+		Assert.Equal(1030, Wallet.GetCoins());
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A text box of a notification pop-up, as wide as the given number of characters of its font.
+	private static TextMesh Text(string name, float characters)
+	{
+		MeshRenderer box = World.Add<MeshRenderer>(name);
+		box.bounds = new Bounds(Vector3.zero, new Vector3(characters, 1.0f, 0.0f));
+		TextMesh text = box.gameObject.AddComponent<TextMesh>();
+		text.font = new Font();
+		return text;
+	}
+
+	// A notification pop-up with its two-second clip, as its prefab holds it.
+	private static T Popup<T>(string name) where T : Component
+	{
+		T popup = World.Add<T>(name);
+		popup.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = name, length = 2.0f };
+		return popup;
+	}
+
+	// A pop-up's icon, with the material its texture is set on.
+	private static Renderer Icon()
+	{
+		MeshRenderer icon = World.Add<MeshRenderer>("Icon");
+		icon.sharedMaterial = new Material();
+		return icon;
+	}
+
+	// Three minutes into play, with five levels completed and a rewarded video at hand, a mission start offers
+	// the trial of an unowned item; watching the video starts it for its two missions, and once the second has
+	// ended the trial is over and the store notification shows the trial-ended text.
+	[Fact]
+	public void WatchedTrialOfferLastsItsMissionsThenShowsTrialEnded()
+	{
+		StoreItem shotgun = null;
+		StoreItemAdWatchNotificationUI offer = null;
+		StoreItemNotificationUI notice = null;
+		World.Start(() =>
+		{
+			SettingsTests.Ads();
+			PersistantLevelDataManager levels = World.Add<PersistantLevelDataManager>("Levels");
+			levels.tag = "SceneTransferData";
+			levels.chapterUnlockStoreItemIDs = new string[0];
+			levels.gameObject.AddComponent<GameModeManager>().modeSettings = new GameModeSettings[0];
+			for (int i = 0; i < 5; i++)
+			{
+				LevelData level = World.Add<LevelData>("Level" + i);
+				level.levelID = "level" + i;
+				level.transform.parent = levels.transform;
+			}
+			store = null;
+			shotgun = Item("shotgun", StoreItem.CurrencyType.InGame, StoreItem.PurchaseType.OnceOff, StoreItem.Category.Weapons);
+			shotgun.cost = shotgun.costPaidVersion = 5000;
+			shotgun.canBeTrialed = true;
+			shotgun.trialMissionCount = 2;
+			shotgun.trialDescription = "Watch a video: try it for [INSERT]!";
+			shotgun.trialStartedDescription = "Yours for [INSERT].";
+			shotgun.trialEndedDescription = "Your trial has ended.";
+
+			NotificationManager notifications = World.Add<NotificationManager>("Notifications");
+			notifications.noNitificationMenus = new UIMenu[0];
+			notifications.achievementNotification = Popup<InGameAchievementNotificationUI>("Achievement Popup");
+			notifications.achievementNotification.animationNode = notifications.achievementNotification.animation;
+			notifications.miniGoalNotification = Popup<InGameMiniGoalNotificationUI>("Mini Goal Popup");
+			notifications.miniGoalNotification.animationNode = notifications.miniGoalNotification.animation;
+			notice = notifications.storeItemNotification = Popup<StoreItemNotificationUI>("Store Popup");
+			notice.animationNode = notice.animation;
+			notice.menuMapDef = new StoreItemNotificationUI.CategoryMenuMap[0];
+			notice.descriptionsText = new StoreItemNotificationUI.CategoryDescriptionText[0];
+			notice.uiTitle = Text("Title", 40.0f);
+			notice.uiCoinPrice = Text("Coin Price", 10.0f);
+			notice.uiRealPrice = Text("Price", 10.0f);
+			notice.uiIcon = Icon();
+			notice.description = Text("Description", 40.0f);
+			offer = notifications.storeItemAdWatchNotification = Popup<StoreItemAdWatchNotificationUI>("Ad Popup");
+			offer.animationNode = offer.animation;
+			offer.element = offer.gameObject.AddComponent<UIElement>();
+			offer.uiTitle = Text("Title", 40.0f);
+			offer.uiIcon = Icon();
+			offer.description = Text("Description", 40.0f);
+			StoreNotificationManager offers = World.Add<StoreNotificationManager>("Store Notifications");
+			offers.notificationManager = notifications;
+			offers.notificationMenus = new UIMenu[0];
+		});
+		for (int i = 0; i < 5; i++)
+		{
+			PersistantLevelDataManager.GetInstance().SetHighscore(i, 1000, GameModes.Story);
+		}
+		FyberManager.RequestRewardedVideoAd();
+		World.Run(180.0f);
+		MissionEvents.OnMissionStart();
+		World.Run(0.1f);
+		Assert.True(offer.gameObject.activeSelf);
+		Assert.Equal("Watch a video: try it for 2 missions!", offer.description.text);
+
+		offer.Pressed();
+		World.Run(3.0f);
+		Assert.True(shotgun.OnTrial());
+		Assert.Equal("Yours for 2 missions.", notice.description.text);
+
+		MissionEvents.OnMissionComplete();
+		World.Run(3.0f);
+		Assert.True(shotgun.OnTrial());
+		MissionEvents.OnMissionFailed();
+		World.Run(0.5f);
+		Assert.False(shotgun.OnTrial());
+		Assert.True(notice.gameObject.activeSelf);
+		Assert.Equal("Your trial has ended.", notice.description.text);
+		Assert.False(World.ErrorLogged());
+	}
 }
