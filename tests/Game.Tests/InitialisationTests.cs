@@ -37,13 +37,6 @@ public class InitialisationTests
 		return clip;
 	}
 
-	private static InitialisationParameters Spawn(GameObject prefab)
-	{
-		InitialisationParameters parameters = World.Add<InitialisationParameters>("Spawn " + prefab.name);
-		parameters.prefab = prefab;
-		return parameters;
-	}
-
 	// The example's boot scene on the given platform: the controller spawns the menus, the audio and the level
 	// data the splash reads; the splash's clips last 2 s (each splash) and 1 s (off); scene 1 holds "Start".
 	private static SplashScreenControl Boot(Platform platform)
@@ -73,16 +66,8 @@ public class InitialisationTests
 			GameObject audio = Engine.Prefab("Audio");
 			audio.tag = "Audio";
 			audio.AddComponent<AudioVolumeControl>();
-			GameObject levels = Engine.Prefab("LevelData");
-			levels.tag = "SceneTransferData";
-			GameModeManager modes = levels.AddComponent<GameModeManager>();
-			modes.modeSettings = new GameModeSettings[GameModeManager.GameModesCount];
-			for (int i = 0; i < modes.modeSettings.Length; i++)
-			{
-				modes.modeSettings[i] = new GameModeSettings { mode = (GameModes)i };
-			}
-			levels.AddComponent<LeaderboardManager>().levelData = levels.AddComponent<PersistantLevelDataManager>();
-			World.Add<InitialisationController>("Initialisation").initialisationOrder = new[] { Spawn(ui), Spawn(audio), Spawn(levels) };
+			InitialisationController init = World.Add<InitialisationController>("Initialisation");
+			init.initialisationOrder = new[] { LevelTests.Spawn(init, ui), LevelTests.Spawn(init, audio), LevelTests.Spawn(init, LevelTests.LevelsPrefab()) };
 
 			splash = World.Add<SplashScreenControl>("Splash");
 			splash.animationComponent = splash.gameObject.AddComponent<Animation>();

@@ -28,7 +28,7 @@ public class LevelTests
 		init.initialisationOrder = new[] { Spawn(init, LevelsPrefab()), Spawn(init, UIPrefab()) };
 	}
 
-	private static InitialisationParameters Spawn(Component init, GameObject prefab)
+	internal static InitialisationParameters Spawn(Component init, GameObject prefab)
 	{
 		InitialisationParameters parameters = Child<InitialisationParameters>(init, "Spawn " + prefab.name);
 		parameters.prefab = prefab;
@@ -37,7 +37,7 @@ public class LevelTests
 
 	// Scene 1 the base camp's briefing, scenes 2 and 3 the story levels "Jungle" and "River" (the first level,
 	// always unlocked, and the next), with medals beaten above 1000, 5000 and 20000 points.
-	private static GameObject LevelsPrefab()
+	internal static GameObject LevelsPrefab()
 	{
 		GameObject levels = Engine.Prefab("LevelData");
 		levels.tag = "SceneTransferData";
