@@ -86,10 +86,10 @@ public class DayNightCycle : MonoBehaviour
 
     void Awake()
     {
-        ambientVariableNameId = Shader.PropertyToID("_AmbientColour");
-        colour1VariableNameId = Shader.PropertyToID("_GradeColour");
-        colour2VariableNameId = Shader.PropertyToID("_StarsFade");
-        colour3VariableNameId = Shader.PropertyToID("_IlluminCol");
+        ambientVariableNameId = Shader.PropertyToID(ambientVariableName);
+        colour1VariableNameId = Shader.PropertyToID(colour1VariableName);
+        colour2VariableNameId = Shader.PropertyToID(colour2VariableName);
+        colour3VariableNameId = Shader.PropertyToID(colour3VariableName);
         cloudTimeNameId = Shader.PropertyToID("_CloudTime");
         realTimeNameId = Shader.PropertyToID("_RealTime");
 

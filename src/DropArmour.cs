@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Drops armour while the player's armour isn't full and armour drops are on; otherwise it hands
-/// off to the power-up drop.
+/// off to the power-up drop, if it has one.
 /// </summary>
 public class DropArmour : DropItem
 {
@@ -29,7 +29,7 @@ public class DropArmour : DropItem
 		{
 			Drop(dropObjects[0]);
 		}
-		else
+		else if(powerupDrop != null)
 		{
 			powerupDrop.Drop();
 		}

@@ -82,6 +82,7 @@ public class GrenadeRound : Ballistic {
             }
             else
             {
+                quadT = Mathf.Min(quadT, 1.0f);
                 Vector3 heightOffset = new Vector3(0.0f, (1.0f - quadT * quadT) * arcHeight, 0.0f);
                 // Without prediction the round keeps flying straight after the arc ends until it
                 // hits or its lifetime ends.

@@ -100,7 +100,7 @@ public class HostageFree : MonoBehaviour
 		if (rescuedAwardMessage != null)
 		{
 			// Spawn the message indicating experience/achievments earned
-			ObjectPoolManager.InstantiatePooled(rescuedAwardMessage, transform.position + resucedAwardMessageOffset, new Quaternion());	
+			ObjectPoolManager.InstantiatePooled(rescuedAwardMessage, transform.position + resucedAwardMessageOffset, Quaternion.identity);	
 		}
 		
 		if (disableAtAnimationEnd)
@@ -129,7 +129,7 @@ public class HostageFree : MonoBehaviour
 		if (killedMessage != null)
 		{
 			// Reuse some of the same fields.
-			ObjectPoolManager.InstantiatePooled(killedMessage, transform.position + resucedAwardMessageOffset, new Quaternion());
+			ObjectPoolManager.InstantiatePooled(killedMessage, transform.position + resucedAwardMessageOffset, Quaternion.identity);
 		}
 	}
 }

@@ -52,7 +52,7 @@ public class MultiHitCallout : MonoBehaviour {
 
 					if(awardMessage.awardMessage != null)
 					{
-						ObjectPoolManager.InstantiatePooled(awardMessage.awardMessage, spawnLocation.position + awardMessageOffset, new Quaternion() );
+						ObjectPoolManager.InstantiatePooled(awardMessage.awardMessage, spawnLocation.position + awardMessageOffset, Quaternion.identity );
 					}
 				}
 			}

@@ -35,7 +35,13 @@ public class TankTracks : MonoBehaviour
 	
 	void OnKill(bool gameOver)
 	{
-		animation[tracksAnimation.name].speed = 0.0f;
+		for(int i=0; i<animationNodes.Length; ++i)
+		{
+			if(animationNodes[i] != null)
+			{
+				animationNodes[i][tracksAnimation.name].speed = 0.0f;
+			}
+		}
 		enabled = false;
 	}
 	

@@ -20,6 +20,8 @@ public class TrajectoryLine : MonoBehaviour
 	void OnDisable()
 	{
 		StopFade();
+		// A line back from the pool is not started again, so it draws out anew from here.
+		animateOnTime = 0.0f;
 	}
 
 	void Awake()

@@ -60,8 +60,8 @@ public class WaterSplashOnContact : MonoBehaviour
 			
 			if( canSpawnListTimer.ContainsKey(otherCollider) )
 			{
-				// Displacement since the last spawn, scaled by the inverse fixed step.
-				Vector3 speed = (otherCollider.transform.position - canSpawnListSpeed[ otherCollider ]) * DeltaRealtime.inverseFixedDeltaTime;
+				// Displacement since the last spawn, over the time since it.
+				Vector3 speed = (otherCollider.transform.position - canSpawnListSpeed[ otherCollider ]) / (Time.time - canSpawnListTimer[ otherCollider ]);
 				if( speed.magnitude < minSplashSpeed )
 				{
 					prefab = rippleEffect;
@@ -89,7 +89,7 @@ public class WaterSplashOnContact : MonoBehaviour
 				Vector3 spawnPoint = otherCollider.transform.position;
 				spawnPoint.y = transform.position.y;
 				
-				ObjectPoolManager.InstantiatePooled(prefab, spawnPoint, default(Quaternion));
+				ObjectPoolManager.InstantiatePooled(prefab, spawnPoint, Quaternion.identity);
 				
 				// Time and position reset only when something spawns.
 				canSpawnListTimer[ otherCollider ] = Time.time;
@@ -110,7 +110,10 @@ public class WaterSplashOnContact : MonoBehaviour
 			canSpawnListSpeed.Remove( otherCollider );
 		}
 		// Restores Unity's default Rigidbody drag (0) and angular drag (0.05).
-		otherCollider.attachedRigidbody.drag = 0.0f;
-		otherCollider.attachedRigidbody.angularDrag = 0.05f;
+		if (otherCollider.attachedRigidbody != null)
+		{
+			otherCollider.attachedRigidbody.drag = 0.0f;
+			otherCollider.attachedRigidbody.angularDrag = 0.05f;
+		}
 	}
 }

@@ -78,11 +78,15 @@ public class GameplayTests
 		Assert.True(gun.activeSelf);
 		Assert.False(thrower.enabled);
 
-		// The button readies a second grenade, thrown the same way.
+		// The button readies a second grenade, thrown the same way; its line, the first one back from the
+		// pool, is drawn out again from the hand.
 		button.Fire();
 		World.Run(0.3f);
 		touch.phase = TouchPhase.Began;
 		Input.touches = new[] { touch };
+		World.Run(World.Frame);
+		Assert.Same(drawn, GameObject.Find("Trajectory(Clone)").GetComponent<LineRenderer>());
+		Assert.True((drawn.GetPosition(drawn.positionCount - 1) - target).magnitude > 5.0f);
 		World.Run(0.4f);
 		touch.phase = TouchPhase.Ended;
 		Input.touches = new[] { touch };
@@ -92,6 +96,22 @@ public class GameplayTests
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Explosion").Length);
 		Assert.True(gun.activeSelf);
 		Assert.False(World.ErrorLogged());
+	}
+
+	// A round launched with no target to follow flies on straight along its line after its arc ends.
+	[Fact]
+	public void GrenadeRoundFliesStraightAfterItsArc()
+	{
+		GrenadeRound round = null;
+		World.Start(() =>
+		{
+			round = World.Add<GrenadeRound>("Round");
+			round.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		});
+		round.Launch(new Vector3(0.0f, 0.0f, 10.0f), null, 0, PlayerGun.WeaponType.Rifle);
+		World.Run(2.0f);
+		Assert.Equal(0.0f, round.transform.position.y, 3);
+		Assert.True(round.transform.position.z > 19.0f);
 	}
 
 	// The hit that kills an enemy drops its item and tells the hostage zone, which frees the way on;
@@ -140,6 +160,31 @@ public class GameplayTests
 		Assert.False(trigger.activeSelf);
 		Assert.False(zone.enabled);
 		Assert.Equal(PlayerMovement.MovementState.Running, heroState);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// An enemy whose armour drop has no power-up drop to hand off to drops nothing while the player's
+	// armour is full.
+	[Fact]
+	public void ArmourDropWithoutPowerupDropsNothingAtFullArmour()
+	{
+		GameObject armour = Engine.Prefab("Armour");
+		armour.tag = "Armour";
+		Health charlie = null;
+		World.Start(() =>
+		{
+			GameObject player = new GameObject("Player");
+			player.tag = "Player";
+			player.AddComponent<PlayerArmourController>().armour = 3;
+			charlie = World.Add<Health>("Charlie");
+			DropArmour drop = charlie.gameObject.AddComponent<DropArmour>();
+			drop.dropOnDeath = true;
+			drop.dropObjects = new[] { armour };
+		});
+		charlie.TakeDamage(100.0f, false);
+		World.Run(World.Frame);
+		Assert.False(charlie.Alive());
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Armour"));
 		Assert.False(World.ErrorLogged());
 	}
 
@@ -401,10 +446,30 @@ public class GameplayTests
 		Assert.Empty(GameObject.FindGameObjectsWithTag("Award"));
 
 		charlie.TakeDamage(10.0f, false);
-		Assert.Equal(new Vector3(1.0f, 2.0f, 4.0f), Assert.Single(GameObject.FindGameObjectsWithTag("Award")).transform.position);
+		GameObject spawned = Assert.Single(GameObject.FindGameObjectsWithTag("Award"));
+		Assert.Equal(new Vector3(1.0f, 2.0f, 4.0f), spawned.transform.position);
+		Assert.True(spawned.transform.rotation == Quaternion.identity);
 		charlie.TakeDamage(10.0f, false);
 		charlie.TakeDamage(10.0f, false);
 		Assert.Single(GameObject.FindGameObjectsWithTag("Award"));
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A hostage killed before its rescue shows its killed message upright.
+	[Fact]
+	public void KilledHostageShowsItsMessageUpright()
+	{
+		GameObject message = Engine.Prefab("Hostage Killed");
+		message.tag = "Award";
+		HostageFree hostage = null;
+		World.Start(() =>
+		{
+			hostage = World.Add<Animation>("Hostage").gameObject.AddComponent<HostageFree>();
+			hostage.gameObject.AddComponent<CharlieAnimation>();
+			hostage.killedMessage = message;
+		});
+		hostage.SendMessage("OnKill", false);
+		Assert.True(Assert.Single(GameObject.FindGameObjectsWithTag("Award")).transform.rotation == Quaternion.identity);
 		Assert.False(World.ErrorLogged());
 	}
 
@@ -440,5 +505,84 @@ public class GameplayTests
 		Assert.Equal(new Vector3(3.0f, 3.0f, 1.0f), rig.transform.position);
 		Assert.Equal(new Vector3(2.0f, 1.0f, 6.0f), clamped.transform.position);
 		Assert.False(World.ErrorLogged());
+	}
+
+	// A body entering the water splashes upright at the surface; drifting slowly it then ripples. A
+	// collider with no body leaves the water without fault.
+	[Fact]
+	public void WaterSplashesThenRipplesForASlowBody()
+	{
+		GameObject splash = Engine.Prefab("Splash");
+		splash.tag = "Splash";
+		GameObject ripple = Engine.Prefab("Ripple");
+		ripple.tag = "Ripple";
+		WaterSplashOnContact water = null;
+		Collider crate = null;
+		World.Start(() =>
+		{
+			World.Add<DeltaRealtime>("Delta");
+			water = World.Add<WaterSplashOnContact>("Water");
+			water.splashEffect = splash;
+			water.rippleEffect = ripple;
+			crate = World.Add<BoxCollider>("Crate");
+			crate.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+			crate.transform.position = new Vector3(0.0f, -0.5f, 0.0f);
+		});
+		water.SendMessage("OnTriggerStay", crate);
+		Assert.True(Assert.Single(GameObject.FindGameObjectsWithTag("Splash")).transform.rotation == Quaternion.identity);
+		World.Run(0.5f);
+		crate.transform.position += new Vector3(0.05f, 0.0f, 0.0f);
+		water.SendMessage("OnTriggerStay", crate);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Ripple"));
+		water.SendMessage("OnTriggerExit", World.Add<BoxCollider>("Wave"));
+		Assert.False(World.ErrorLogged());
+	}
+
+	// The day-night cycle sets the shader globals its fields name.
+	[Fact]
+	public void DayNightCycleSetsTheNamedShaderGlobals()
+	{
+		World.Start(() =>
+		{
+			DayNightCycle cycle = World.Add<Animation>("Day Night").gameObject.AddComponent<DayNightCycle>();
+			cycle.defaultLightingAnimation = new AnimationClip { name = "Lighting", length = 1.0f };
+			cycle.ambientVariableName = "_Ambient";
+			cycle.colour3VariableName = "_Glow";
+			cycle.colour3 = Color.red;
+		});
+		World.Run(World.Frame);
+		Assert.Equal(Color.white, Shader.GetGlobalColor(Shader.PropertyToID("_Ambient")));
+		Assert.Equal(Color.red, Shader.GetGlobalColor(Shader.PropertyToID("_Glow")));
+	}
+
+	// A tank's track animations run at its speed, and all of them stop when it is killed.
+	[Fact]
+	public void TankTracksAllStopWhenKilled()
+	{
+		AnimationClip clip = new AnimationClip { name = "Tracks", length = 1.0f, wrapMode = WrapMode.Loop };
+		Animation[] nodes = new Animation[2];
+		TankTracks tank = null;
+		World.Start(() =>
+		{
+			tank = World.Add<Animation>("Tank").gameObject.AddComponent<TankTracks>();
+			tank.animation.AddClip(clip, "Tracks");
+			tank.tracksAnimation = clip;
+			Rigidbody body = World.Add<Rigidbody>("CharlieRigidbody");
+			body.isKinematic = true;
+			body.velocity = new Vector3(0.0f, 0.0f, 5.0f);
+			body.transform.parent = tank.transform;
+			for (int i = 0; i < nodes.Length; i++)
+			{
+				nodes[i] = World.Add<Animation>("Track " + i);
+				nodes[i].AddClip(clip, "Tracks");
+			}
+			tank.animationNodes = nodes;
+		});
+		World.Run(0.1f);
+		Assert.Equal(1.0f, nodes[1]["Tracks"].speed);
+		tank.SendMessage("OnKill", false);
+		World.Run(0.1f);
+		Assert.Equal(0.0f, nodes[0]["Tracks"].speed);
+		Assert.Equal(0.0f, nodes[1]["Tracks"].speed);
 	}
 }
