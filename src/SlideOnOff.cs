@@ -88,6 +88,8 @@ public class SlideOnOff : MonoBehaviour
 				// Don't just disable the top node, recurse the gameobject tree.
 				gameObject.SetActiveRecursivelyNoAlloc(false);
 			}
+			// Done once: a reused or re-activated object is not disabled again until its next SlideOff.
+			disabling = false;
 		}
 	}
 	

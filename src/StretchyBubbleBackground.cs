@@ -293,17 +293,21 @@ public class StretchyBubbleBackground : MonoBehaviour {
 		tagPosition.z			= zPosition;
 		
 		// AnchorToContent moves the bubble onto the content. AnchorOnBackground instead moves the
-		// content so the bubble stays where it is. Any other value moves neither.
+		// content, if any, so the bubble stays where it is. Any other value moves neither.
 		if( anchorType == AnchorType.AnchorToContent )
 		{
 			transform.position = tagPosition;
 		}
-		else if( anchorType == AnchorType.AnchorOnBackground )
+		else if( anchorType == AnchorType.AnchorOnBackground && content != null )
 		{
 			// This local offset hides the offset field; the tag offset further down also uses its
 			// own local.
 			Vector3 offset = tagPosition - content.position;
             content.position = this.transform.position - offset;
+			// The bounds and the tail's plane move with the content.
+			contentBounds.center += this.transform.position - tagPosition;
+			zPosition = this.transform.position.z;
+			tagPosition = this.transform.position;
 		}
 		
 		Vector3 tailPosition	= tagPosition;

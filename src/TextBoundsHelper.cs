@@ -84,7 +84,7 @@ public class TextBoundsHelper : MonoBehaviour {
 		int accountedLines = totalLines;
 		
 		Vector3 scale = textMesh.transform.lossyScale;
-		for (int i = 0, length = s.Length; i < length; i++)
+		for (int i = 0; i < s.Length; i++)
 		{
 			// only allow elipses once per interval, to avoid the elipses recurring over and over.
 			if(((totalLines-1) % endLineWithElipsesInterval) == 0 && (totalLines > accountedLines))
@@ -155,7 +155,7 @@ public class TextBoundsHelper : MonoBehaviour {
 							i--;
 						}
 					}
-					s = s.Insert(i+1, "...");
+					s = s.Insert(i, "...");
 					i+=3;
 				}
 				
@@ -213,7 +213,6 @@ public class TextBoundsHelper : MonoBehaviour {
 										trackingWidthOfCurrentSplitWord = false;
 										currentWidth = tagWidth;
 										lengthCutFromCurrentLine = 1;
-										i++;
 									}
 								}
 							}
@@ -225,7 +224,9 @@ public class TextBoundsHelper : MonoBehaviour {
 									currentSpaceSplitWordLength+=tagWidth;
 								}
 							}
-							i += skip;
+							// Lands on the tag's last character; the loop moves on to the next one.
+							i += skip - 1;
+							continue;
 						}
 					}
 					
@@ -401,7 +402,7 @@ public class TextBoundsHelper : MonoBehaviour {
 						lastCutter = i+1;
 						break;
 					}
-					if(text[i] == '/' && text[i+1] != '>')
+					if(text[i] == '/' && text[i-1] != '<' && text[i+1] != '>')
 					{
 						//close single
 						lastCutter = i+1;
@@ -420,8 +421,9 @@ public class TextBoundsHelper : MonoBehaviour {
 	
 	/// <summary>
 	/// Returns true when a complete tag starts at charIndex. skip is then the full tag length
-	/// ("&lt;b&gt;" gives 3), so the caller lands on the next character. tagWidth is set only for
-	/// quad tags, from the size= number in unscaled glyph units: "&lt;quad size=32/&gt;" gives 32.
+	/// ("&lt;b&gt;" and "&lt;/b&gt;" give 3 and 4), so skip - 1 takes the caller to its last
+	/// character. tagWidth is set only for quad tags, from the size= number in unscaled glyph
+	/// units: "&lt;quad size=32/&gt;" gives 32.
 	/// </summary>
 	public static bool EvaluateTag(StringBuilder text, int charIndex, ref int skip, ref float tagWidth, ref bool open, out string tag)
 	{
@@ -454,7 +456,7 @@ public class TextBoundsHelper : MonoBehaviour {
 						lastCutter = i+1;
 						break;
 					}
-					if(firstCutter >= 0 && text[i] == '/' && text[i+1] != '>')
+					if(firstCutter >= 0 && text[i] == '/' && text[i-1] != '<' && text[i+1] != '>')
 					{
 						open = false;
 						//close single

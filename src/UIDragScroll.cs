@@ -110,8 +110,8 @@ public class UIDragScroll : MonoBehaviour
 			{
 				// Renderer bounds are in world space, so they are taken relative to the panel
 				// before being converted to local space.
-				Vector3 preExtents = renderer.transform.position - transform.position + renderer.bounds.extents;
-				Vector3 postExtents = renderer.transform.position - transform.position - renderer.bounds.extents;
+				Vector3 preExtents = renderer.bounds.center - transform.position + renderer.bounds.extents;
+				Vector3 postExtents = renderer.bounds.center - transform.position - renderer.bounds.extents;
 				
 				// The matrix multiply goes through Vector4 with w = 0, so only rotation and scale
 				// apply and not translation.

@@ -23,6 +23,11 @@ public class UIElementEnabledMaterialChanger : MonoBehaviour {
 		OnStateChanged( element );
 	}
 	
+	void OnDestroy()
+	{
+		element.onStateChanged -= OnStateChanged;
+	}
+	
 	void OnStateChanged( UIElement element )
 	{
 		if( element.State == UIElement.UIElementState.Disabled )

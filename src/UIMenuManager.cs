@@ -607,6 +607,13 @@ public class UIMenuManager : MonoBehaviour
 					menu.Deactivate();
 				}
 				
+				// Its background goes with it, as when the last menu is popped.
+				if(menuBackground != null)
+				{
+					menuBackground.Deactivate();
+					menuBackground = null;
+				}
+				
 				menuStack.Clear();
 			}
 		}

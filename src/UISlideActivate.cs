@@ -135,9 +135,10 @@ public class UISlideActivate : MonoBehaviour
 		
         FireEvent(onMovedEvent);
 
-		// deltaPosition is in screen units. The dot product is signed travel along the direction,
-		// so movement against it lowers the accumulator.
-		float inputDot = Vector3.Dot(activateDirection.normalized, inputData.deltaPosition);
+		// deltaPosition is in screen units. The dot product is the cosine of the move's angle to the
+		// direction; times the move's length it is signed travel along it, so movement against it
+		// lowers the accumulator.
+		float inputDot = Vector3.Dot(activateDirection.normalized, inputData.deltaPosition.normalized);
 		
 		if (inputDot >= directionDotThreshold)
 		{

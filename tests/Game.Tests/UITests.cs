@@ -113,6 +113,34 @@ public class UITests
 		Assert.False(World.ErrorLogged());
 	}
 
+	// Clearing the stack hides the shown menu's background with it, so only the next menu's background shows.
+	[Fact]
+	public void ClearedStackHidesTheOldBackground()
+	{
+		UIMenuManager manager = null;
+		UIMenu[] menus = new UIMenu[4];
+		World.Start(() =>
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				menus[i] = World.Add<UIMenu>("Menu " + i);
+				menus[i].transitions = new UIMenu.UIMenuTransition[0];
+			}
+			menus[0].menuBackground = menus[2];
+			menus[1].menuBackground = menus[3];
+			manager = World.Add<UIMenuManager>("Menus");
+			manager.menus = menus;
+			manager.menusPrefabs = new GameObject[0];
+			manager.defaultMenu = menus[0];
+			manager.hideAllOnStart = true;
+		});
+		Assert.True(menus[2].gameObject.activeSelf);
+		manager.ClearMenuStack();
+		manager.ShowMenu("Menu 1", UIMenuManager.StackOptions.Push);
+		Assert.False(menus[2].gameObject.activeSelf);
+		Assert.True(menus[3].gameObject.activeSelf);
+	}
+
 	// While a rewarded video plays, its input blocker, made after the UI, takes the frame's input before the
 	// button sees it: a tap does nothing. Once the video is over, the same tap works.
 	[Fact]
@@ -192,6 +220,49 @@ public class UITests
 		Assert.Equal(1, taps.Count);
 	}
 
+	// A slide fires once the pointer has moved its threshold's distance along its direction: two 4-pixel moves
+	// up are not enough for 10 pixels, a third is.
+	[Fact]
+	public void SlideActivatesAfterItsDistance()
+	{
+		UISlideActivate slide = null;
+		StatCounter fired = null;
+		World.Start(() =>
+		{
+			fired = World.Add<StatCounter>("Fired");
+			slide = World.Add<UISlideActivate>("Slide");
+			slide.onActivateEvent.calls = new[] { new Invoker.Call { target = fired.gameObject, methodName = "Increment" } };
+		});
+		UIElementInputData move = new UIElementInputData { deltaPosition = new Vector3(0, 4, 0) };
+		slide.OnInputDown(move);
+		slide.OnInputMoved(move);
+		slide.OnInputMoved(move);
+		Assert.Equal(0, fired.Count);
+		slide.OnInputMoved(move);
+		Assert.Equal(1, fired.Count);
+	}
+
+	// A disabled element shows its disabled material; once the changer is destroyed, enabling the element
+	// leaves the renderer as it is.
+	[Fact]
+	public void DestroyedMaterialChangerStopsFollowingItsElement()
+	{
+		UIElementEnabledMaterialChanger changer = null;
+		World.Start(() =>
+		{
+			changer = World.Add<UIElementEnabledMaterialChanger>("Changer");
+			changer.element = World.Add<UIElement>("Button");
+			changer.Renderer = World.Add<MeshRenderer>("Look");
+			changer.disabledMaterial = new Material();
+		});
+		changer.element.Disable(true);
+		Assert.Same(changer.disabledMaterial, changer.Renderer.sharedMaterial);
+		Object.Destroy(changer);
+		World.Run(0.1f);
+		changer.element.Enable(true);
+		Assert.Same(changer.disabledMaterial, changer.Renderer.sharedMaterial);
+	}
+
 	// Releasing a touch on a toggle moves it to its next state: the old state's object goes to the Disabled layer.
 	[Fact]
 	public void TappedToggleMovesToItsNextState()
@@ -239,6 +310,24 @@ public class UITests
 		Touch(At(0.5f, 2.0f), TouchPhase.Stationary);
 		Assert.Equal(2.0f, scroll.transform.position.y, 3);
 		Assert.Equal(0.0f, scroll.transform.position.x, 3);
+	}
+
+	// The scroll limits come from where the content is drawn: text drawn from 5 to 25 units below its pivot
+	// hangs 5 units below the visible area (down to -20), so the list scrolls up by 5 and not down.
+	[Fact]
+	public void DragScrollLimitsFollowTheDrawnContent()
+	{
+		UIDragScroll scroll = null;
+		World.Start(() =>
+		{
+			scroll = World.Add<UIDragScroll>("List");
+			scroll.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+			Renderer text = World.Add<MeshRenderer>("Text");
+			text.transform.parent = scroll.transform;
+			text.bounds = new Bounds(new Vector3(0, -15, 0), new Vector3(2, 20, 0));
+		});
+		Assert.Equal(5.0f, scroll.upperScrollLimit.y, 3);
+		Assert.Equal(0.0f, scroll.lowerScrollLimit.y, 3);
 	}
 
 	// The wallet display's digits show the balance after coins are added and after some are spent.
@@ -307,6 +396,21 @@ public class UITests
 		Assert.Equal(sentence, info.text.Replace("\n", ""));
 	}
 
+	// At character size 1 each glyph is 1 unit wide. Wrapping measures the text to its end, a tag takes no width
+	// (a quad its size), and text past the last line ends in three dots.
+	[Fact]
+	public void TextWrapsAroundTagsAndEndsWithEllipses()
+	{
+		World.Start(() => { });
+		TextMesh text = World.Add<TextMesh>("Text");
+		text.font = new Font();
+		Assert.Equal("aaaa \nbbbb \ncccc \ndddd \neeee-\neeee", TextBoundsHelper.GetTextInBounds(text, "aaaa bbbb cccc dddd eeeeeeee", 5));
+		Assert.Equal("<b>abcd</b>e \n<b>fg</b>", TextBoundsHelper.GetTextInBounds(text, "<b>abcd</b>e <b>fg</b>", 5));
+		Assert.Equal(3, TextBoundsHelper.SkipToEndOfTag("</b>", 0));
+		Assert.Equal("abcdefgh\n<quad size=30/>ijklmn-\nop", TextBoundsHelper.GetTextInBounds(text, "abcdefgh<quad size=30/>ijklmnop", 10));
+		Assert.Equal("abcdefg...", TextBoundsHelper.GetTextInBounds(text, "abcdefghijk", 10, 1));
+	}
+
 	// The cameras' fitting curves give the main camera's field of view and the UI camera's size for the
 	// screen's aspect: the 16:9 values at 1280x720, the 4:3 values once the screen is 1024x768.
 	[Fact]
@@ -369,5 +473,55 @@ public class UITests
 		World.Start(build, saves);
 		Assert.True(Screen.showCursor);
 		Assert.False(pointer.enabled);
+	}
+
+	// A slide that disables its object does so once its off clip has played; shown again, the object stays on.
+	[Fact]
+	public void SlideOffDisablesItsObjectOnce()
+	{
+		SlideOnOff slide = null;
+		World.Start(() =>
+		{
+			slide = World.Add<SlideOnOff>("Panel");
+			Animation animation = slide.gameObject.AddComponent<Animation>();
+			animation.AddClip(slide.slideOn = new AnimationClip { name = "On", length = 0.5f, wrapMode = WrapMode.ClampForever }, "On");
+			animation.AddClip(slide.slideOff = new AnimationClip { name = "Off", length = 0.5f }, "Off");
+			slide.disableAfterSlideOff = true;
+		});
+		slide.SlideOff();
+		World.Run(1.0f);
+		Assert.False(slide.gameObject.activeSelf);
+		slide.gameObject.SetActive(true);
+		World.Run(0.1f);
+		Assert.True(slide.gameObject.activeSelf);
+	}
+
+	// A bubble anchored on its background stays put: with no content it still fits its minimum size and puts its
+	// tail at the lower left; with content, the content moves onto it and the tail to the moved content's corner.
+	[Fact]
+	public void BubbleAnchoredOnBackgroundMovesContentAndTail()
+	{
+		StretchyBubbleBackground bubble = null;
+		Renderer tail = null;
+		World.Start(() =>
+		{
+			bubble = World.Add<MeshFilter>("Bubble").gameObject.AddComponent<StretchyBubbleBackground>();
+			bubble.anchorType = AnchorType.AnchorOnBackground;
+			bubble.speechBubbleTagPosition = SpeechBubbleTagPosition.Left;
+			bubble.minDimensions = new Vector3(2, 1, 0);
+			tail = bubble.speechBubbleTagRenderer = World.Add<MeshRenderer>("Tail");
+		});
+		bubble.MakeBubbleFitContent();
+		Assert.Equal(-1.0f, tail.transform.position.x, 3);
+		Assert.Equal(-0.5f, tail.transform.position.y, 3);
+
+		Renderer text = World.Add<MeshRenderer>("Text");
+		text.transform.position = new Vector3(5, 3, 0);
+		text.bounds = new Bounds(new Vector3(5, 3, 0), new Vector3(2, 1, 0));
+		bubble.content = text.transform;
+		bubble.MakeBubbleFitContent();
+		Assert.Equal(0.0f, text.transform.position.x, 3);
+		Assert.Equal(-1.0f, tail.transform.position.x, 3);
+		Assert.Equal(-0.5f, tail.transform.position.y, 3);
 	}
 }
