@@ -8,7 +8,7 @@ public class CachedTag : MonoBehaviour {
 	void Awake()
 	{
 		// register the cached tag object
-		if (gameObject.tag != string.Empty)
+		if (gameObject.tag != "Untagged")
 		{
 			CachedUniqueTagObjectMap.SetCachedObject(gameObject.tag, gameObject);
 		}

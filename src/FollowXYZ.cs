@@ -344,7 +344,8 @@ public class FollowXYZ : MonoBehaviour
 		Vector3 newTargetPosition = targetPosition;
 		if(smoothFollow == true)
 		{
-			newTargetPosition = Vector3.SmoothDamp(currentPosition, targetPosition, ref velocity, smoothingWeight);
+			// With LateFixedUpdate each call stands for one physics step, so it smooths over that step.
+			newTargetPosition = Vector3.SmoothDamp(currentPosition, targetPosition, ref velocity, smoothingWeight, float.PositiveInfinity, followWhen == FollowWhen.LateFixedUpdate ? Time.fixedDeltaTime : Time.deltaTime);
 		}
 		else
 		{

@@ -30,9 +30,8 @@ public class FollowXYZs : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Forces one unsmoothed FixedUpdate pass on the given axes, then restores the previous axis
-	/// and smoothing flags. FixedUpdate returns early unless followWhen is FixedUpdate and the game
-	/// is playing with executeInGameMode set.
+	/// Forces one unsmoothed follow on the given axes, whatever followWhen is, then restores the
+	/// previous axis and smoothing flags.
 	/// </summary>
 	public void ResetPosition(bool setx, bool sety, bool setz) //WARNING: doesn't work all the time
 	{
@@ -46,7 +45,7 @@ public class FollowXYZs : MonoBehaviour
 		z = setz;
 		smoothFollow = false;
 		
-		this.FixedUpdate();
+		this.Follow();
 		smoothFollow = oldSmoothFollow;
 		x = oldX;
 		y = oldY;
@@ -163,17 +162,18 @@ public class FollowXYZs : MonoBehaviour
 		}
 		
 		Vector3 avaragePosition = Vector3.zero;
+		int count = 0;
 		for (int i = 0; i < followObjects.Length; i++)
 		{
 			GameObject go = followObjects[i];
 			if (go != null)
 			{
 				avaragePosition += go.transform.position;
+				count++;
 			}
 		}
-		// Divides by the full array length, so null entries count as zero and pull the average
-		// toward the origin.
-		avaragePosition /= followObjects.Length;
+		// Null or destroyed entries are left out of the average; with none left it is the origin.
+		avaragePosition /= Mathf.Max(count, 1);
 		return avaragePosition;
 	}
 
@@ -298,9 +298,8 @@ public class FollowXYZs : MonoBehaviour
 	
 	private void LateUpdate()
 	{
-		// Unlike the other passes this does not check Application.isPlaying, so it also follows in
-		// edit mode when followWhen is LateUpdate.
-		if (!executeInGameMode || followWhen != FollowWhen.LateUpdate)
+		// In edit mode this follows only when executeInEditMode is set, as Update does.
+		if (!executeInGameMode || followWhen != FollowWhen.LateUpdate || (!executeInEditMode && !Application.isPlaying))
 		{
 			return;
 		}

@@ -208,11 +208,11 @@ public static class GameObjectExtensions
 			if (inverseScale.x != 0f) inverseScale.x = 1f / inverseScale.x;
 			if (inverseScale.y != 0f) inverseScale.y = 1f / inverseScale.y;
 			if (inverseScale.z != 0f) inverseScale.z = 1f / inverseScale.z;
-			// Scaling is applied before the position offset is subtracted, and it ignores
-			// rotation. For example, position x 10 and scale 2 turn world min x 12 into 6 - 10 =
-			// -4, not 1.
+			// The position offset is scaled too, and rotation is ignored. For example, position
+			// x 10 and scale 2 turn world min x 12 into 6 - 5 = 1.
 			min = Vector3.Scale(min, inverseScale);
 			max = Vector3.Scale(max, inverseScale);
+			offset = Vector3.Scale(offset, inverseScale);
 		}
 		
 		min = min - bufferZone + offset;

@@ -65,7 +65,12 @@ public class InitialisationController : MonoBehaviour
 				parameters[i].Instantiate();
 			}
 			
-			// Entries marked dontDestroyOnLoad or uniquelyTagged need an Instance by this point.
+			// An entry that may not instantiate and found no tagged object has nothing to keep or cache.
+			if (parameters[i].Instance == null)
+			{
+				continue;
+			}
+			
 			if (parameters[i].dontDestroyOnLoad)
 			{
 				parameters[i].Instance.gameObject.transform.parent = transform;
@@ -93,7 +98,7 @@ public class InitialisationController : MonoBehaviour
 			instance.SpawnPrefabs(initialisationOrder);
 			
 			// cache the tags
-			CachedUniqueTagObjectMap.AquireCachedObjects(cacheTagsList.ToArray());
+			CachedUniqueTagObjectMap.AquireCachedObjects(instance.cacheTagsList.ToArray());
 			
 			return;
 		}

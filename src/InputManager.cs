@@ -225,6 +225,7 @@ public class InputManager : MonoBehaviour {
 		// Created before the singleton check, so a duplicate that destroys itself still has a
 		// usable value.
 		lastFakeMouseTouch = new InputData();
+		hoverData = new InputData();
 		if (inputManagerInstance != null) {
 			if (inputManagerInstance != this) {
 				if (debugInstance) Debug.Log("UIManager already exists. Deleting new UIManager and keeping the old one.");
@@ -235,7 +236,6 @@ public class InputManager : MonoBehaviour {
 			return;
 		}
 		inputManagerInstance = this;
-		hoverData = new InputData();
 		
 		// Fills the pool in advance so that the per-frame work normally reuses objects instead of
 		// allocating.
@@ -326,11 +326,11 @@ public class InputManager : MonoBehaviour {
 	}
 	
 	private void TouchUpdate() {
-		// Once the multi-tap window has expired, the next fake touch starts counting taps from one
-		// again.
+		// Once the multi-tap window has expired, the next fake touch starts counting taps afresh,
+		// so its release reports one tap.
 		lastTapTimer -= Time.deltaTime;
 		if (lastTapTimer < 0f) {
-			lastTapCount = 1;
+			lastTapCount = 0;
 		}
 		
 		// Rotates the buffers. Entries from two frames ago return to the pool, last frame's become
@@ -358,21 +358,15 @@ public class InputManager : MonoBehaviour {
 			fakeMouseTouch.tapCount = lastTapCount;
 			fakeMouseTouch.valid = true;
 			
-			// Carries start position, total time and frame count across frames. The Began set
-			// above is compared with the previous phase, so phaseTime resets whenever the last
-			// frame was Moved or Stationary.
+			// Carries start position, total time and frame count across frames. The phase this
+			// frame ends in is compared with the previous one, so phaseTime adds up only while the
+			// phase is unchanged.
 			if (lastFakeMouseTouch != null && lastFakeMouseTouch.valid) {
 				fakeMouseTouch.deltaPosition = fakeMouseTouch.position - lastFakeMouseTouch.position;
 				fakeMouseTouch.startPosition = lastFakeMouseTouch.startPosition;
 				fakeMouseTouch.totalDeltaPosition = fakeMouseTouch.position - fakeMouseTouch.startPosition;
 				fakeMouseTouch.deltaTime = Time.deltaTime;
 				fakeMouseTouch.totalTime = lastFakeMouseTouch.totalTime + Time.deltaTime;
-				if (fakeMouseTouch.phase == lastFakeMouseTouch.phase) {
-					fakeMouseTouch.phaseTime = lastFakeMouseTouch.phaseTime + Time.deltaTime;
-				}
-				else {
-					fakeMouseTouch.phaseTime = Time.deltaTime;
-				}
 				fakeMouseTouch.frameCount = lastFakeMouseTouch.frameCount + 1;
 				
 				if (fakeMouseTouch.totalDeltaPosition.sqrMagnitude > totalMovedThreshold * totalMovedThreshold &&
@@ -381,6 +375,13 @@ public class InputManager : MonoBehaviour {
 				}
 				else {
 					fakeMouseTouch.phase = TouchPhase.Stationary;
+				}
+				
+				if (fakeMouseTouch.phase == lastFakeMouseTouch.phase) {
+					fakeMouseTouch.phaseTime = lastFakeMouseTouch.phaseTime + Time.deltaTime;
+				}
+				else {
+					fakeMouseTouch.phaseTime = Time.deltaTime;
 				}
 			}
 			
@@ -418,20 +419,21 @@ public class InputManager : MonoBehaviour {
 				bool inputExisted = false;
 				TouchPhase oldPhase = TouchPhase.Canceled;
 				float oldPhaseTime = 0f;
-				// Matches by finger id against last frame's list. A touch that is new or has no
-				// match keeps its single-frame totals.
+				// Matches by finger id against last frame's finger touches. A touch that is new or
+				// has no match keeps its single-frame totals.
 				for (int j = 0; j < oldInputDataList.Count; j++)
 				{
 					InputData oldInput = oldInputDataList[j];
-					if (oldInput.id == continuingInput.id)
+					if (oldInput.id == continuingInput.id && oldInput.type == InputData.InputDataType.FingerTouch)
 					{
-						// A finger id reused after Ended or Canceled does not add to the old total
-						// time, but it still takes the old start position.
-						if (!(oldInput.phase == TouchPhase.Ended ||
-							oldInput.phase == TouchPhase.Canceled))
+						// A finger id reused after Ended or Canceled is a new touch and keeps its own
+						// single-frame values.
+						if (oldInput.phase == TouchPhase.Ended ||
+							oldInput.phase == TouchPhase.Canceled)
 						{
-							continuingInput.totalTime = oldInput.totalTime + continuingInput.deltaTime;
+							break;
 						}
+						continuingInput.totalTime = oldInput.totalTime + continuingInput.deltaTime;
 						
 						inputExisted = true;
 						oldPhase = oldInput.phase;

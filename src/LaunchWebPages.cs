@@ -131,11 +131,16 @@ public class LaunchWebPages : MonoBehaviour
 	
 	/// <summary>
 	/// Waits the fixed delay, then keeps waiting while the game is fullscreen, for up to maxWait
-	/// seconds of real time.
+	/// seconds, both in real time.
 	/// </summary>
 	public IEnumerator LaunchPageAfterWindowed(string page, float timeout, float maxWait)
 	{
-		yield return new WaitForSeconds(timeout);
+		// Real time, so the delay also runs out while the game is paused with time scale 0.
+		while (timeout > 0)
+		{
+			timeout -= DeltaRealtime.deltaRealtimeCapped;
+			yield return null;
+		}
 	
 		while (Screen.fullScreen && maxWait > 0)
 		{

@@ -284,7 +284,7 @@ public class MusicController : MonoBehaviour {
 		internalFadeInLength = nextInternalFadeInLength;
 		nextInternalFadeInLength = fadeInLength;
 
-		if( nextTrack != null ) {
+		if( newTrack != null ) {
 			musicSource.clip = newTrack;
 			musicSource.loop = loopNext;
 			PlayMusic();

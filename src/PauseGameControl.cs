@@ -10,8 +10,8 @@ using System.Collections.Generic;
 public class PauseGameControl : MonoBehaviour
 {
 	/// <summary>
-	/// Counts nested pauses. The game stays paused while this is above zero, and an extra unpause
-	/// drives it negative, so a later pause then fails to pause.
+	/// Counts nested pauses. The game stays paused while this is above zero; an extra unpause
+	/// leaves it at zero.
 	/// </summary>
 	private static int pauseCounter = 0;
 	
@@ -33,8 +33,10 @@ public class PauseGameControl : MonoBehaviour
 	public void Awake()
 	{
 		// Static state survives scene loads, so a level entered while paused would otherwise start
-		// frozen. The counter itself is not reset here.
+		// frozen, with the pause counter and the paused audio still set.
 		Time.timeScale = 1.0f;
+		pauseCounter = 0;
+		AudioListener.pause = audioPaused = false;
 	}
 	
 	/// <summary>
@@ -76,7 +78,7 @@ public class PauseGameControl : MonoBehaviour
 		if (pause == true) {
 			++pauseCounter;
 		}
-		else {
+		else if (pauseCounter > 0) {
 			--pauseCounter;
 		}
 		

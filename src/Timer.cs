@@ -87,11 +87,11 @@ public class Timer : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// How much total time to elapse all remaing repeats.
+	/// How much total time to elapse the first time limit and all its repeats.
 	/// </summary>
 	public float initialTimeLimitTotal
 	{
-		get{ return RepeatCount; }
+		get{ return TimeLimit * (RepeatCount + 1); }
 	}
 	
 	public float timeTillElapesed
@@ -101,8 +101,8 @@ public class Timer : MonoBehaviour
 	
 	public float timeTillElapesedTotal
 	{
-		// For example, 2 seconds left with limit 5 and 3 repeats gives 2 + 5 * 3 = 17.
-		get{ return elapseTime + timeLimit * repeatCount; }
+		// For example, 2 seconds left with limit 5 and 3 repeats left gives 2 + 5 * 3 = 17.
+		get{ return elapseTime + timeLimit * runningRepeatCount; }
 	}
 	
 	/// <summary>

@@ -99,15 +99,27 @@ namespace UnityEngine
 		// Unity's critically damped spring (Game Programming Gems 4, 1.10), unlimited speed, over Time.deltaTime.
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
 		{
-			float deltaTime = Time.deltaTime;
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, float.PositiveInfinity, Time.deltaTime);
+		}
+
+		// The same, with the change limited to maxSpeed * smoothTime and over the given time step.
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		{
 			smoothTime = MathF.Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
 			float k = omega * deltaTime;
 			float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
 			Vector3 change = current - target;
+			Vector3 to = target;
+			float maxChange = maxSpeed * smoothTime;
+			if (change.magnitude > maxChange)
+			{
+				change = change * (maxChange / change.magnitude);
+				to = current - change;
+			}
 			Vector3 temp = (currentVelocity + change * omega) * deltaTime;
 			currentVelocity = (currentVelocity - temp * omega) * decay;
-			Vector3 result = target + (change + temp) * decay;
+			Vector3 result = to + (change + temp) * decay;
 			if (Dot(target - current, result - target) > 0f)
 			{
 				result = target;

@@ -229,14 +229,16 @@ public class GameplayTests
 		Assert.False(World.ErrorLogged());
 	}
 
-	// A timer set to repeat twice fires when its time is up and on each of its two repeats, then stops.
+	// A timer set to repeat twice fires when its time is up and on each of its two repeats, then stops; after
+	// the first firing, the total time left counts the one repeat left.
 	[Fact]
 	public void TimerWithTwoRepeatsFiresThreeTimes()
 	{
 		StatCounter fired = null;
+		Timer timer = null;
 		World.Start(() =>
 		{
-			Timer timer = World.Add<Timer>("Timer");
+			timer = World.Add<Timer>("Timer");
 			timer.useTimeLimit = true;
 			timer.timeLimit = 0.5f;
 			timer.repeatCount = 2;
@@ -244,6 +246,8 @@ public class GameplayTests
 			timer.onElapesed = timer.gameObject.AddComponent<InvokerComponent>();
 			timer.onElapesed.invoker.calls = new[] { new Invoker.Call { target = timer.gameObject, methodName = "Increment" } };
 		});
+		World.Run(0.6f);
+		Assert.Equal(timer.timeTillElapesed + 0.5f, timer.timeTillElapesedTotal, 4);
 		World.Run(11.0f);
 		Assert.Equal(3, fired.Count);
 		Assert.False(World.ErrorLogged());
@@ -274,6 +278,57 @@ public class GameplayTests
 		World.Run(2.5f);
 		Assert.Equal(1.0f, Time.timeScale);
 		Assert.False(World.ErrorLogged());
+	}
+
+	// A group follower that smooths in LateUpdate snaps to the group at once on ResetPosition; a destroyed
+	// member then leaves the average, so the target follows the one left.
+	[Fact]
+	public void GroupFollowerResetsAndSkipsDestroyedMembers()
+	{
+		FollowXYZs follow = null;
+		World.Start(() =>
+		{
+			follow = World.Add<FollowXYZs>("Follower");
+			follow.target = follow.transform;
+			follow.followWhen = FollowXYZs.FollowWhen.LateUpdate;
+			follow.useOffset = false;
+			follow.smoothFollow = true;
+			follow.smoothingWeight = 0.1f;
+			follow.followObjects = new[] { new GameObject("A"), new GameObject("B") };
+		});
+		follow.followObjects[0].transform.position = new Vector3(4, 0, 0);
+		follow.followObjects[1].transform.position = new Vector3(8, 0, 0);
+		follow.ResetPosition(true, true, true);
+		Assert.Equal(6.0f, follow.transform.position.x, 4);
+		Object.Destroy(follow.followObjects[1]);
+		follow.smoothFollow = false;
+		World.Run(0.1f);
+		Assert.Equal(4.0f, follow.transform.position.x, 4);
+	}
+
+	// Smoothing over one 0.1 s frame takes a LateFixedUpdate follower (once per physics step) about as far as
+	// a LateUpdate one (once per frame).
+	[Fact]
+	public void LateFixedFollowerSmoothsOverItsPhysicsSteps()
+	{
+		FollowXYZ[] followers = new FollowXYZ[2];
+		Transform leader = null;
+		World.Start(() =>
+		{
+			leader = new GameObject("Leader").transform;
+			for (int i = 0; i < 2; i++)
+			{
+				followers[i] = World.Add<FollowXYZ>("Follower " + i);
+				followers[i].target = followers[i].transform;
+				followers[i].followObject = leader;
+				followers[i].followWhen = i == 0 ? FollowXYZ.FollowWhen.LateUpdate : FollowXYZ.FollowWhen.LateFixedUpdate;
+				followers[i].smoothFollow = true;
+				followers[i].smoothingWeight = 0.5f;
+			}
+		});
+		leader.position = new Vector3(10, 0, 0);
+		Engine.Run(1, 0.1f);
+		Assert.InRange(followers[1].transform.position.x - followers[0].transform.position.x, -0.1f, 0.1f);
 	}
 
 	// A trail that has faded out goes back to the pool and is the one the next trail reuses; one still

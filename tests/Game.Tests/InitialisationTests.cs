@@ -29,6 +29,31 @@ public class InitialisationTests
 		Assert.False(World.ErrorLogged());
 	}
 
+	// An entry that may not instantiate and finds no tagged object is skipped: the next entry still spawns.
+	// An untagged cached object is refused with a warning.
+	[Fact]
+	public void InactiveEntryWithNoTaggedObjectIsSkipped()
+	{
+		GameObject missing = Engine.Prefab("Missing");
+		missing.tag = "Missing";
+		GameObject prefab = Engine.Prefab("Manager");
+		prefab.tag = "Manager";
+		World.Start(() =>
+		{
+			InitialisationParameters skipped = World.Add<InitialisationParameters>("Spawn Missing");
+			skipped.prefab = missing;
+			skipped.activated = false;
+			InitialisationParameters parameters = World.Add<InitialisationParameters>("Spawn Manager");
+			parameters.prefab = prefab;
+			World.Add<InitialisationController>("Init").initialisationOrder = new[] { skipped, parameters };
+			World.Add<CachedTag>("Untagged Cached");
+		});
+
+		Assert.NotNull(GameObject.FindWithTag("Manager"));
+		Assert.False(World.ErrorLogged());
+		Assert.Contains(Engine.Log, line => line.StartsWith("Warning") && line.Contains("No tag on cachedTag"));
+	}
+
 	// A clip of the given length, added to the animation under its name as the asset holds it.
 	private static AnimationClip Clip(Animation animation, string name, float length)
 	{

@@ -67,6 +67,11 @@ public class MusicTests
 		Assert.Equal("Menu", music.clip.name);
 		Assert.True(music.isPlaying && music.loop);
 		Assert.True(menuSound.isPlaying);
+		// A fade-in after the cut, with no track queued, plays its clip.
+		music.GetComponent<MMMusicController>().FadeIn(Clip("Boss"));
+		World.Run(0.1f);
+		Assert.Equal("Boss", music.clip.name);
+		Assert.True(music.isPlaying);
 		Assert.False(World.ErrorLogged());
 	}
 }

@@ -122,4 +122,20 @@ public class SaveTests
 		Assert.False(ReviewApp.CheckShouldPromptStatic());
 		Assert.False(World.ErrorLogged());
 	}
+
+	// A page launched after a delay from the pause menu, with time stopped, still opens.
+	[Fact]
+	public void PageLaunchedWhilePausedOpens()
+	{
+		LaunchWebPages pages = null;
+		World.Start(() =>
+		{
+			World.Add<DeltaRealtime>("Realtime");
+			pages = World.Add<LaunchWebPages>("Web Pages");
+		});
+		PauseGameControl.PauseStatic();
+		pages.StartCoroutine(pages.LaunchPageAfterWindowed("http://links.example/help", 0.5f, 0.5f));
+		World.Run(1.5f);
+		Assert.Equal(new[] { "http://links.example/help" }, Application.OpenedURLs);
+	}
 }

@@ -149,4 +149,21 @@ public class SettingsTests
 		Assert.Equal(1.0f, Time.timeScale);
 		Assert.False(AudioListener.pause);
 	}
+
+	// A level loaded while the game was paused starts unpaused with its sound on; an extra unpause (a button
+	// pressed twice) does not undo the pause after it.
+	[Fact]
+	public void LevelLoadedWhilePausedStartsUnpaused()
+	{
+		World.Start(() => World.Add<PauseGameControl>("Pause"));
+		PauseGameControl.PauseStatic();
+		Engine.AddScene(1, "Level", () => World.Add<PauseGameControl>("Pause"));
+		Application.LoadLevel(1);
+		World.Run(0.1f);
+		Assert.False(PauseGameControl.Paused);
+		Assert.False(AudioListener.pause);
+		PauseGameControl.UnpauseStatic();
+		PauseGameControl.PauseStatic();
+		Assert.Equal(0.0f, Time.timeScale);
+	}
 }

@@ -263,6 +263,35 @@ public class UITests
 		Assert.Same(changer.disabledMaterial, changer.Renderer.sharedMaterial);
 	}
 
+	// The mouse held on the fake touch axis counts Stationary time from its first Stationary frame, and its
+	// quick release is one tap. A finger taking id 0 as the mouse lets go, and that finger down again after
+	// it ended, each start at their own place. A duplicate input manager does no harm before it goes.
+	[Fact]
+	public void MouseFakeTouchTapsOnceAndFingersStartFresh()
+	{
+		World.Start(() =>
+		{
+			World.Add<InputManager>("Input");
+			World.Add<InputManager>("Duplicate Input");
+		});
+		Input.SetAxis("Shoot", 1.0f);
+		Engine.Run(3, World.Frame);
+		Assert.Equal(TouchPhase.Stationary, InputManager.inputData[0].phase);
+		Assert.Equal(2 * World.Frame, InputManager.inputData[0].phaseTime, 4);
+
+		Vector2 finger = new Vector2(100, 100);
+		Input.touches = new[] { new Touch { fingerId = 0, position = finger, phase = TouchPhase.Began } };
+		Engine.Run(1, World.Frame);
+		Assert.Equal(1, InputManager.inputData[1].tapCount);
+		Assert.Equal((Vector3)finger, InputManager.inputData[0].startPosition);
+		Input.touches[0].phase = TouchPhase.Ended;
+		Engine.Run(1, World.Frame);
+		Input.touches = new[] { new Touch { fingerId = 0, position = finger * 2, phase = TouchPhase.Began } };
+		Engine.Run(1, World.Frame);
+		Assert.Equal((Vector3)(finger * 2), InputManager.inputData[0].startPosition);
+		Assert.False(World.ErrorLogged());
+	}
+
 	// Releasing a touch on a toggle moves it to its next state: the old state's object goes to the Disabled layer.
 	[Fact]
 	public void TappedToggleMovesToItsNextState()
@@ -409,6 +438,19 @@ public class UITests
 		Assert.Equal(3, TextBoundsHelper.SkipToEndOfTag("</b>", 0));
 		Assert.Equal("abcdefgh\n<quad size=30/>ijklmn-\nop", TextBoundsHelper.GetTextInBounds(text, "abcdefgh<quad size=30/>ijklmnop", 10));
 		Assert.Equal("abcdefg...", TextBoundsHelper.GetTextInBounds(text, "abcdefghijk", 10, 1));
+	}
+
+	// Bounds in an object's own space: a unit box at x 10 with scale 2 spans -0.5 to 0.5 about its centre.
+	[Fact]
+	public void BoundsInSelfSpaceAreLocal()
+	{
+		GameObject box = null;
+		World.Start(() => box = World.Add<BoxCollider>("Box").gameObject);
+		box.transform.position = new Vector3(10, 0, 0);
+		box.transform.localScale = new Vector3(2, 2, 2);
+		Bounds bounds = box.CalculateBounds(Space.Self);
+		Assert.Equal(Vector3.zero, bounds.center);
+		Assert.Equal(Vector3.one, bounds.size);
 	}
 
 	// The cameras' fitting curves give the main camera's field of view and the UI camera's size for the
