@@ -87,7 +87,7 @@ public class ContinueScreen : MonoBehaviour
 
 	/// <summary>
 	/// Runs on every cache change while enabled, so the free revive button follows video
-	/// availability even while the screen is open.
+	/// availability even while the screen is open; a player who owns continues never gets it.
 	/// </summary>
 	void OnRewardedVideoCacheChanged()
 	{
@@ -97,7 +97,7 @@ public class ContinueScreen : MonoBehaviour
 			UnityAnalyticsManager.TrackRewardedVideoPlacement( PlacementID );
 		}
 		
-		if( FyberManager.HasRewardedVideoAd() )
+		if( FyberManager.HasRewardedVideoAd() && ( continueStoreItem == null || continueStoreItem.GetQuantity() <= 0 ) )
 		{
 			UnityAnalyticsManager.TrackRewardedVideoPresented( PlacementID );
 			freeReviveButton.Enable();

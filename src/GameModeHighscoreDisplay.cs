@@ -38,6 +38,7 @@ public class GameModeHighscoreDisplay : MonoBehaviour
     void RefreshHighscore()
     {
         // Without level data the old text stays as it is.
+        if (levelData == null) levelData = PersistantLevelDataManager.GetInstance();
         if (levelData == null) return;
 
         DisplayHighscore(levelData.GetModeScore(modeType));

@@ -46,20 +46,23 @@ public class InGameAchievementMenu : MonoBehaviour
     /// </summary>
     private void Initialise()
     {
-        if( initialised )
+        if( initialised && achievementItems != null )
         {
             return;
         }
         initialised = true;
 		
+        // Removed first, so a second pass while waiting for the data does not subscribe twice.
+        InGameAchievementManager.onAchievementDataLoaded -= UpdateAchievementItemsIfInitialised;
+        InGameAchievementManager.onAchievementsReset -= UpdateAchievementItemsIfInitialised;
+        InGameAchievementManager.onAchievementCompleted -= UpdateAchievementItemsIfInitialised;
         InGameAchievementManager.onAchievementDataLoaded += UpdateAchievementItemsIfInitialised;
         InGameAchievementManager.onAchievementsReset += UpdateAchievementItemsIfInitialised;
         InGameAchievementManager.onAchievementCompleted += UpdateAchievementItemsIfInitialised;
 
         achievements = InGameAchievementManager.GetAchievements();
 		
-        // With no achievement data the list stays null; UpdateAchievementItems tolerates that, but
-        // FreeMenu would throw on it.
+        // With no achievement data the list stays null until the data-loaded event calls in again.
         if( achievements == null )
         {
             return;
@@ -114,9 +117,9 @@ public class InGameAchievementMenu : MonoBehaviour
     
     private void GenerateAchievementItem( Vector3 localPosition, InGameAchievement achievement, bool active )
     {
-        // The active flag is not applied here; items keep the prefab's active state.
         GameObject menuItem = Instantiate( achievementMenuItem, achievementItemParent.position, achievementItemParent.rotation ) as GameObject;
         menuItem.transform.parent = achievementItemParent;
+        menuItem.SetActive( active );
 
         InGameAchievementMenuItem item = menuItem.GetComponent<InGameAchievementMenuItem>();
         item.Initialise( achievement, localPosition );
@@ -164,6 +167,10 @@ public class InGameAchievementMenu : MonoBehaviour
             InGameAchievementManager.onAchievementCompleted -= UpdateAchievementItemsIfInitialised;
         }
         initialised = false;
+        if( achievementItems == null )
+        {
+            return;
+        }
 
         // Destroy the generated menu items
         for( int i = 0; i < achievementItems.Count; ++i )

@@ -102,7 +102,7 @@ public class LevelData : MonoBehaviour
 		//got the best medal already!
 		if (score > medalAward[currentMedal])
 		{
-			return 100f;	
+			return 1f;	
 		}
 		
 		//default to either zero or last medal boundary (for the highest shown medal)
@@ -112,8 +112,8 @@ public class LevelData : MonoBehaviour
 			max = medalAward[currentMedal - 1];
 		}
 		
-		// InverseLerp gives 0..1 here, while the branch above returns 100; the scales differ. E.g.
-		// thresholds {0,499,999}, medal 2, score 749 gives 0.5.
+		// InverseLerp gives 0..1, as the branch above does. E.g. thresholds {0,499,999}, medal 2,
+		// score 749 gives 0.5.
 		return Mathf.InverseLerp(max, medalAward[currentMedal], score);
 	}
 	

@@ -43,9 +43,8 @@ public class LevelLauncher : MonoBehaviour
 		
 		// Throws if the chapter has no level indices.
 		int levelIndex = levelData.GetChapterLevelIndices(chapter)[0];
-		// An index equal to levelCount still passes this check; only larger ones fall back to
-		// scene 0.
-		if ( levelIndex > Application.levelCount )
+		// An index past the last scene falls back to scene 0.
+		if ( levelIndex >= Application.levelCount )
 		{
 			levelIndex = 0;
 		}
@@ -60,7 +59,7 @@ public class LevelLauncher : MonoBehaviour
 		EndScreenSceneTransition endScreenSceneTransition = MissionControl.GetInstance().GetComponent<EndScreenSceneTransition>();
 					
 		// Writes back to the field, so this launcher keeps launching scene 0 afterwards.
-		if ( levelIndex > Application.levelCount )
+		if ( levelIndex >= Application.levelCount )
 		{
 			levelIndex = 0;
 		}

@@ -248,8 +248,9 @@ public class LevelSaveData
 			switch(reader.ReadString())
 			{
 				case ID_MODE:
-					// Enum.Parse throws on a mode name this build does not know.
-					GameModes mode = (GameModes)Enum.Parse(typeof(GameModes), reader.ReadString());
+					// A mode name this build does not know reads as None, whose values are dropped.
+					string modeName = reader.ReadString();
+					GameModes mode = Enum.IsDefined(typeof(GameModes), modeName) ? (GameModes)Enum.Parse(typeof(GameModes), modeName) : GameModes.None;
 					
 					bool modeReading = true;
 					while (modeReading)

@@ -36,9 +36,9 @@ public class MissionControl : MonoBehaviour {
 		if (levelData == null) {
 			Debug.LogWarning("persistantDataObject is null, data will not be retained between levels.");
 		}
-		// This dereferences levelData right after the warning, so a missing
-		// PersistantLevelDataManager stops Awake here rather than only losing data.
-		persistantDataObject = levelData.gameObject;
+		else {
+			persistantDataObject = levelData.gameObject;
+		}
 	}
 	
 	void Start() {
@@ -46,8 +46,8 @@ public class MissionControl : MonoBehaviour {
 			levelData = PersistantLevelDataManager.GetInstance();
 		}
 
-		randomArcadeLevels = levelData.GetArcadeLevels();
-		randomTimebombLevels = levelData.GetTimebombLevels();
+		randomArcadeLevels = levelData != null ? levelData.GetArcadeLevels() : new int[0];
+		randomTimebombLevels = levelData != null ? levelData.GetTimebombLevels() : new int[0];
 		
 		// Working copies that get drained as levels are picked; the arrays stay intact so the
 		// arcade list can be refilled.
@@ -267,17 +267,19 @@ public class MissionControl : MonoBehaviour {
 			if (nextLevel != string.Empty) {
 				StartCoroutine(LoadLevel(nextLevel, minLoadDelay, null));
 			}
-			else if (levelData.IsLastLevelOfGame(Application.loadedLevel)) {
+			else if (levelData != null && levelData.IsLastLevelOfGame(Application.loadedLevel)) {
 				ReturnToBaseCamp(minLoadDelay);
 			}
 			else {
 				nextSceneIndex = Application.loadedLevel + 1;
 				StartCoroutine(LoadLevel(nextSceneIndex, minLoadDelay, showMessage));
-				if (retainData) {
-					persistantDataObject.SendMessage("RetainData");
-				}
-				else {
-					persistantDataObject.SendMessage("RetainPowerupsOnlyData");
+				if (persistantDataObject != null) {
+					if (retainData) {
+						persistantDataObject.SendMessage("RetainData");
+					}
+					else {
+						persistantDataObject.SendMessage("RetainPowerupsOnlyData");
+					}
 				}
 			}
 		}
@@ -313,7 +315,9 @@ public class MissionControl : MonoBehaviour {
 	public void ReturnToBaseCamp(float minLoadDelay) {
 		AnalyticsGamePhase.SetNewPhaseStatic(AnalyticsGamePhase.GamePhase.Main_Menu_Screens);
 		// Base camp always drops carried-over level data.
-		persistantDataObject.SendMessage("DoNotRetainData");
+		if (persistantDataObject != null) {
+			persistantDataObject.SendMessage("DoNotRetainData");
+		}
 		StartCoroutine(LoadLevel(baseCamp, minLoadDelay, baseCampMenu));
 	}
 }

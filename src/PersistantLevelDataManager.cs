@@ -728,6 +728,7 @@ public class PersistantLevelDataManager : MonoBehaviour
 
 	void OnDestroy()
 	{
+		SaveGameManager.onPlayerIDChangedEvent -= PlayerIDChanged;
 		SaveGameManager.onAuthenticationChangedEvent -= LoadScores;
 		SaveGameManager.onAwakeEvent -= LoadUnlocked;
 		SaveGameManager.onLevelEndedEvent -= Save;

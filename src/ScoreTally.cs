@@ -404,8 +404,8 @@ public class ScoreTally : MonoBehaviour {
 	private bool tallySuspended = false;
 
 	void Update() {
-		// Input only hurries the tally when tallyGoing is false.
-		if (InputManager.inputData.Count >= 1 && !tallyGoing) {
+		// Input hurries the tally while it is going.
+		if (InputManager.inputData.Count >= 1 && tallyGoing) {
 			hurryTally = true;
 		}		
 	}

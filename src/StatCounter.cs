@@ -84,6 +84,17 @@ public class StatCounter : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The stored count, whatever Infinity says.
+    /// </summary>
+    public int StoredCount
+    {
+        get
+        {
+            return this.count;
+        }
+    }
+
     public void Increment()
     {
         // Adds to the raw count rather than Count, so infinity never causes int.MaxValue + 1

@@ -5,8 +5,8 @@ using System.IO;
 public class StatisticsManager : MonoBehaviour
 {
     /// <summary>
-    /// Names are written to the save as strings. Renaming a member makes Enum.Parse throw on old
-    /// saves, and that exception is not an IOException, so it escapes the catch.
+    /// Names are written to the save as strings. A name no longer here loads as None and is
+    /// dropped, so renaming a member loses that stat from old saves.
     /// </summary>
     public enum StatID
     {
@@ -89,8 +89,8 @@ public class StatisticsManager : MonoBehaviour
         {
             writer.Write(ID_COUNTER);
             writer.Write(this.stats[i].statID.ToString());
-            // An infinite counter saves int.MaxValue.
-            writer.Write(this.stats[i].Count);
+            // An infinite counter saves its stored count, not int.MaxValue.
+            writer.Write(this.stats[i].StoredCount);
         }
         writer.Write(ID_STATS_MANAGER_END);
 
@@ -181,7 +181,8 @@ public class StatisticsManager : MonoBehaviour
                         switch (id)
                         {
                             case ID_COUNTER:
-                                StatID statID = (StatID)System.Enum.Parse(typeof(StatID), reader.ReadString());
+                                string statName = reader.ReadString();
+                                StatID statID = System.Enum.IsDefined(typeof(StatID), statName) ? (StatID)System.Enum.Parse(typeof(StatID), statName) : StatID.None;
                                 int value = reader.ReadInt32();
                                 
                                 // Ids not in the map are read and dropped, keeping the stream
@@ -192,7 +193,7 @@ public class StatisticsManager : MonoBehaviour
                                     // 55. A plain load overwrites, even with a lower value.
                                     if (mergeLoad)
                                    {
-                                        value = Mathf.Max(value, intStatMap[statID].Count);
+                                        value = Mathf.Max(value, intStatMap[statID].StoredCount);
                                     }
                                     intStatMap[statID].Count = value;
                                 }

@@ -194,7 +194,7 @@ public class TimebombTimer : MonoBehaviour
 		{
 			PlaySoundUnderThreshold(counter, 10.0f, 1.0f, true);
 		}
-		else
+		else if(counter < 60.0f)
 		{
 			// Above 10 seconds a tick plays when the time first drops under 60, then about every
 			// 30 seconds, with no flashing.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -110,6 +111,40 @@ public class AchievementTests
 		Assert.False(World.ErrorLogged());
 	}
 
+	// A menu opened before the achievements are there, and freed and opened again, lists them once their saved
+	// progress loads, each item shown as its scroller is.
+	[Fact]
+	public void AchievementMenuListsTheAchievementsOnceTheyLoad()
+	{
+		string dataPath = World.Start(AchievementScene);
+		SaveGameManager.Trigger(SaveGameManager.onLevelEndedEvent, true);
+		InGameAchievementMenu menu = null;
+		World.Start(() =>
+		{
+			World.Add<InitialisationController>("Init").initialisationOrder = new InitialisationParameters[0];
+			menu = World.Add<InGameAchievementMenu>("Achievements Menu");
+			menu.scroller = World.Add<Rigidbody>("Scroller").gameObject.AddComponent<UIDragScroll>();
+			menu.achievementItemParent = menu.scroller.transform;
+			GameObject item = menu.achievementMenuItem = Engine.Prefab("Achievement Item");
+			item.SetActive(false);
+			InGameAchievementMenuItem row = item.AddComponent<InGameAchievementMenuItem>();
+			row.positionNode = item.transform;
+			row.heading = item.AddComponent<TextMesh>();
+			(row.description = World.Add<TextMesh>("Description")).font = new Font();
+			row.percentage = (row.medal = World.Add<MeshRenderer>("Medal")).gameObject.AddComponent<TextMesh>();
+			row.description.transform.parent = row.medal.transform.parent = item.transform;
+		}, dataPath);
+		menu.UpdateAchievementItems();
+		menu.FreeMenu();
+		menu.UpdateAchievementItems();
+		Transform achievements = World.Add<InGameAchievementManager>("Achievements").transform;
+		Achievement(achievements, "community", true);
+		World.Run(0.1f);
+		Assert.Equal(1, menu.achievementItemParent.childCount);
+		Assert.True(menu.achievementItemParent.GetChild(0).gameObject.activeSelf);
+		Assert.False(World.ErrorLogged());
+	}
+
 	static StatCounter rankXP;
 	static PromotionPopup promotion;
 	static MiniGoalsComplete allComplete;
@@ -172,6 +207,37 @@ public class AchievementTests
 		World.Start(RankScene, dataPath);
 		World.Run(0.1f);
 		Assert.Equal(2, rankXP.Count);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A rank shown as infinite is saved as the rank it holds, and a saved stat this build no longer has is passed
+	// over while the others load.
+	[Fact]
+	public void StatisticsSaveTheStoredCountAndSkipUnknownStats()
+	{
+		string dataPath = World.Start(RankScene);
+		World.Run(0.1f);
+		rankXP.SetCount(3);
+		rankXP.Infinity = true;
+		SaveGameManager.Trigger(SaveGameManager.onLevelEndedEvent, true);
+		World.Start(RankScene, dataPath);
+		World.Run(0.1f);
+		Assert.Equal(3, rankXP.Count);
+
+		MemoryStream stream = new MemoryStream();
+		BinaryWriter writer = new BinaryWriter(stream);
+		foreach (string stat in new[] { "Headshots", "RankXP" })
+		{
+			writer.Write("ID_COUNTER");
+			writer.Write(stat);
+			writer.Write(4);
+		}
+		writer.Write("ID_STATS_MANAGER_END");
+		ulong crc = 0;
+		CloudFile.writeAllBytes("statistics.save", CRCCheckManager.CRCData(stream.ToArray(), ref crc));
+		World.Start(RankScene, dataPath);
+		World.Run(0.1f);
+		Assert.Equal(4, rankXP.Count);
 		Assert.False(World.ErrorLogged());
 	}
 

@@ -363,7 +363,7 @@ public class GameplayTests
 	}
 
 	// A level's medals: each threshold beaten earns one, progress runs from the last medal's threshold
-	// to the next, and arcade has none.
+	// to the next (full once past it), and arcade has none.
 	[Fact]
 	public void LevelMedalsFollowTheThresholds()
 	{
@@ -378,6 +378,7 @@ public class GameplayTests
 		Assert.True(level.GetMedalIndexEarned(500, GameModes.Story, 1));
 		Assert.False(level.GetMedalIndexEarned(500, GameModes.Story, 2));
 		Assert.Equal(0.5f, level.GetCurrentMedalPercentage(749, 2, GameModes.Story));
+		Assert.Equal(1.0f, level.GetCurrentMedalPercentage(800, 1, GameModes.Story));
 		Assert.Equal(3, level.GetMaxMedals(GameModes.Story));
 	}
 
@@ -414,6 +415,31 @@ public class GameplayTests
 		World.Run(0.2f);
 		Assert.Equal(8, cover.gameObject.layer);
 		Assert.Same(cover, player.disabled);
+		Assert.False(World.ErrorLogged());
+	}
+
+	// A bomb set for 90 seconds, with the player in cover, is silent as it starts counting and ticks once its time
+	// is under a minute.
+	[Fact]
+	public void TimebombTicksOnlyUnderAMinute()
+	{
+		TimebombTimer timer = null;
+		World.Start(() =>
+		{
+			Cover cover = World.Add<Cover>("Cover Point");
+			timer = World.Add<TextMesh>("Timer").gameObject.AddComponent<FastDigits>().gameObject.AddComponent<TimebombTimer>();
+			timer.timeLimit = 90.0f;
+			timer.disabledLayer = 1 << 8;
+			timer.uiElement = timer.gameObject.AddComponent<UIElement>();
+			timer.audioSource = timer.gameObject.AddComponent<AudioSource>();
+			timer.tickSound = new AudioClip();
+			cover.SendMessage("CoverEnter", new GameObject("Player"));
+		});
+		World.Run(1.0f);
+		Assert.Null(timer.audioSource.lastOneShotClip);
+		timer.SetTimerSpeed(40.0f);
+		World.Run(1.0f);
+		Assert.Same(timer.tickSound, timer.audioSource.lastOneShotClip);
 		Assert.False(World.ErrorLogged());
 	}
 

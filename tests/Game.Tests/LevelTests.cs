@@ -117,7 +117,8 @@ public class LevelTests
 
 	// On the level select, a tap on the locked level loads nothing; a tap on the unlocked one shows its name in
 	// the info message while it slides on, then loads it. From there mission control loads the next level, and
-	// the way back loads the base camp with its menu on top.
+	// the way back loads the base camp with its menu on top. A launcher, or a chapter, whose first level would be
+	// the scene past the last loads scene 0 instead.
 	[Fact]
 	public void LaunchedLevelLoadsAfterItsInfoAndMissionControlMovesOn()
 	{
@@ -141,6 +142,40 @@ public class LevelTests
 		World.Run(0.1f);
 		Assert.Equal("BaseCamp", Application.loadedLevelName);
 		Assert.Equal("BaseCamp", UIMenuManager.GetInstance().GetCurrentMenu()?.name);
+
+		LevelLauncher launcher = UIMenuManager.GetInstance().GetMenu("LevelSelect").GetComponentsInChildren<LevelLauncher>(true)[0];
+		launcher.levelIndex = Application.levelCount;
+		launcher.LaunchLevel();
+		World.Run(0.5f);
+		Assert.Equal(0, Application.loadedLevel);
+		MissionControl.GetInstance().ReturnToBaseCamp();
+		World.Run(0.1f);
+		PersistantLevelDataManager.GetInstance().chapterLevelCount = 2;
+		launcher.LaunchLevelByChapter(1);
+		World.Run(0.5f);
+		Assert.Equal(0, Application.loadedLevel);
+	}
+
+	// Without the level data, mission control still loads the next level and the base camp.
+	[Fact]
+	public void MissionControlLoadsWithoutLevelData()
+	{
+		World.Start(() =>
+		{
+			GameObject ui = World.Add<DeltaRealtime>("UI").gameObject;
+			ui.AddComponent<MissionControl>();
+			Object.DontDestroyOnLoad(ui);
+		});
+		Scenes();
+		MissionControl.GetInstance().LaunchNextLevel(false);
+		World.Run(0.1f);
+		MissionControl.GetInstance().LaunchNextLevel(false);
+		World.Run(0.1f);
+		Assert.Equal("Jungle", Application.loadedLevelName);
+		MissionControl.GetInstance().ReturnToBaseCamp();
+		World.Run(0.1f);
+		Assert.Equal("BaseCamp", Application.loadedLevelName);
+		Assert.False(World.ErrorLogged());
 	}
 
 	// The end of a level: its score counter, the tally screen with its medals and the bonus coins it pays for each
@@ -173,8 +208,9 @@ public class LevelTests
 		return tally;
 	}
 
-	// At the end of the first level a score past its medal thresholds is saved as its highscore, earns its three
-	// medals and 20 bonus coins, and unlocks the next level; a lower score on a later play leaves the highscore.
+	// At the end of the first level a score past its medal thresholds is saved as its highscore (a tap hurries the
+	// count to it), earns its three medals and 20 bonus coins, and unlocks the next level; a lower score on a later
+	// play leaves the highscore.
 	[Fact]
 	public void TallySavesTheHighscoreWithItsMedalsAndCoinsAndUnlocksTheNextLevel()
 	{
@@ -189,7 +225,10 @@ public class LevelTests
 		Assert.False(levels.LevelUnlocked(3));
 		points.SetCount(25000);
 		tally.TallyScore();
-		World.Run(5.0f);
+		UITests.Tap(UITests.At(0, 3));
+		World.Run(0.8f);
+		Assert.Equal("25000", tally.highscoreGUI.text);
+		World.Run(4.2f);
 		Assert.Equal(25000, levels.GetHighscore(2, GameModes.Story));
 		Assert.True(tally.medalDisplay.medals.All(medal => medal.activeSelf));
 		Assert.Equal(20, Wallet.GetCoins());
@@ -212,7 +251,8 @@ public class LevelTests
 		World.Run(1.0f);
 	}
 
-	// After the player dies, the game over shows the continue screen, whose countdown its menu starts: with 500
+	// After the player dies, the game over shows the continue screen, whose countdown its menu starts: a player who
+	// owns a continue is not offered the free revive, even when a video comes in, and CONTINUE uses it; with 500
 	// coins CONTINUE buys a continue for 300 and the player is alive again; with the 200 left it offers to get
 	// more coins, and when the counter runs out the mission fails.
 	[Fact]
@@ -222,13 +262,14 @@ public class LevelTests
 		TextMesh popupText = null;
 		ContinueScreen screen = null;
 		Health player = null;
+		StoreItem continues = null;
 		World.Start(() =>
 		{
 			UIMenu popup = SettingsTests.Ads().menus[1];
 			popupText = popup.GetComponent<GenericPopup>().info = Child<TextMesh>(popup, "Info");
 			popupText.font = new Font { characterWidth = 0.1f };
 			World.Add<Wallet>("Wallet");
-			StoreItem continues = Child<StoreItem>(World.Add<Store>("Store"), "Continue");
+			continues = Child<StoreItem>(World.Add<Store>("Store"), "Continue");
 			continues.storeItemID = "continues_1";
 			continues.purchaseType = StoreItem.PurchaseType.Consumable;
 			continues.cost = continues.costPaidVersion = 300;
@@ -256,6 +297,14 @@ public class LevelTests
 			InvokerComponent reset = screen.continueMenu.OnActivate = screen.gameObject.AddComponent<InvokerComponent>();
 			reset.invoker.calls = new[] { new Invoker.Call { target = screen.gameObject, methodName = "ResetScreen" } };
 		});
+		continues.SetQuantity(1);
+		Die(player, menus);
+		FyberManager.RequestRewardedVideoAd();
+		World.Run(0.1f);
+		Assert.Equal(UIElement.UIElementState.Disabled, screen.freeReviveButton.State);
+		screen.ContinuePressed();
+		World.Run(0.1f);
+
 		Wallet.AddCoins(500, false);
 		Die(player, menus);
 		screen.ContinuePressed();

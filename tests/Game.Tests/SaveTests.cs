@@ -49,6 +49,38 @@ public class SaveTests
 		Assert.False(World.ErrorLogged());
 	}
 
+	// A mode's best score, on a display woken before the level data, shows once the player's scores load.
+	[Fact]
+	public void ModeHighscoreShowsOnceTheScoresLoad()
+	{
+		string dataPath = PlayLevel1();
+		GameModeHighscoreDisplay display = null;
+		World.Start(() =>
+		{
+			display = World.Add<GameModeHighscoreDisplay>("Best");
+			display.modeType = GameModes.Story;
+			display.scoreDisplay = World.Add<TextMesh>("Score");
+			display.modeName = World.Add<TextMesh>("Mode");
+			BootScene();
+			levels.GetComponent<GameModeManager>().modeSettings = new[] { new GameModeSettings(), new GameModeSettings() };
+		}, dataPath);
+		LeaderboardManager.GetInstance().Initialise();
+		World.Run(0.1f);
+		Assert.Equal("Best: 5000", display.scoreDisplay.text);
+	}
+
+	// A level data manager that is gone no longer follows the player's sign-in.
+	[Fact]
+	public void DestroyedLevelDataIgnoresThePlayersSignIn()
+	{
+		World.Start(BootScene);
+		Object.Destroy(levels.gameObject);
+		World.Run(0.1f);
+		LeaderboardManager.GetInstance().Initialise();
+		World.Run(0.1f);
+		Assert.False(SaveGameManager.onCloudSyncDocumentEvent.ContainsKey(GameService.playerIdentifier() + "scores.save"));
+	}
+
 	// A save file with one byte changed is refused as a whole, and a file left alone still loads.
 	[Fact]
 	public void ChangedSaveFileIsRefused()

@@ -5,7 +5,8 @@ using Xunit;
 
 public class SettingsTests
 {
-	// Every mode's highscore written into a save reads back by the mode's name; a merge keeps the higher score.
+	// Every mode's highscore written into a save reads back by the mode's name, past a mode this build no longer
+	// has; a merge keeps the higher score.
 	[Fact]
 	public void LevelSaveDataKeepsEachModesHighscore()
 	{
@@ -18,6 +19,10 @@ public class SettingsTests
 		}
 		MemoryStream stream = new MemoryStream();
 		BinaryWriter writer = new BinaryWriter(stream);
+		foreach (string tag in new[] { "ID_MODE", "Sniper", "ID_MODE_END" })
+		{
+			writer.Write(tag);
+		}
 		saved.WriteScores(ref writer);
 
 		LevelSaveData loaded = new LevelSaveData();
