@@ -34,10 +34,14 @@ public class DailyAdWatchUIHelper : MonoBehaviour
 	void Awake()
 	{
 		firstAttemptAtAdViewFromAppStart = true;
-		// Never unsubscribed, so the static event keeps a reference to this component after it is
-		// destroyed.
+		// Removed in OnDestroy, so the static event lets go of this component once it is destroyed.
 		CurrencyRewardedVideoAdManager.onPrimaryRewardAvailable += SetReward;
 	}		
+	
+	void OnDestroy()
+	{
+		CurrencyRewardedVideoAdManager.onPrimaryRewardAvailable -= SetReward;
+	}
 	
 	void OnDisable()
 	{
@@ -75,12 +79,11 @@ public class DailyAdWatchUIHelper : MonoBehaviour
 	void OnEnable()
 	{
 		FyberManager.onRewardedVideoAdChanged += OnRewardedVideoCacheChanged;
+		SetReward();
 		OnRewardedVideoCacheChanged();
 		
 		if(!FyberManager.HasRewardedVideoAd())
 			FyberManager.RequestRewardedVideoAd();
-		
-		SetReward();
 	}
 
 	void SetReward()

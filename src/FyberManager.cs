@@ -288,8 +288,9 @@ public class FyberManager : MonoBehaviour
         if (Store.RealWorldUserValue > 0.0f) return;
         if (interstitialDelayTimer > 0.0f) return;
 
-        // Needs an ad that is already cached; this call does not request one.
-        if (requestingInterstitialAd || interstitialAd == null)
+        // Needs an ad that is already cached (the editor always reports one); this call does not
+        // request one.
+        if (requestingInterstitialAd || !HasInterstitialAd())
         {
             return;
         }

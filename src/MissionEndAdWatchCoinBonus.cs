@@ -21,7 +21,13 @@ public class MissionEndAdWatchCoinBonus : MonoBehaviour
     void Awake()
     {
         MissionEvents.onMissionComplete += OnMissionComplete;
+        reward = CurrencyRewardedVideoAdManager.GetBestRewardAvailable();
         SetCoinsText();
+    }
+
+    void OnDestroy()
+    {
+        MissionEvents.onMissionComplete -= OnMissionComplete;
     }
 
     void OnMissionComplete()

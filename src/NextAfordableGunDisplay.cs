@@ -79,9 +79,8 @@ public class NextAfordableGunDisplay : MonoBehaviour {
 		}
 
 		gameObject.SetLayerRecursively(LayerMask.NameToLayer("UI"));
-		// Range(0, Count + 1) can return Count, and the modulo folds that onto index 0, so the
-		// first item is picked twice as often. With 3 items the values 0..3 map to 0,1,2,0.
-		displayItem = displayItems[Random.Range(0, displayItems.Count + 1) % displayItems.Count];
+		// Range(0, Count) excludes Count, so every item is picked equally often.
+		displayItem = displayItems[Random.Range(0, displayItems.Count) % displayItems.Count];
 		itemIcon.material.SetTexture("_MainTex", displayItem.Icon);
 		priceText.text = "r" + displayItem.GetCost().ToString();
 	}

@@ -306,10 +306,11 @@ public class RewardRoulette : MonoBehaviour
 		}
 		
 		PromotionReward reward = currentReward;
+		bool repeatAllowed = !rewards.Exists(r => r != currentReward && r.RewardValid());
 		
-		// Never repeats the previous pick and skips invalid rewards. If no other valid reward
-		// exists, this loop never ends.
-		while (reward == currentReward || !reward.RewardValid())
+		// Never repeats the previous pick while another valid reward exists, and skips invalid
+		// rewards.
+		while ((reward == currentReward && !repeatAllowed) || !reward.RewardValid())
 		{
 			// The clamp is redundant because the integer Range excludes its maximum.
 			int randomIndex = Mathf.Clamp(UnityEngine.Random.Range(0, rewards.Count),0,rewards.Count - 1);

@@ -393,6 +393,7 @@ public class Store : MonoBehaviour {
 		
 		PlayerPrefs.DeleteKey("STORE");
 		PlayerPrefs.DeleteKey("STORE_CRC");
+		CloudFile.delete(saveFileName);
 	}
 	
 	/// <summary>

@@ -330,6 +330,11 @@ public class StoreItem : MonoBehaviour
 		MissionEvents.onMissionEnd += UpdateTrialState;
 	}
 	
+	void OnDestroy()
+	{
+		MissionEvents.onMissionEnd -= UpdateTrialState;
+	}
+	
 	public void Initialise(InAppVendor vendor)
 	{
 		inAppVendor = vendor;

@@ -33,12 +33,12 @@ public class StoreMenu : MonoBehaviour {
 	private bool testMenuDestroy;
 	
 	/// <summary>
-	/// Runs only once until FreeMenu clears initialised; the flag is set before any yield so
-	/// re-entrant calls from UpdateStoreItemsInternal do nothing.
+	/// Runs only once until FreeMenu clears initialised, and again while the store has no items; the
+	/// flag is set before any yield so re-entrant calls from UpdateStoreItemsInternal do nothing.
 	/// </summary>
 	IEnumerator Initialise(bool async)
 	{
-		if( !initialised )
+		if( !initialised || storeItems == null )
 		{
 			initialised = true;
 			

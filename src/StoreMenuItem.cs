@@ -171,7 +171,7 @@ public class StoreMenuItem : MonoBehaviour
 			costText.GetComponent<Renderer>().enabled = true;
 			costText.text = storeItem.GetCostText();
 
-			costText.GetComponent<Renderer>().sharedMaterial = canAffordMaterial;
+			costText.GetComponent<Renderer>().sharedMaterial = storeItem.GetCost() <= totalCoins ? canAffordMaterial : cantAffordMaterial;
 			heading.GetComponent<Renderer>().sharedMaterial = canAffordMaterial;
 		}
 		// prerequisites not met and dont own

@@ -54,15 +54,13 @@ public class StoreNotificationManager : MonoBehaviour
 		MissionEvents.onMissionComplete += CheckAffordableItems;
 	}
 	
-	/// <summary>
-	/// Only the wallet and store events are removed here. The mission handlers stay subscribed, so
-	/// their static methods check the instance for null.
-	/// </summary>
 	private void OnDestroy()
 	{
 		Wallet.onCoinsAdded -=	CoinsAdded;
 		Wallet.onCoinsSpent -=  CoinsSpent;
 		Store.onStoreDataLoaded -=	OnStoreDataLoaded;
+		MissionEvents.onMissionStart -= ShowTrialItems;
+		MissionEvents.onMissionComplete -= CheckAffordableItems;
 	}
 
 	private void Start()

@@ -108,8 +108,8 @@ public class UpsightHelper : MonoBehaviour
                     purchaseState = 1;
                     break;
             case GooglePurchase.GooglePurchaseState.Refunded:
-                purchaseState = 1;
-                return;
+                purchaseState = 2;
+                break;
             }
             
             if(item != null){

@@ -58,7 +58,7 @@ public class Wallet : MonoBehaviour
 		coins = newValue;
 		if (onCoinsSet != null)
 		{
-			onCoinsSet(coins);
+			onCoinsSet(GetCoins());
 		}
 	}
 
@@ -210,9 +210,9 @@ public class Wallet : MonoBehaviour
 		if (newCoins > 0 && playSound)
 		{
 			AudioClip clip = walletInstance.coinsSound;
-			// Integer division on the stored multiplier picks the single-coin clip. With a value
-			// of 2, adding 2 or 3 coins plays coinSound and 4 plays coinsSound.
-			if (newCoins / coinMintValue == 1)
+			// Integer division on the current multiplier, trial included, picks the single-coin
+			// clip. With a value of 2, adding 2 or 3 coins plays coinSound and 4 plays coinsSound.
+			if (newCoins / GetCoinMintValue() == 1)
 			{
 				// successfull pickup
 				clip = walletInstance.coinSound;
@@ -250,7 +250,7 @@ public class Wallet : MonoBehaviour
 
 		if (onCoinsSpent != null)
 		{
-			onCoinsSpent(coins);
+			onCoinsSpent(GetCoins());
 		}
 		
 		return true;

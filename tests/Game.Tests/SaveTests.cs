@@ -109,7 +109,7 @@ public class SaveTests
 	}
 
 	// Coins earned and a weapon bought with them are saved with the purchase, which is reported to analytics, and
-	// the next run starts with the balance and the weapon.
+	// the next run starts with the balance and the weapon; a reset-save run wipes them.
 	[Fact]
 	public void CoinsAndOwnedItemsCarryToNextRun()
 	{
@@ -124,6 +124,12 @@ public class SaveTests
 		Assert.Equal(200, Wallet.GetCoins());
 		Assert.True(Store.GetItemOwned("rifle"));
 		Assert.False(World.ErrorLogged());
+
+		// A run in the reset-save test config deletes them: the run after it starts afresh.
+		World.Start(() => { DebugConfigs.debugConfig = DebugConfig.TestResetSave; BootScene(); }, dataPath);
+		World.Start(BootScene, dataPath);
+		Assert.Equal(0, Wallet.GetCoins());
+		Assert.False(Store.GetItemOwned("rifle"));
 	}
 
 	// After the set number of completed levels the player is asked once for a review, and REVIEW opens the

@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.Cloud.Analytics;
 using UnityStandIn;
 using Xunit;
 
@@ -127,6 +129,39 @@ public class SettingsTests
 		World.Run(1.5f);
 		Assert.True(rewarded);
 		Assert.False(cancelled);
+	}
+
+	// The daily and mission-end video offers track their placements with the coins they offer from their first
+	// enable; once destroyed, neither answers the daily reward's return nor stays on the mission events.
+	[Fact]
+	public void VideoOffersTrackTheirRewardAndLetGoWhenDestroyed()
+	{
+		DailyAdWatchUIHelper daily = null;
+		MissionEndAdWatchCoinBonus bonus = null;
+		World.Start(() =>
+		{
+			Ads();
+			Wallet.dailyRewardTime = System.DateTime.UtcNow;
+			World.Add<CurrencyRewardedVideoAdManager>("Rewards");
+			daily = World.Add<UIElement>("Daily").gameObject.AddComponent<DailyAdWatchUIHelper>();
+			daily.element = daily.GetComponent<UIElement>();
+			daily.descriptionText = World.Add<TextMesh>("Daily Text");
+			daily.placementPostfix = "menu";
+			bonus = World.Add<UIElement>("Bonus").gameObject.AddComponent<MissionEndAdWatchCoinBonus>();
+			bonus.element = bonus.GetComponent<UIElement>();
+			bonus.descriptionText = World.Add<TextMesh>("Bonus Text");
+		});
+		Assert.Equal(new object[] { "freeCoins100_menu", "missionBonusCoins100" }, UnityAnalytics.CustomEvents.Where(e => e.name == "Ad_RV_Placement").Select(e => e.parameters["Placement"]));
+
+		Object.Destroy(daily.gameObject);
+		Object.Destroy(bonus.gameObject);
+		World.Run(0.1f);
+		int events = UnityAnalytics.CustomEvents.Count;
+		Wallet.dailyRewardTime = new System.DateTime(2015, 1, 1);
+		World.Run(0.1f);
+		Assert.Equal(events, UnityAnalytics.CustomEvents.Count);
+		Assert.Null(MissionEvents.onMissionComplete);
+		Assert.False(World.ErrorLogged());
 	}
 
 	// The more-games button's call on the Upsight object puts the Moregames content up, and its game pauser

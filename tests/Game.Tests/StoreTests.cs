@@ -1,3 +1,4 @@
+using System.Linq;
 using Prime31;
 using UnityStandIn;
 using UnityEngine;
@@ -77,9 +78,17 @@ public class StoreTests
 		Assert.True(Store.RealWorldPurchaseMade);
 	}
 
-	// A store menu row as its prefab holds it (texts, icons and UI element), made and set to its item as
-	// the store menu does.
-	private static StoreMenuItem Row(StoreItem item)
+	// A refunded Google Play purchase is reported to Upsight with the refund's state.
+	[Fact]
+	public void RefundedPurchaseIsReportedToUpsight()
+	{
+		StoreItem item = StartStore(Platform.GooglePlay, StoreItem.PurchaseType.OnceOff);
+		UpsightHelper.TrackPurchaseMade(new GooglePurchase { productId = "mmnoads", purchaseState = GooglePurchase.GooglePurchaseState.Refunded }, item);
+		Assert.Equal(2, Upsight.RecordedPurchases.Single().resolution);
+	}
+
+	// A store menu row as its prefab holds it (texts, icons and UI element).
+	private static StoreMenuItem RowPrefab()
 	{
 		StoreMenuItem row = World.Add<UIElement>("Row").gameObject.AddComponent<StoreMenuItem>();
 		row.uiElement = row.GetComponent<UIElement>();
@@ -100,6 +109,13 @@ public class StoreTests
 		row.confirmationText = texts[4];
 		row.alternatePurchaseText = texts[5];
 		row.quantityDisplay = texts[6];
+		return row;
+	}
+
+	// A row made and set to its item as the store menu does.
+	private static StoreMenuItem Row(StoreItem item)
+	{
+		StoreMenuItem row = RowPrefab();
 		World.Run(World.Frame);
 		row.Initialise(null, item, Vector3.zero);
 		return row;
@@ -139,12 +155,60 @@ public class StoreTests
 		Assert.False(World.ErrorLogged());
 	}
 
+	// An unowned weapon's row shows its price in the can't-afford material while the coins fall short of it.
+	[Fact]
+	public void RowShowsAPriceAboveTheCoinsAsUnaffordable()
+	{
+		StoreItem rifle = null;
+		World.Start(() =>
+		{
+			store = null;
+			rifle = Item("rifle", StoreItem.CurrencyType.InGame, StoreItem.PurchaseType.OnceOff, StoreItem.Category.Weapons);
+			rifle.cost = rifle.costPaidVersion = 500;
+		});
+		StoreMenuItem row = Row(rifle);
+		row.canAffordMaterial = new Material();
+		row.cantAffordMaterial = new Material();
+		row.UpdateStoreItem(499);
+		Assert.Same(row.cantAffordMaterial, row.costText.renderer.sharedMaterial);
+		row.UpdateStoreItem(500);
+		Assert.Same(row.canAffordMaterial, row.costText.renderer.sharedMaterial);
+	}
+
+	// A store menu opened before the store is there builds its rows once the store's product data comes in.
+	[Fact]
+	public void StoreMenuOpenedBeforeTheStoreBuildsItsRowsWithTheStoresData()
+	{
+		StoreMenu menu = null;
+		World.Start(() =>
+		{
+			Platforms.platform = Platform.GooglePlay;
+			UIMenuManager menus = World.Add<UIMenuManager>("Menus");
+			menus.menus = new UIMenu[0];
+			menus.menusPrefabs = new GameObject[0];
+			menu = World.Add<StoreMenu>("Store Menu");
+			menu.displayCategory = StoreItem.Category.All;
+			menu.storeMenuItem = RowPrefab().gameObject;
+			menu.scroller = World.Add<UIDragScroll>("List");
+			menu.scroller.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+			menu.storeItemParent = menu.scroller.transform;
+			menu.coinsDisplay = World.Add<TextMesh>("Coins");
+		});
+		menu.UpdateStoreItems();
+		store = null;
+		Item("noads", StoreItem.CurrencyType.RealWorld, StoreItem.PurchaseType.OnceOff, StoreItem.Category.Supplies);
+		World.Run(0.5f);
+		Assert.Single(menu.scroller.GetComponentsInChildren<StoreMenuItem>(true));
+		Assert.False(World.ErrorLogged());
+	}
+
 	// SPIN AGAIN, with the coins for it, takes its price and spins the roulette once more, and the new
 	// spin pays its prize.
 	[Fact]
 	public void SpinAgainWithEnoughCoinsSpinsAndPaysAPrize()
 	{
 		RewardRoulette roulette = null;
+		StoreItem pistol = null;
 		World.Start(() =>
 		{
 			World.Add<InputManager>("Input").inputType = InputManager.InputType.TouchInput;
@@ -178,16 +242,20 @@ public class StoreTests
 			roulette.adWatch = World.Add<UIElement>("Watch Ad");
 			roulette.spinAgainButton = World.Add<UIElement>("Spin Again");
 			roulette.doneButton = World.Add<UIElement>("Done");
-			// Two prizes, as the roulette never lands on the same one twice in a row.
-			for (int i = 0; i < 2; i++)
+			// The coins and a weapon the player owns already, which leaves itself out: the roulette lands on the
+			// coins spin after spin.
+			pistol = Item("pistol", StoreItem.CurrencyType.InGame, StoreItem.PurchaseType.OnceOff, StoreItem.Category.Weapons);
+			FreeStoreItem weapon = World.Add<FreeStoreItem>("Pistol");
+			weapon.storeItemID = "pistol";
+			foreach (PromotionReward prize in new PromotionReward[] { World.Add<FreeCoins>("500 Coins"), weapon })
 			{
-				FreeCoins prize = World.Add<FreeCoins>("500 Coins");
 				prize.transform.parent = roulette.transform;
 				PromotionRewardDefinition definition = prize.gameObject.AddComponent<PromotionRewardDefinition>();
 				definition.reward = prize;
 				definition.rewardCount = 1;
 			}
 		});
+		pistol.SetQuantity(1);
 		Wallet.AddCoins(1100, false);
 		roulette.StartCoroutine(roulette.StartRoulette());
 		World.Run(8.0f);
@@ -198,6 +266,33 @@ public class StoreTests
 		World.Run(8.0f);
 		Assert.Equal(1400, Wallet.GetCoins());
 		Assert.False(World.ErrorLogged());
+	}
+
+	// The next-affordable-gun display picks evenly among the unowned weapons the coins cover.
+	[Fact]
+	public void NextAffordableGunIsPickedEvenly()
+	{
+		NextAfordableGunDisplay display = null;
+		World.Start(() =>
+		{
+			store = null;
+			World.Add<Wallet>("Wallet");
+			Item("pistol", StoreItem.CurrencyType.InGame, StoreItem.PurchaseType.OnceOff, StoreItem.Category.Weapons).cost = 100;
+			Item("rifle", StoreItem.CurrencyType.InGame, StoreItem.PurchaseType.OnceOff, StoreItem.Category.Weapons).cost = 200;
+			display = World.Add<NextAfordableGunDisplay>("Next Gun");
+			display.priceText = World.Add<TextMesh>("Price");
+			display.itemIcon = Icon();
+		});
+		Wallet.AddCoins(200, false);
+		Random.seed = 1;
+		int pistols = 0;
+		for (int i = 0; i < 300; i++)
+		{
+			display.enabled = false;
+			display.enabled = true;
+			pistols += display.priceText.text == "r100" ? 1 : 0;
+		}
+		Assert.InRange(pistols, 120, 180);
 	}
 
 	// A real-money coin pack completed by Google Play billing adds its coins; a coin pickup then pays its
@@ -226,6 +321,43 @@ public class StoreTests
 		Wallet.AddCoinWithMint(10);
 		Assert.Equal(1030, Wallet.GetCoins());
 		Assert.False(World.ErrorLogged());
+	}
+
+	// A single coin picked up during the coin mint's trial pays double and plays the single-coin sound.
+	[Fact]
+	public void CoinPickupOnTheCoinMintTrialPlaysTheSingleCoinSound()
+	{
+		Wallet wallet = null;
+		StoreItem mint = null;
+		World.Start(() =>
+		{
+			store = null;
+			wallet = World.Add<Wallet>("Wallet");
+			wallet.audioSource = World.Add<AudioSource>("Coin Sound");
+			wallet.coinSound = new AudioClip();
+			wallet.coinsSound = new AudioClip();
+			mint = Item("coin_mint", StoreItem.CurrencyType.RealWorld, StoreItem.PurchaseType.OnceOff, StoreItem.Category.Supplies);
+			World.Add<NotificationManager>("Notifications").enabled = false;
+		});
+		mint.StartTrial();
+		Wallet.AddCoinWithMint(1);
+		Assert.Equal(2, Wallet.GetCoins());
+		Assert.Same(wallet.coinSound, wallet.audioSource.clip);
+	}
+
+	// The wallet's spent and set events pass the balance, as its event after a load does.
+	[Fact]
+	public void WalletEventsPassTheBalance()
+	{
+		World.Start(() => World.Add<Wallet>("Wallet"));
+		int spent = 0, set = 0;
+		Wallet.onCoinsSpent += coins => spent = coins;
+		Wallet.onCoinsSet += coins => set = coins;
+		Wallet.AddCoins(500, false);
+		Wallet.SpendCoins(200);
+		Assert.Equal(300, spent);
+		Wallet.SetCoins(400);
+		Assert.Equal(200, set);
 	}
 
 	// A text box of a notification pop-up, as wide as the given number of characters of its font.
@@ -263,6 +395,7 @@ public class StoreTests
 		StoreItem shotgun = null;
 		StoreItemAdWatchNotificationUI offer = null;
 		StoreItemNotificationUI notice = null;
+		StoreNotificationManager offers = null;
 		World.Start(() =>
 		{
 			SettingsTests.Ads();
@@ -306,7 +439,7 @@ public class StoreTests
 			offer.uiTitle = Text("Title", 40.0f);
 			offer.uiIcon = Icon();
 			offer.description = Text("Description", 40.0f);
-			StoreNotificationManager offers = World.Add<StoreNotificationManager>("Store Notifications");
+			offers = World.Add<StoreNotificationManager>("Store Notifications");
 			offers.notificationManager = notifications;
 			offers.notificationMenus = new UIMenu[0];
 		});
@@ -335,5 +468,13 @@ public class StoreTests
 		Assert.True(notice.gameObject.activeSelf);
 		Assert.Equal("Your trial has ended.", notice.description.text);
 		Assert.False(World.ErrorLogged());
+
+		// Once destroyed, the manager and the item are off the mission events.
+		Object.Destroy(offers.gameObject);
+		Object.Destroy(shotgun.gameObject);
+		World.Run(0.1f);
+		Assert.Null(MissionEvents.onMissionStart);
+		Assert.Null(MissionEvents.onMissionComplete);
+		Assert.Null(MissionEvents.onMissionEnd);
 	}
 }
