@@ -80,7 +80,7 @@ public class NextAfordableGunDisplay : MonoBehaviour {
 
 		gameObject.SetLayerRecursively(LayerMask.NameToLayer("UI"));
 		// Range(0, Count) excludes Count, so every item is picked equally often.
-		displayItem = displayItems[Random.Range(0, displayItems.Count) % displayItems.Count];
+		displayItem = displayItems[Random.Range(0, displayItems.Count)];
 		itemIcon.material.SetTexture("_MainTex", displayItem.Icon);
 		priceText.text = "r" + displayItem.GetCost().ToString();
 	}
