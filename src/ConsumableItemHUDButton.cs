@@ -77,7 +77,7 @@ public class ConsumableItemHUDButton : MonoBehaviour
 		}
 
         // OnPostLoad is registered so the once-per-level flag clears when a level loads.
-        InitialisationController.RegisterPostLoadMessageObject2(OnPostLoad);
+        InitialisationController.RegisterLatePostLoadMessageObject(OnPostLoad);
 
         // On these platforms a power-up fired from the HUD can be used once per level, and the
         // counter is always hidden.

@@ -9,7 +9,7 @@ public class InitialisationController : MonoBehaviour
 {
 	// one shot post load message
 	private static event System.Action onPostLoad;
-	private static event System.Action onPostLoad2;
+	private static event System.Action onLatePostLoad;
 	
 	private static bool postLoadingCalled = false;
 	
@@ -31,9 +31,9 @@ public class InitialisationController : MonoBehaviour
 		}
 	}
 	
-	public static void RegisterPostLoadMessageObject2 (System.Action postLoad)
+	public static void RegisterLatePostLoadMessageObject (System.Action postLoad)
 	{
-		InitialisationController.onPostLoad2 += postLoad;
+		InitialisationController.onLatePostLoad += postLoad;
 		
 		// if the init scene is over it might be too late
 		if (postLoadingCalled)
@@ -46,7 +46,7 @@ public class InitialisationController : MonoBehaviour
 	{
 		// Removes from both events, so one call undoes either registration.
 		InitialisationController.onPostLoad -= postLoad;
-		InitialisationController.onPostLoad2 -= postLoad;
+		InitialisationController.onLatePostLoad -= postLoad;
 	}
 	
 	void SpawnPrefabs(InitialisationParameters[] parameters)
@@ -143,9 +143,9 @@ public class InitialisationController : MonoBehaviour
 			onPostLoad();
 		}
 		
-		if (onPostLoad2 != null)
+		if (onLatePostLoad != null)
 		{
-			onPostLoad2();
+			onLatePostLoad();
 		}
 	}
 }

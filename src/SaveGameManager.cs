@@ -51,7 +51,7 @@ public static class SaveGameManager
 			{
 				waitingForPostLoad = true;
 				GameService.authenticationChangedEvent += AuthenticationChanged;
-				InitialisationController.RegisterPostLoadMessageObject2(OnPostLoad);
+				InitialisationController.RegisterLatePostLoadMessageObject(OnPostLoad);
 			}
 		}
 	}

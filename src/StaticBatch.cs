@@ -7,7 +7,7 @@ public class StaticBatch : MonoBehaviour {
 	{
 		// Registered in the second post-load group, so combining runs after all first-group
 		// callbacks.
-		InitialisationController.RegisterPostLoadMessageObject2(OnPostLoad);
+		InitialisationController.RegisterLatePostLoadMessageObject(OnPostLoad);
 	}
 	
 	public void OnDestroy()
