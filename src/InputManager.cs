@@ -518,10 +518,10 @@ public class InputManager : MonoBehaviour {
 		if (debugInput && inputDataList.Count > 0) {
 			Debug.Log("DebugInput: frame: " + Time.frameCount + " inputDataList.Count: " + inputDataList.Count);
 			for (int i = 0; i < inputDataList.Count; i++) {
-				InputData id = inputDataList[i];
-				Debug.Log("Id: " + id.id);
-				Debug.Log("Phase: " + id.phase);
-				Debug.Log("WasTap: " + id.wasTap);
+				InputData input = inputDataList[i];
+				Debug.Log("Id: " + input.id);
+				Debug.Log("Phase: " + input.phase);
+				Debug.Log("WasTap: " + input.wasTap);
 			}
 		}
 	}
