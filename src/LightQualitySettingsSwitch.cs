@@ -29,12 +29,12 @@ public class LightQualitySettingsSwitch : MonoBehaviour
 	
 	void Update ()
 	{
-		int check = QualitySettings.GetQualityLevel();
+		int qualityLevel = QualitySettings.GetQualityLevel();
 		
 		// The quality level is polled each frame, since changes to it raise no event here.
-		if (lastQuality != check)
+		if (lastQuality != qualityLevel)
 		{
-			SetCullingMask( check );
+			SetCullingMask( qualityLevel );
 		}
 	}
 	
