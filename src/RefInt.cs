@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 public class RefInt {
 
-	public int i;
+	public int value;
 
 	public RefInt(int value){
-		i = value;
+		this.value = value;
 	}
 
 }
