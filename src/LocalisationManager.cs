@@ -131,8 +131,7 @@ public class LocalisationManager
 		{
 			if (split[i].Contains(IDPrefix))
 			{
-				string localisedID = split[i];
-				string insertString = GetLocalisedString( depthLeft - 1, localisedID );
+				string insertString = GetLocalisedString( depthLeft - 1, split[i] );
 				processString = processString.Replace(openIDTag + split[i] + closeIDTag, insertString);
 			}
 		}
