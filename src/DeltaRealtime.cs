@@ -76,7 +76,7 @@ public class DeltaRealtime : MonoBehaviour
 		}
 		else
 		{
-			inverseFixedDeltaTime = float.MaxValue;;
+			inverseFixedDeltaTime = float.MaxValue;
 		}
 	}
 	
