@@ -196,7 +196,7 @@ public class CloudFile
 					allTheFiles += "CloudFileManager:exists() all files: ------------\n";
 					for (int i = 0; i < all.Length; i++)
 					{
-						allTheFiles += ((int)i).ToString() + ": " + all[i] + "\n";
+						allTheFiles += i.ToString() + ": " + all[i] + "\n";
 					}
 					UnityEngine.Debug.Log( allTheFiles + "End all files: --------");
 				}
