@@ -168,7 +168,7 @@ public class GameModeManager : MonoBehaviour
 		if( gameModeManagerInstance == null )
 			return 0;
 
-		return (Int32)( (Single)gameModeManagerInstance.difficulty * gameModeManagerInstance.continueDifficultyFactor );
+		return (Int32)( gameModeManagerInstance.difficulty * gameModeManagerInstance.continueDifficultyFactor );
 	}
 
 	/// <summary>
