@@ -197,7 +197,7 @@ public class LevelSaveData
 	{
 		// Writes modes 0 to 5 by cast; a mode outside the getters' switches is written as 0 and
 		// false.
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < GameModeManager.GameModesCount; i++)
 		{
 			GameModes mode = (GameModes)i;
 			
