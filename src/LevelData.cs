@@ -106,15 +106,15 @@ public class LevelData : MonoBehaviour
 		}
 		
 		//default to either zero or last medal boundary (for the highest shown medal)
-		int max = 0;		
+		int lowerBound = 0;		
 		if (currentMedal >= 1)
 		{
-			max = medalAward[currentMedal - 1];
+			lowerBound = medalAward[currentMedal - 1];
 		}
 		
 		// InverseLerp gives 0..1, as the branch above does. E.g. thresholds {0,499,999}, medal 2,
 		// score 749 gives 0.5.
-		return Mathf.InverseLerp(max, medalAward[currentMedal], score);
+		return Mathf.InverseLerp(lowerBound, medalAward[currentMedal], score);
 	}
 	
 	public int GetMedalEarnedCount(int score, GameModes gameMode)
