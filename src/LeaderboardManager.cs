@@ -254,8 +254,7 @@ public class LeaderboardManager : MonoBehaviour
 
 	string GetCurrentPlayerID()
 	{
-		string currentPlayerIdentifier = GameService.playerIdentifier();
-		return currentPlayerIdentifier;
+		return GameService.playerIdentifier();
 	}
 
 	public void OnScoresForPlayerLoaded(List<LeaderboardScore> leaderboardScores)
