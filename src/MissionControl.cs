@@ -88,8 +88,7 @@ public class MissionControl : MonoBehaviour {
 		}
 		else if (GameModeManager.GetGameMode() == GameModes.Survival) {
 			// Survival reloads the scene one past the initial level.
-			int previousLevel = GameModeManager.GetInitialLevel() + 1;
-			StartCoroutine(LoadLevel(previousLevel, minLoadDelay, true));
+			StartCoroutine(LoadLevel(GameModeManager.GetInitialLevel() + 1, minLoadDelay, true));
 		}
 		else {
 			// Arcade and timebomb pick a new random level instead of reloading the current one.
