@@ -283,9 +283,9 @@ public class MissionControl : MonoBehaviour {
 			}
 		}
 		else if (levelSelect != null) {
-			UIMenu levelSelectInstance = gameObject.GetComponent<UIMenu>();
-			if (levelSelectInstance != null && levelSelectInstance.currentMenuManager != null) {
-				levelSelectInstance.currentMenuManager.TransitionToMenu(levelSelect, UIMenuManager.TransitionType.Forward, UIMenuManager.StackOptions.Pop, UIMenuManager.TransitionOptions.TransitionBoth);
+			UIMenu ownMenu = gameObject.GetComponent<UIMenu>();
+			if (ownMenu != null && ownMenu.currentMenuManager != null) {
+				ownMenu.currentMenuManager.TransitionToMenu(levelSelect, UIMenuManager.TransitionType.Forward, UIMenuManager.StackOptions.Pop, UIMenuManager.TransitionOptions.TransitionBoth);
 			}
 		}
 		return nextSceneIndex;
