@@ -384,11 +384,11 @@ public class ScoreTally : MonoBehaviour {
 			UnityAnalytics.CustomEvent("medalsEarned", eventData);
 		}
 
-		Dictionary<string, object> eventData2 = new Dictionary<string, object>();
+		Dictionary<string, object> achievementsEventData = new Dictionary<string, object>();
 		// Objective achievements are subtracted from the total.
-		eventData2.Add("achievementsCompleted", InGameAchievementManager.GetInstance().GetAchievementCompletedCount(InGameAchievement.AchievementCategory.All, InGameAchievement.AchievementType.All) - InGameAchievementManager.GetInstance().GetAchievementCompletedCount(InGameAchievement.AchievementCategory.Objective, InGameAchievement.AchievementType.All));
+		achievementsEventData.Add("achievementsCompleted", InGameAchievementManager.GetInstance().GetAchievementCompletedCount(InGameAchievement.AchievementCategory.All, InGameAchievement.AchievementType.All) - InGameAchievementManager.GetInstance().GetAchievementCompletedCount(InGameAchievement.AchievementCategory.Objective, InGameAchievement.AchievementType.All));
 		
-		UnityAnalytics.CustomEvent("achievementsCompleted", eventData2);
+		UnityAnalytics.CustomEvent("achievementsCompleted", achievementsEventData);
 
 		Dictionary<string, object> inventoryEventData = new Dictionary<string, object>();
 		inventoryEventData.Add("coins", Wallet.GetCoins());
