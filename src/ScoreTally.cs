@@ -289,8 +289,7 @@ public class ScoreTally : MonoBehaviour {
 			}
 
 			// report new high score achievement
-			string highScoreAchievementID = "new_high_score";
-			InGameAchievementManager.ReportAchievement(highScoreAchievementID, 1);
+			InGameAchievementManager.ReportAchievement("new_high_score", 1);
 		}
 		
 		UpdateAggregateRankAndScore();
@@ -345,9 +344,8 @@ public class ScoreTally : MonoBehaviour {
 		SaveGameManager.Trigger(SaveGameManager.onLevelEndedEvent, true);
 
 		if (notificationManager != null) {
-			float displayNotifications = notificationManager.GetDisplayTimeLeft();
 			// Waits for queued notifications before the buttons are shown.
-			yield return new WaitForSeconds(displayNotifications);
+			yield return new WaitForSeconds(notificationManager.GetDisplayTimeLeft());
 		}
 		
 		tallyGoing = false;
