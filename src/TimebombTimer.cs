@@ -225,10 +225,10 @@ public class TimebombTimer : MonoBehaviour
 	
 	private void UpdateTimeDisplay()
 	{
-		int integer = (int)counter;
+		int seconds = (int)counter;
 		// Encodes seconds and hundredths as one number. For example, 12.345 becomes 1234.
-		int fraction = (int)((counter - integer) * 100);
+		int hundredths = (int)((counter - seconds) * 100);
 		
-		fastDigits.SetDigits(integer*100 + fraction);
+		fastDigits.SetDigits(seconds*100 + hundredths);
 	}
 }
