@@ -73,9 +73,9 @@ public class PersistantLevelDataManager : MonoBehaviour
 	{
 		if( levelDataManagerInstance == null )
 		{
-			GameObject obj = CachedUniqueTagObjectMap.GetObject("SceneTransferData");
-			if( obj != null )
-				levelDataManagerInstance = obj.GetComponent<PersistantLevelDataManager>();	
+			GameObject sceneTransferData = CachedUniqueTagObjectMap.GetObject("SceneTransferData");
+			if( sceneTransferData != null )
+				levelDataManagerInstance = sceneTransferData.GetComponent<PersistantLevelDataManager>();	
 		}
 		return levelDataManagerInstance;
 	}
