@@ -476,20 +476,20 @@ public class TextBoundsHelper : MonoBehaviour {
 				text.CopyTo(firstCutter, buffor, 0, buffor.Length);
 				tag = new string(buffor);
 				float detectedTagWidth = 0;
-				int temporary_index = 0;
+				int sizeDataLength = 0;
 				if(tag.Contains("size="))
 				{
 					int sizeStart = tag.IndexOf("size=")+5;
-					for(int sizeDataLenght = sizeStart; sizeDataLenght < tag.Length; sizeDataLenght++)
+					for(int sizeIndex = sizeStart; sizeIndex < tag.Length; sizeIndex++)
 					{
-						char ch = tag[sizeDataLenght];
+						char ch = tag[sizeIndex];
 						if(ch == '0'|| ch == '1'|| ch == '2'|| ch == '3'|| ch == '4'|| ch == '5'|| ch == '6'|| ch == '7'|| ch == '8'|| ch == '9'|| ch == '.')
 						{
-							temporary_index++;
+							sizeDataLength++;
 						}
 						else
 						{
-							string sizeData = tag.Substring(sizeStart, temporary_index);
+							string sizeData = tag.Substring(sizeStart, sizeDataLength);
 							detectedTagWidth = float.Parse(sizeData);
 							break;
 						}
