@@ -163,8 +163,7 @@ public class TextBoundsHelper : MonoBehaviour {
 				{
 					textMesh.text = origText;
 				}
-					string subStr = s.ToString().Substring(0, i);
-					return subStr;
+					return s.ToString().Substring(0, i);
 				}
 				else if (s[i] == '\n')
 				{
