@@ -63,7 +63,7 @@ public class TextBoundsHelper : MonoBehaviour {
 	/// </summary>
 	public static string GetTextInBounds(TextMesh textMesh, string text, float maxWidth, int maxLines, bool addElipses, int endLineWithElipsesInterval) {
 		
-		StringBuilder s = new StringBuilder(text);
+		StringBuilder wrappedText = new StringBuilder(text);
 		Font font = textMesh.font;
 		string origText = textMesh.text;
 		// The text is assigned so a dynamic font holds its glyphs for GetCharacterInfo. Every
@@ -84,7 +84,7 @@ public class TextBoundsHelper : MonoBehaviour {
 		int accountedLines = totalLines;
 		
 		Vector3 scale = textMesh.transform.lossyScale;
-		for (int i = 0; i < s.Length; i++)
+		for (int i = 0; i < wrappedText.Length; i++)
 		{
 			// only allow elipses once per interval, to avoid the elipses recurring over and over.
 			if(((totalLines-1) % endLineWithElipsesInterval) == 0 && (totalLines > accountedLines))
@@ -116,7 +116,7 @@ public class TextBoundsHelper : MonoBehaviour {
 					currentWidth -= currentSpaceSplitWordLength;
 				}
 				
-				s = s.Insert(i, "...");
+				wrappedText = wrappedText.Insert(i, "...");
 				i += 3;
 			}
 			else
@@ -142,12 +142,12 @@ public class TextBoundsHelper : MonoBehaviour {
 						// on a space.
 						for (int clip = i; clip > 0; clip--)
 						{
-							if (font.GetCharacterInfo(s[clip], out characterInfo))
+							if (font.GetCharacterInfo(wrappedText[clip], out characterInfo))
 							{	
 								//Loosing elipses detection with local scaling
 								characterWidthToBeRemoved -= characterInfo.width  * textMesh.characterSize * scale.x * 0.1f;
 							}						
-							if(characterWidthToBeRemoved <=0 && s[clip] != ' ')
+							if(characterWidthToBeRemoved <=0 && wrappedText[clip] != ' ')
 							{
 								break;
 							}	
@@ -155,7 +155,7 @@ public class TextBoundsHelper : MonoBehaviour {
 							i--;
 						}
 					}
-					s = s.Insert(i, "...");
+					wrappedText = wrappedText.Insert(i, "...");
 					i+=3;
 				}
 				
@@ -163,9 +163,9 @@ public class TextBoundsHelper : MonoBehaviour {
 				{
 					textMesh.text = origText;
 				}
-					return s.ToString().Substring(0, i);
+					return wrappedText.ToString().Substring(0, i);
 				}
-				else if (s[i] == '\n')
+				else if (wrappedText[i] == '\n')
 				{
 					totalLines++;				
 					lastBreak = i;
@@ -175,13 +175,13 @@ public class TextBoundsHelper : MonoBehaviour {
 				else
 				{
 					//Skip rich text tags, counting the width of quads
-					if(s[i] == '<')
+					if(wrappedText[i] == '<')
 					{
 						int skip = 0;
 						float tagWidth = 0;
 						bool open = false;
 						string tag = string.Empty;
-						bool evaluated = EvaluateTag(s, i, ref skip, ref tagWidth, ref open, out tag);
+						bool evaluated = EvaluateTag(wrappedText, i, ref skip, ref tagWidth, ref open, out tag);
 						tagWidth = tagWidth*textMesh.characterSize * scale.x * 0.1f;
 						if(evaluated)
 						{
@@ -199,14 +199,14 @@ public class TextBoundsHelper : MonoBehaviour {
 										currentWidth = currentSpaceSplitWordLength + tagWidth;
 										currentSpaceSplitWordLength = 0;
 										lengthCutFromCurrentLine = i - lastSpace;
-										s.Insert(lastSpace+1, '\n');
+										wrappedText.Insert(lastSpace+1, '\n');
 										lastBreak = lastSpace+1;
 										trackingWidthOfCurrentSplitWord = false;
 										i++;
 									}
 									else
 									{
-										s.Insert(i, '\n');
+										wrappedText.Insert(i, '\n');
 										lastBreak = i;
 										i++;
 										trackingWidthOfCurrentSplitWord = false;
@@ -230,7 +230,7 @@ public class TextBoundsHelper : MonoBehaviour {
 					}
 					
 					// A glyph missing from the font is logged and adds no width.
-					if(font.GetCharacterInfo(s[i], out characterInfo) )
+					if(font.GetCharacterInfo(wrappedText[i], out characterInfo) )
 					{
 						float charWidth = characterInfo.width * textMesh.characterSize * scale.x * 0.1f;
 						currentWidth += charWidth;
@@ -242,9 +242,9 @@ public class TextBoundsHelper : MonoBehaviour {
 					}
 					else
 					{
-						Debug.LogError(s[i]);
+						Debug.LogError(wrappedText[i]);
 						Debug.LogWarning(i);
-						if(font.GetCharacterInfo(s[i], out characterInfo))
+						if(font.GetCharacterInfo(wrappedText[i], out characterInfo))
 						{
 							Debug.LogError("wtf wtf");
 						}
@@ -252,7 +252,7 @@ public class TextBoundsHelper : MonoBehaviour {
 
 					// A space becomes the break candidate, and the width of the word after it is
 					// tracked so the word can move to the next line.
-					if (s[i] == ' ')
+					if (wrappedText[i] == ' ')
 					{
 						//split word
 						lastSpace = i;
@@ -275,7 +275,7 @@ public class TextBoundsHelper : MonoBehaviour {
 								currentWidth = currentSpaceSplitWordLength;
 								currentSpaceSplitWordLength = 0;
 								lengthCutFromCurrentLine = i - lastSpace;
-								s.Insert(lastSpace+1, '\n');
+								wrappedText.Insert(lastSpace+1, '\n');
 								lastBreak = lastSpace+1;
 								trackingWidthOfCurrentSplitWord = false;
 								i++;
@@ -301,12 +301,12 @@ public class TextBoundsHelper : MonoBehaviour {
 										breakHyphenizeLimit = true;
 										for (int clip = i; clip > 0; clip--)
 										{
-											if(s[clip] == '\n' || lengthCutFromCurrentLine <= 1)
+											if(wrappedText[clip] == '\n' || lengthCutFromCurrentLine <= 1)
 											{
 												breakHyphenizeLimit = false;
 												break;
 											}
-											if (font.GetCharacterInfo(s[clip], out characterInfo))
+											if (font.GetCharacterInfo(wrappedText[clip], out characterInfo))
 											{	
 													allowedBreakWidthChange -= characterInfo.width* textMesh.characterSize * scale.x * 0.1f;
 											}
@@ -329,7 +329,7 @@ public class TextBoundsHelper : MonoBehaviour {
 									
 									if(breakHyphenizeLimit)
 									{
-										s = s.Insert(i, breakHyphen);
+										wrappedText = wrappedText.Insert(i, breakHyphen);
 									}
 								}
 								
@@ -342,11 +342,11 @@ public class TextBoundsHelper : MonoBehaviour {
 									{
 										textMesh.text = origText;
 									}
-									return s.ToString();
+									return wrappedText.ToString();
 								}
 									
 								i++;
-								s.Insert(i, '\n');
+								wrappedText.Insert(i, '\n');
 								lastSpace = lastBreak = i;
 								trackingWidthOfCurrentSplitWord = false;
 								currentWidth = 0;
@@ -369,7 +369,7 @@ public class TextBoundsHelper : MonoBehaviour {
 			textMesh.text = origText;
 		}
 		
-		return s.ToString();
+		return wrappedText.ToString();
 	}
 	
 	//Code matches all tags: opening: <tag properties=stuff>, closing </tag> or single tag <tag/>
