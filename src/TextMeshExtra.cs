@@ -21,26 +21,26 @@ public class TextMeshExtra : MonoBehaviour
 		}
 
 		float height = 2;
-		Vector3 heightDelta = transform.up*height*0.5f;
-		Vector3 heightDelta2 = -transform.up*height*0.5f;
+		Vector3 upDelta = transform.up*height*0.5f;
+		Vector3 downDelta = -transform.up*height*0.5f;
 
 
-		Vector3 widthDelta = -transform.right*lineWidth*0.5f;
-		Vector3 widthDelta2 = transform.right*lineWidth*0.5f;
+		Vector3 leftDelta = -transform.right*lineWidth*0.5f;
+		Vector3 rightDelta = transform.right*lineWidth*0.5f;
 
 		Vector3 pos = transform.position;
 
 		if (textMesh.anchor == TextAnchor.UpperLeft || textMesh.anchor == TextAnchor.MiddleLeft || textMesh.anchor == TextAnchor.LowerLeft)
 		{
-			pos += widthDelta2;
+			pos += rightDelta;
 		}
 		else if (textMesh.anchor == TextAnchor.UpperRight || textMesh.anchor == TextAnchor.MiddleRight || textMesh.anchor == TextAnchor.LowerRight)
 		{
-			pos += widthDelta;
+			pos += leftDelta;
 		}
 
 		Gizmos.color = Color.green;
-		Gizmos.DrawLine(pos+widthDelta+heightDelta, pos+widthDelta+heightDelta2);
-		Gizmos.DrawLine(pos+widthDelta2+heightDelta, pos+widthDelta2+heightDelta2);
+		Gizmos.DrawLine(pos+leftDelta+upDelta, pos+leftDelta+downDelta);
+		Gizmos.DrawLine(pos+rightDelta+upDelta, pos+rightDelta+downDelta);
 	}
 }
