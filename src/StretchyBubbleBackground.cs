@@ -300,10 +300,8 @@ public class StretchyBubbleBackground : MonoBehaviour {
 		}
 		else if( anchorType == AnchorType.AnchorOnBackground && content != null )
 		{
-			// This local offset hides the offset field; the tag offset further down also uses its
-			// own local.
-			Vector3 offset = tagPosition - content.position;
-            content.position = this.transform.position - offset;
+			Vector3 contentOffset = tagPosition - content.position;
+            content.position = this.transform.position - contentOffset;
 			// The bounds and the tail's plane move with the content.
 			contentBounds.center += this.transform.position - tagPosition;
 			zPosition = this.transform.position.z;
@@ -345,8 +343,6 @@ public class StretchyBubbleBackground : MonoBehaviour {
 		
 		if( speechBubbleTagRenderer )
 		{
-			Vector3 offset = speechBubbleTagOffset;
-			
 			Vector3 scale = Vector3.one * speechBubbleTagScale;
 			// Pointing the tail right mirrors it by flipping the x scale, so the art only needs to
 			// point left.
@@ -354,7 +350,7 @@ public class StretchyBubbleBackground : MonoBehaviour {
 				scale.x *= -1.0f;
 			
 			speechBubbleTagRenderer.enabled = speechBubbleTag;
-			speechBubbleTagRenderer.transform.position = tailPosition + offset;
+			speechBubbleTagRenderer.transform.position = tailPosition + speechBubbleTagOffset;
 			speechBubbleTagRenderer.transform.localScale = scale;
 		}
 	}
