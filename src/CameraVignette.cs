@@ -53,9 +53,9 @@ public class CameraVignette : MonoBehaviour {
 	void InitialiseCamera() {
 		// An empty tag skips the lookup.
 		if( vignetteCamera == null && vignetteCameraTag != string.Empty ) {
-			GameObject obj = CachedUniqueTagObjectMap.GetObject( vignetteCameraTag );
-			if( obj != null ) {
-				vignetteCamera = obj.camera;
+			GameObject cameraObject = CachedUniqueTagObjectMap.GetObject( vignetteCameraTag );
+			if( cameraObject != null ) {
+				vignetteCamera = cameraObject.camera;
 			}
 		}
 	}
