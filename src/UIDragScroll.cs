@@ -150,21 +150,21 @@ public class UIDragScroll : MonoBehaviour
 				Vector3 vC = new Vector3( 1,1,transform.position.z - viewPortCam.transform.position.z);
 				Vector3 vD = new Vector3( 0,1,transform.position.z - viewPortCam.transform.position.z);
 				
-				Vector3 worldVA = viewPortCam.ViewportToWorldPoint(vA) - transform.position;
-				lowerBounds = worldVA;
-				upperBounds = worldVA;
+				Vector3 worldCorner = viewPortCam.ViewportToWorldPoint(vA) - transform.position;
+				lowerBounds = worldCorner;
+				upperBounds = worldCorner;
 				
-				worldVA = viewPortCam.ViewportToWorldPoint(vB) - transform.position;
-				upperBounds = Vector3.Max(upperBounds,worldVA);
-				lowerBounds = Vector3.Min(lowerBounds,worldVA);
+				worldCorner = viewPortCam.ViewportToWorldPoint(vB) - transform.position;
+				upperBounds = Vector3.Max(upperBounds,worldCorner);
+				lowerBounds = Vector3.Min(lowerBounds,worldCorner);
 				
-				worldVA = viewPortCam.ViewportToWorldPoint(vC) - transform.position;
-				upperBounds = Vector3.Max(upperBounds,worldVA);
-				lowerBounds = Vector3.Min(lowerBounds,worldVA);
+				worldCorner = viewPortCam.ViewportToWorldPoint(vC) - transform.position;
+				upperBounds = Vector3.Max(upperBounds,worldCorner);
+				lowerBounds = Vector3.Min(lowerBounds,worldCorner);
 				
-				worldVA = viewPortCam.ViewportToWorldPoint(vD) - transform.position;
-				upperBounds = Vector3.Max(upperBounds,worldVA);
-				lowerBounds = Vector3.Min(lowerBounds,worldVA);
+				worldCorner = viewPortCam.ViewportToWorldPoint(vD) - transform.position;
+				upperBounds = Vector3.Max(upperBounds,worldCorner);
+				lowerBounds = Vector3.Min(lowerBounds,worldCorner);
 				
 				upperBounds.x = upperBounds.x * upperVisibleArea.x;
 				upperBounds.y = upperBounds.y * upperVisibleArea.y;
