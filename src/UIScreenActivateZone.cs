@@ -29,10 +29,10 @@ public class UIScreenActivateZone : MonoBehaviour
 		if (enabled == false)
 			return;
 		
-		Vector3 screenPos = inputData.cam.ScreenToViewportPoint(inputData.position);
-		screenPos.z = 0.0f;
+		Vector3 viewportPos = inputData.cam.ScreenToViewportPoint(inputData.position);
+		viewportPos.z = 0.0f;
 		
-		bool inside = testBounds.Contains(screenPos);
+		bool inside = testBounds.Contains(viewportPos);
 		
 		if (inside != this.activateInside)
 		{
