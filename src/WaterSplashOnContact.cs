@@ -17,7 +17,7 @@ public class WaterSplashOnContact : MonoBehaviour
 	private Vector3 waterUpForce = new Vector3(0.0f, 150.0f, 0.0f);
 
 	Dictionary<Collider, float> canSpawnListTimer = new Dictionary<Collider, float>(10);
-	Dictionary<Collider, Vector3> canSpawnListSpeed = new Dictionary<Collider, Vector3>(10);
+	Dictionary<Collider, Vector3> canSpawnListPosition = new Dictionary<Collider, Vector3>(10);
 
 	void OnTriggerEnter(Collider otherCollider)
 	{
@@ -61,7 +61,7 @@ public class WaterSplashOnContact : MonoBehaviour
 			if( canSpawnListTimer.ContainsKey(otherCollider) )
 			{
 				// Displacement since the last spawn, over the time since it.
-				Vector3 speed = (otherCollider.transform.position - canSpawnListSpeed[ otherCollider ]) / (Time.time - canSpawnListTimer[ otherCollider ]);
+				Vector3 speed = (otherCollider.transform.position - canSpawnListPosition[ otherCollider ]) / (Time.time - canSpawnListTimer[ otherCollider ]);
 				if( speed.magnitude < minSplashSpeed )
 				{
 					prefab = rippleEffect;
@@ -76,7 +76,7 @@ public class WaterSplashOnContact : MonoBehaviour
 			{
 				// First contact records time and position but still spawns a splash at once.
 				canSpawnListTimer.Add( otherCollider, Time.time );
-				canSpawnListSpeed.Add( otherCollider, otherCollider.transform.position );
+				canSpawnListPosition.Add( otherCollider, otherCollider.transform.position );
 			}
 			
 			if( spawn )
@@ -93,7 +93,7 @@ public class WaterSplashOnContact : MonoBehaviour
 				
 				// Time and position reset only when something spawns.
 				canSpawnListTimer[ otherCollider ] = Time.time;
-				canSpawnListSpeed[ otherCollider ] = otherCollider.transform.position;
+				canSpawnListPosition[ otherCollider ] = otherCollider.transform.position;
 			}
 		}
 	}
@@ -105,9 +105,9 @@ public class WaterSplashOnContact : MonoBehaviour
 			canSpawnListTimer.Remove( otherCollider );
 		}
 		
-		if( canSpawnListSpeed.ContainsKey(otherCollider) )
+		if( canSpawnListPosition.ContainsKey(otherCollider) )
 		{
-			canSpawnListSpeed.Remove( otherCollider );
+			canSpawnListPosition.Remove( otherCollider );
 		}
 		// Restores Unity's default Rigidbody drag (0) and angular drag (0.05).
 		if (otherCollider.attachedRigidbody != null)
