@@ -22,8 +22,8 @@ public class VolumeFromSpeed : MonoBehaviour {
 			// frame.
 			float distance = Vector3.Distance( oldPosition, transform.position );
 
-			float vAs = Mathf.InverseLerp( minVolumeSpeed, maxVolumeSpeed, distance );
-			audio.volume = Mathf.Lerp( minVolume, maxVolume, vAs );
+			float speedFraction = Mathf.InverseLerp( minVolumeSpeed, maxVolumeSpeed, distance );
+			audio.volume = Mathf.Lerp( minVolume, maxVolume, speedFraction );
 
 			oldPosition = transform.position;
 		}
