@@ -22,7 +22,7 @@ public class DropGun : DropItem
     List<GameObject>	filteredDropObjects = new List<GameObject>(6);
 
     List<GameObject> scratchObjects = new List<GameObject>(3);
-    List<GameObject> scratchObjects2 = new List<GameObject>(3);
+    List<GameObject> unfilteredObjects = new List<GameObject>(3);
 	
 	public override void Awake ()
 	{
@@ -46,12 +46,12 @@ public class DropGun : DropItem
         //get the list that we can pick from
         //first strip out stuff that we havnt got yet
         scratchObjects.Clear();
-        scratchObjects2.Clear();
+        unfilteredObjects.Clear();
         scratchObjects.AddRange(weaponList);
-        scratchObjects2.AddRange(weaponList);
-        for (int i = 0; i < scratchObjects2.Count; ++i)
+        unfilteredObjects.AddRange(weaponList);
+        for (int i = 0; i < unfilteredObjects.Count; ++i)
         {
-            GameObject gun = scratchObjects2[i];
+            GameObject gun = unfilteredObjects[i];
             string storeItemId = gun.GetComponent<PickupGun>().storeID;
 
             if (!Store.GetItemOwned(storeItemId))
