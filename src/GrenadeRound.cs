@@ -76,8 +76,7 @@ public class GrenadeRound : Ballistic {
                     // The collider is turned off first so the explosion cannot also trigger a
                     // collision hit.
                     collider.enabled = false;
-                    Explosion exp = Explode();
-                    exp.InitiateExplosion(0.0f);
+                    Explode().InitiateExplosion(0.0f);
                 }
             }
             else
