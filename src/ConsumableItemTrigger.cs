@@ -12,8 +12,7 @@ public class ConsumableItemTrigger : MonoBehaviour
 
 	void Awake()
 	{
-		GameObject obj = CachedUniqueTagObjectMap.GetObject(childName);
-		hudButton = obj.GetComponent<ConsumableItemHUDButton>();
+		hudButton = CachedUniqueTagObjectMap.GetObject(childName).GetComponent<ConsumableItemHUDButton>();
 	}
 	
 	void OnPickedUp()
