@@ -223,7 +223,7 @@ public class ConsumableItemHUDButton : MonoBehaviour
                     {
                         // Always false on other platforms, so only the once-per-level platforms
                         // lock the button.
-                        usedThisLevel = (true && usePowerupOncePlatform);
+                        usedThisLevel = usePowerupOncePlatform;
                     }
 
                     int quantity = storeItem.GetQuantity();
