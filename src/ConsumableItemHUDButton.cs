@@ -321,7 +321,7 @@ public class ConsumableItemHUDButton : MonoBehaviour
             }
             else if(time < countSoundTickThreshold)
             {
-                PlaySoundUnderThreshold(time, countSoundTickThreshold, 1.0f);
+                PlaySoundUnderThreshold(time, countSoundTickThreshold, timeInterval);
             }
 		}
 
