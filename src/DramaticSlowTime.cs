@@ -23,7 +23,7 @@ public class DramaticSlowTime : MonoBehaviour
 	
 	void Awake ()
 	{
-		InitialisationController.RegisterPostLoadMessageObject ( OnPostLoad );;
+		InitialisationController.RegisterPostLoadMessageObject ( OnPostLoad );
 	}
 	
 	void OnDestroy()
