@@ -18,10 +18,8 @@ public class TrajectoryCalculator : MonoBehaviour {
             return delta;
         }
 
-        Vector3 launchGravity = Physics.gravity;
-
         // return velocity vector needed to reach target from launch point
-        return (delta / flightTime) - (launchGravity * flightTime * 0.5f);
+        return (delta / flightTime) - (Physics.gravity * flightTime * 0.5f);
     }
 
     public static void GetPointsOnTrajectory(Vector3 launchVelocity, float flightTime, ref Vector3[] points)
