@@ -54,11 +54,11 @@ public class FyberInputBlocker : MonoBehaviour
 		if(displayingContentCount > 0)
 		{
 			// The entries are marked processed on the shared list held by InputManager.
-			var inputDataCopy = InputManager.inputData;
+			var inputData = InputManager.inputData;
 
-			for(int i = 0; i < inputDataCopy.Count; i++)
+			for(int i = 0; i < inputData.Count; i++)
 			{
-				inputDataCopy[i].processed = true;
+				inputData[i].processed = true;
 			}
 		}
 	}
