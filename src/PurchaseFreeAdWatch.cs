@@ -18,9 +18,9 @@ public class PurchaseFreeAdWatch : MonoBehaviour {
 	
 	void Awake()
 	{
-		StoreItem store = GetComponent<StoreItem>();
+		StoreItem storeItem = GetComponent<StoreItem>();
 		string freeCoinsText = CurrencyRewardedVideoAdManager.secondaryAdWatchRewardQuantity.ToString() + " free coins";
-		store.description = LocalisationManager.InsertValueString(store.description, new string[] { freeCoinsText });
+		storeItem.description = LocalisationManager.InsertValueString(storeItem.description, new string[] { freeCoinsText });
 	}
 	
 	void OnStoreItemPurchased(StoreItem storeItem)
