@@ -30,7 +30,7 @@ public class StoreMenuItem : MonoBehaviour
 	public Renderer[] confirmRenderers;
 
 	private StoreItem storeItem;
-	private StoreMenu store;
+	private StoreMenu storeMenu;
 	
 	private static StoreMenuItem currentConfirmItem = null;
 	private float maxTextWidth;
@@ -59,12 +59,12 @@ public class StoreMenuItem : MonoBehaviour
 		}
 	}
 	
-	public void Initialise(StoreMenu parentStore, StoreItem newStoreItem, Vector3 localPosition)
+	public void Initialise(StoreMenu parentMenu, StoreItem newStoreItem, Vector3 localPosition)
 	{
 		name = "StoreMenuItem " + newStoreItem.name;
 		
 		storeItem = newStoreItem;
-		store = parentStore;
+		storeMenu = parentMenu;
 		
 		positionNode.localPosition = localPosition;
 
@@ -287,11 +287,11 @@ public class StoreMenuItem : MonoBehaviour
 			storeItem.Selected();
 			
 			// update so other store item focus changes as item purchase can have focus effects.
-			if(store != null)
+			if(storeMenu != null)
 			{
                 // Refreshes every item because one purchase can change the equipped or locked
                 // state of others.
-                store.UpdateStoreItems();
+                storeMenu.UpdateStoreItems();
 			}
 		}
         else if( Platforms.platform == Platform.iOS && StoreItem.alternativeCoinPurchaseAvailable
