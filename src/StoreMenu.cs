@@ -221,10 +221,10 @@ public class StoreMenu : MonoBehaviour {
 	
 	private StoreMenuItem GenerateStoreItem(Vector3 localPosition, StoreItem storeItem, int index)
 	{
-		GameObject obj = Instantiate(storeMenuItem, storeItemParent.position, storeItemParent.rotation) as GameObject;
-		obj.transform.parent = storeItemParent;
+		GameObject menuItemObject = Instantiate(storeMenuItem, storeItemParent.position, storeItemParent.rotation) as GameObject;
+		menuItemObject.transform.parent = storeItemParent;
 
-		StoreMenuItem menuItem = obj.GetComponent<StoreMenuItem>();
+		StoreMenuItem menuItem = menuItemObject.GetComponent<StoreMenuItem>();
 		menuItem.Initialise(this, storeItem, localPosition);
 		menuItem.DefaultListIndex = index;
 		storeItemsList.Add(menuItem);
