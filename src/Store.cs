@@ -338,13 +338,13 @@ public class Store : MonoBehaviour {
 			return null;
 		}
 		
-		StoreItem[] netItems = storeManagerInstance.storeItems;
+		StoreItem[] allItems = storeManagerInstance.storeItems;
 		List<StoreItem> storeItems = new List<StoreItem>();
 		
-		for (int i=0; i<netItems.Length; i++) {
+		for (int i=0; i<allItems.Length; i++) {
 			
-			if (netItems[i].category == category) {
-				storeItems.Add(netItems[i]);
+			if (allItems[i].category == category) {
+				storeItems.Add(allItems[i]);
 			}
 		}
 		
