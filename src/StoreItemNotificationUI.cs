@@ -27,7 +27,7 @@ public class StoreItemNotificationUI : MonoBehaviour
 	/// Both maps are filled in Awake; a duplicate category in menuMapDef makes Add throw.
 	/// </summary>
 	private Dictionary<StoreItem.Category, UIMenu> menuMap = new Dictionary<StoreItem.Category, UIMenu>(4);
-	private Dictionary<StoreItem.Category, StoreMenu> scrollerMap = new Dictionary<StoreItem.Category, StoreMenu>(4);
+	private Dictionary<StoreItem.Category, StoreMenu> storeMenuMap = new Dictionary<StoreItem.Category, StoreMenu>(4);
 
 	StoreItem notificationStoreItem;
 	public UIMenu[] pushPauseMenus;
@@ -57,7 +57,7 @@ public class StoreItemNotificationUI : MonoBehaviour
 			StoreMenu storeMenu = menu.GetComponentInChildren<StoreMenu>();
 			
 			menuMap.Add(menuMapDef[i].category, menu);
-			scrollerMap.Add(menuMapDef[i].category, storeMenu);
+			storeMenuMap.Add(menuMapDef[i].category, storeMenu);
 		}
 		animationName = animationNode.clip.name;
 		maxTextWidth = TextBoundsHelper.GetTextMeshWidth(description);
@@ -197,7 +197,7 @@ public class StoreItemNotificationUI : MonoBehaviour
 		}
 		else if(menuMap.ContainsKey(notificationStoreItem.category))
 		{
-			StoreMenu storeMenu = scrollerMap[notificationStoreItem.category];
+			StoreMenu storeMenu = storeMenuMap[notificationStoreItem.category];
 			
 			bool showPauseMenu = false;
 			// When one of the listed menus is current, the pause menu is pushed first so backing
