@@ -85,7 +85,7 @@ public class NextAfordableGunDisplay : MonoBehaviour {
 		priceText.text = "r" + displayItem.GetCost().ToString();
 	}
 
-	void OnWalletChanged(int addition) {
+	void OnWalletChanged(int coins) {
 		// The shown item is only replaced once it is bought or when nothing was shown, so it does
 		// not change on every coin change.
 		if (displayItem == null || displayItem.GetOwned())
