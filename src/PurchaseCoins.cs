@@ -41,10 +41,10 @@ public class PurchaseCoins : MonoBehaviour
 		coinItems = Store.GetStoreItemsByCategory(StoreItem.Category.Coins);
 		for (int i = 0; i < coinItems.Count; i++)
 		{
-			PurchaseCoins pc = coinItems[i].GetComponent<PurchaseCoins>();
-			if (pc != null)
+			PurchaseCoins coinPack = coinItems[i].GetComponent<PurchaseCoins>();
+			if (coinPack != null)
 			{
-				coinsList.Add(pc);
+				coinsList.Add(coinPack);
 			}
 		}
 		coinsList.Sort(delegate(PurchaseCoins first, PurchaseCoins second) { return first.coinNumber.CompareTo(second.coinNumber); });
