@@ -172,7 +172,7 @@ public class RewardRoulette : MonoBehaviour
 			int cycleCount = 0;
 			while (cycleCount < promotionRewardCycleCount)
 			{
-				float t = (float) cycleCount / (float) promotionRewardCycleCount;
+				float t = (float) cycleCount / promotionRewardCycleCount;
 				
 				currentReward = PickNewReward();
 				
