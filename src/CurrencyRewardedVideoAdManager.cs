@@ -38,9 +38,7 @@ public class CurrencyRewardedVideoAdManager : MonoBehaviour
     /// </summary>
     static public Reward GetBestRewardAvailable()
     {
-        var remaining = GetTimeToNextPrimaryReward().TotalSeconds;
-
-        if (remaining <= 0)
+        if (GetTimeToNextPrimaryReward().TotalSeconds <= 0)
 
             return primary;
 
